@@ -1,0 +1,6 @@
+[UnityEngine.SerializeField]
+public class EmoticonData {
+    public string pack;
+    public string path;
+    public string message;
+}

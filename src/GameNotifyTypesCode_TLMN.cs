@@ -1,0 +1,13 @@
+/// <summary>
+/// Same values as the first five members of the TLMNDL and SAM lists.
+/// </summary>
+public enum GameNotifyTypesCode_TLMN
+{
+    END_MATCH = 10,
+
+    SUBMIT_TURN = 11,
+    PASS_TURN = 12,
+    SET_TURN = 13,
+
+    WHITE_WIN = 22,
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows past rounds as even/odd cells labelled with their count of positive faces.
+/// </summary>
+public class HistoryController : MonoBehaviour
+{
+	public Text evenRatio;
+
+	public Text oddRatio;
+
+	public GameObject historyContent;
+
+	public Sprite[] dices;
+
+	public Image hisCell;
+
+	public void SetData(List<CasinoVi> history)
+	{
+		if (historyContent != null)
+		{
+			foreach (Transform item in historyContent.transform)
+			{
+				Transform transform = item;
+				// Destroy takes effect at the end of the frame, so this loop over the children is
+				// not disturbed.
+				UnityEngine.Object.Destroy(transform.gameObject);
+			}
+			int num = 0;
+			foreach (CasinoVi item2 in history)
+			{
+				int num2 = 0;
+				foreach (int num3 in item2.face)
+				{
+					if (num3 > 0)
+					{
+						num2++;
+					}
+				}
+				Image image = UnityEngine.Object.Instantiate(hisCell);
+				// An even count uses dices[0] and counts toward the even ratio.
+				if (num2 % 2 == 0)
+				{
+					num++;
+					image.sprite = dices[0];
+				}
+				else
+				{
+					image.sprite = dices[1];
+					image.GetComponentInChildren<Text>().color = new Color(0f, 0f, 0f, 255f);
+				}
+				image.GetComponentInChildren<Text>().text = num2.ToString();
+				image.transform.SetParent(historyContent.transform, false);
+			}
+			// 7 even rounds out of 10 give 70% even and 30% odd. An empty history shows 0% even
+			// and 100% odd.
+			int num4 = (history.Count == 0) ? 0 : (int)Math.Round((double)(num * 100 / history.Count));
+			evenRatio.text = num4 + "%";
+			oddRatio.text = (100 - num4) + "%";
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LobbyCell : MonoBehaviour
+{
+    private float zoomValue = 1.2f;
+}

@@ -1,0 +1,10 @@
+#nullable disable
+namespace UMP;
+
+public interface IPlayerOpeningListener
+{
+  /// <summary>
+  /// Signals the opening stage; no media details are passed.
+  /// </summary>
+  void OnPlayerOpening();
+}

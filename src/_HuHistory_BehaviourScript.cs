@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Jackpot win history list, loaded when its tab toggle turns on.
+/// </summary>
+public class _HuHistory_BehaviourScript : MonoBehaviour
+{
+  public GameObject listView;
+  public GameObject detailView;
+  public GridLayoutGroup contentListView;
+  private List<GameObject> objectList = new List<GameObject>();
+
+  private void Start() => this.detailView.CreatePool(20);
+
+  private void Update()
+  {
+  }
+
+  /// <summary>
+  /// Toggles also fire when switched off, so only the on transition triggers a request.
+  /// </summary>
+  public void Get_Data(Toggle toggle)
+  {
+    if (!toggle.isOn)
+      return;
+    this.UpdateStatus("Đang tải...", true);
+    BuildWarpHelper.SLOT_GetSlotHistory((System.Action) (() => UIHelper.Log("SLOT_GetSlotHistory is time out")));
+  }
+
+  public void ClearList()
+  {
+    for (int index = 0; index < this.objectList.Count; ++index)
+      this.objectList[index].Recycle();
+    this.objectList.Clear();
+  }
+
+  /// <summary>
+  /// The status text is written to the first Text under detailView, if there is one.
+  /// </summary>
+  public void UpdateStatus(string status, bool show)
+  {
+    if ((UnityEngine.Object) this.detailView == (UnityEngine.Object) null)
+      return;
+    this.detailView.SetActive(show);
+    Text text = this.detailView.GetComponentsInChildren<Text>().FirstOrDefault<Text>();
+    if ((UnityEngine.Object) text == (UnityEngine.Object) null)
+      return;
+    text.text = status;
+  }
+
+  public void FillData(List<SlotHistory> dataList)
+  {
+    this.UpdateStatus("Đang tải...", true);
+    if (dataList != null && dataList.Any<SlotHistory>())
+    {
+      this.UpdateStatus("Đang tải...", false);
+      // Unlike the player list, this clears old rows first, so a refresh replaces the list.
+      this.ClearList();
+      foreach (SlotHistory data1 in dataList)
+      {
+        GameObject gameObject = this.detailView.Spawn();
+        Control_HuHistory component1 = gameObject.GetComponent<Control_HuHistory>();
+        component1.Label_DisplayName.text = data1.displayName;
+        component1.Label_Time.text = DateTimeConverter.ToNow(data1.time);
+        component1.Label_Bet.text = LongConverter.ToK(data1.bet);
+        component1.Label_Win.text = LongConverter.ToK(data1.win);
+        gameObject.transform.SetParent(this.contentListView.transform, false);
+        // Spawned rows are activated explicitly because UpdateStatus can leave the template
+        // inactive.
+        gameObject.SetActive(true);
+        // The count is taken before Add, so rows 0, 2, 4 get a transparent background and the
+        // others keep the prefab's, giving stripes.
+        if (this.objectList.Count % 2 == 0)
+        {
+          Image component2 = gameObject.GetComponent<Image>();
+          if ((UnityEngine.Object) component2 != (UnityEngine.Object) null)
+            component2.color = new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0);
+        }
+        this.objectList.Add(gameObject);
+      }
+      Vector2 sizeDelta = this.contentListView.GetComponent<RectTransform>().sizeDelta;
+      // Height is one cell per entry plus one spare cell.
+      sizeDelta.y = (dataList.Count + 1) * this.contentListView.GetComponent<GridLayoutGroup>().cellSize.y;
+      this.contentListView.GetComponent<RectTransform>().sizeDelta = sizeDelta;
+    }
+    else
+      this.UpdateStatus("--", false);
+  }
+
+  public class HuHistoryDataInServer
+  {
+    public string displayName;
+    public string time;
+    public long bet;
+    public long win;
+  }
+}
