@@ -14,3 +14,7 @@ public class Reward {
     public int koin;
     public int gold;
 }
+
+[Serializable]
+public class Achievement {
+}

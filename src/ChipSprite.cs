@@ -19,7 +19,7 @@ public class ChipSprite : MonoBehaviour
 	/// Moves a chip, either animated or at once. Components are looked up on every call because the
 	/// class has no Awake or Start.
 	/// </summary>
-	public void SetPosition(Vector3 position, bool isAnimate, float delay = 0f, bool destroyOnComplete = false, float fixedRotate = 0f)
+	public void SetPosition(Vector3 position, bool isAnimate = false, float delay = 0f, bool destroyOnComplete = false, float fixedRotate = 0f)
 	{
 		anim = GetComponent<Animator>();
 		rect = GetComponent<RectTransform>();

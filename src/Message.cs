@@ -25,3 +25,17 @@ public class UserMessageCount {
     public int countCons;
     public int countAchi;
 }
+
+[System.Serializable]
+public class Message {
+    public int id;
+    public int type;
+    public int status;
+    public string title;
+    public string content;
+    public int value;
+    public int senderId;
+    public string senderName;
+    public string senderAvatar;
+    public string createdDate;
+}

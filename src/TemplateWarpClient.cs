@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using System.Collections;
-using Common_Warp;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -987,7 +986,7 @@ public class TemplateWarpClient : MonoBehaviour
                     OnLeaveRoom(data.userId, 0);
                 }
             }
-            else if (notifyType == (int)WarpNotifyTypeCode.NOTIFY_USER_UNSUBSCRIBE_ROOM)
+            else if (notifyType == (int)WarpNotifyTypeCode.USER_UNSUBSCRIBE_ROOM)
             {
                 UIHelper.Log("------------USER_UNSUBSCRIBE_ROOM---------------");
                 if (OnLeaveRoom != null)
@@ -1043,7 +1042,7 @@ public class TemplateWarpClient : MonoBehaviour
                     OnStartMatch(payLoadBytes);
                 }
             }
-            else if (notifyType == (int)WarpNotifyTypeCode.CHIP_CHANGED)
+            else if (notifyType == (int)WarpNotifyTypeCode.CHIP_CHANGE)
             {
                 UIHelper.Log("------------CHIP_CHANGE---------------");
                 if (OnChipChanged != null)
@@ -1529,14 +1528,14 @@ public class TemplateWarpClient : MonoBehaviour
         // Incoming responses count as traffic and push back the next keepalive.
         tcpLastSendTime = Time.time;
         //KEEP ALIVE
-        if (resultCode == (int)WarpResponseResultCode.SESSION_EXPIRED)
+        if (resultCode == (int)WarpResponseResultCode.INVALID_SESSION)
         {
             Debug.Log("Session Expired: INVALID_SESSION from sendKeepAlive");
             onSessionExpired();
         }
 
         // sau khi đã có api token
-        if (requestType == (int)WarpRequestTypeCode.CONNECT)
+        if (requestType == (int)WarpRequestTypeCode.AUTH)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             status = resultCode;
@@ -1566,7 +1565,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onLoginDone(status, data);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.SIGN_OUT)
+        else if (requestType == (int)WarpRequestTypeCode.SIGNOUT)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onSignOutDone != null)
@@ -1598,7 +1597,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetUserInfoDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_HISTORY)
+        else if (requestType == (int)WarpRequestTypeCode.GET_HISTORY_GOLD)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             // GET_HISTORY serves three screens, and only the first non-null callback gets the
@@ -1647,7 +1646,7 @@ public class TemplateWarpClient : MonoBehaviour
                 getHistorySpendBemDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_HISTORY_OTHER)
+        else if (requestType == (int)WarpRequestTypeCode.GET_HISTORY_KOIN)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             // Like GET_HISTORY, only the first non-null of these two callbacks is invoked.
@@ -1689,7 +1688,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onUpdateAvatarDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.UPDATE_SECOND_PASSWORD)
+        else if (requestType == (int)WarpRequestTypeCode.USER_PROFILE_UPDATE_SECOND_PASSWORD)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (updateSecondPassDone != null)
@@ -1709,7 +1708,7 @@ public class TemplateWarpClient : MonoBehaviour
                 tranferSecondGold(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.UNLOCK_SECOND_PASSWORD)
+        else if (requestType == (int)WarpRequestTypeCode.UNLOCK_BY_SECOND_PASSWORD)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (unlockBuyScondePassDone != null)
@@ -1728,7 +1727,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onClaimRewardDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_CONFIGURE)
+        else if (requestType == (int)WarpRequestTypeCode.GET_CONFIG)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             // Nothing fires on failure. On SUCCESS both subscribers get the same payload decoded
@@ -1774,7 +1773,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onJoinLobbyDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.CHANGE_STATE)
+        else if (requestType == (int)WarpRequestTypeCode.UPDATE_STATE)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onChangeStateDone != null)
@@ -1858,7 +1857,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onJoinRoomDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.JOIN_ROOM_TYPE)
+        else if (requestType == (int)WarpRequestTypeCode.JOIN_ROOMTYPE)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onJoinRoomTypeDone != null)
@@ -1903,7 +1902,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetRoomsDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.ON_RECONNECT)
+        else if (requestType == (int)WarpRequestTypeCode.SEND_KEEP_ALIVE)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             // Any ON_RECONNECT response clears both pending counters, whatever the current state.
@@ -2008,7 +2007,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetMessagesDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.CHANGE_PASSWORD)
+        else if (requestType == (int)WarpRequestTypeCode.CHANGE_PASS)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onChangePasswordDone != null)
@@ -2018,7 +2017,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
 
         }
-        else if (requestType == (int)WarpRequestTypeCode.UPDATE_USER_INFO)
+        else if (requestType == (int)WarpRequestTypeCode.UPDATE_INFO)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onUpdateUserInfoDone != null)
@@ -2067,7 +2066,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onDeleteMessagesDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_SYSTEM_MESSAGES)
+        else if (requestType == (int)WarpRequestTypeCode.GET_SYSTEM_MESSAGE)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetSystemMessageDone != null)
@@ -2087,7 +2086,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetSystemMessageDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_KOIN_SMS_CONFIG)
+        else if (requestType == (int)WarpRequestTypeCode.GET_SMS_CONFIG)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetSMSConfig != null)
@@ -2115,7 +2114,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onCardTopupDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_KOIN_EXCHANGE_RATE)
+        else if (requestType == (int)WarpRequestTypeCode.GET_KOIN_EXCHANGE)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetKoinExchangeDone != null)
@@ -2134,7 +2133,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
         }
 
-        else if (requestType == (int)WarpRequestTypeCode.TOP_USER)
+        else if (requestType == (int)WarpRequestTypeCode.TOP_LEVEL_BY_GAME)
         {
             // TOP_USER, TOP_USER_GOLD and TOP_USER_WIN all report through onTopUserDone. The
             // callback cannot tell which list it got.
@@ -2154,7 +2153,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onTopUserDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.CASH_OUT_HISTORY)
+        else if (requestType == (int)WarpRequestTypeCode.CASHOUT_HISTORY)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onCashoutHistoryDone != null)
@@ -2173,7 +2172,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
 
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_STAT)
+        else if (requestType == (int)WarpRequestTypeCode.GET_USER_STAT)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetUserStatDone != null)
@@ -2192,7 +2191,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetUserStatDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.DAILY_BONUS_LIST)
+        else if (requestType == (int)WarpRequestTypeCode.GET_DAILY_MISSION)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetDailyMissionDone != null)
@@ -2228,7 +2227,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetDailyBonusDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.ACHIEVEMENT_REWARD_BY_INDEX)
+        else if (requestType == (int)WarpRequestTypeCode.GET_ACHIEVEMENT_BONUS)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetAchievementBonusDone != null)
@@ -2246,7 +2245,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetAchievementBonusDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_MESSAGE_COUNT)
+        else if (requestType == (int)WarpRequestTypeCode.GET_USER_MESSAGE_COUNT)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onUserMessageCountDone != null)
@@ -2264,7 +2263,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onUserMessageCountDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_USER_DAILY_BONUS)
+        else if (requestType == (int)WarpRequestTypeCode.CURRENT_DAILY_LOGIN)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetCurrentDailyLoginDone != null)
@@ -2283,7 +2282,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetCurrentDailyLoginDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_PROMOTION_CONFIG)
+        else if (requestType == (int)WarpRequestTypeCode.PROMOTION_CONFIGURE)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetPromotionConfigureDone != null)
@@ -2301,7 +2300,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onGetPromotionConfigureDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.SEND_FEEDBACK)
+        else if (requestType == (int)WarpRequestTypeCode.FEEDBACK)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onFeedbackDone != null)
@@ -2320,7 +2319,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onIAPTopupDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.DELETE_FRIENDS)
+        else if (requestType == (int)WarpRequestTypeCode.DELETE_FRIEND)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onDeleteFriendDone != null)
@@ -2330,7 +2329,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
 
         }
-        else if (requestType == (int)WarpRequestTypeCode.TOP_USER_GOLD)
+        else if (requestType == (int)WarpRequestTypeCode.TOP_GOLD)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onTopUserDone != null)
@@ -2349,7 +2348,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
 
         }
-        else if (requestType == (int)WarpRequestTypeCode.CONVERT_GOLD_TO_COIN)
+        else if (requestType == (int)WarpRequestTypeCode.GOLD_TO_KOIN)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onConvertGoldToCoinDone != null)
@@ -2367,7 +2366,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onConvertGoldToCoinDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.CASH_OUT)
+        else if (requestType == (int)WarpRequestTypeCode.CASHOUT)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onCashOutDone != null)
@@ -2385,7 +2384,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onCashOutDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.TOP_USER_WIN)
+        else if (requestType == (int)WarpRequestTypeCode.GET_TOP_ALLLEVEL)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onTopUserDone != null)
@@ -2423,7 +2422,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
 
         }
-        else if (requestType == (int)WarpRequestTypeCode.LIST_GAME)
+        else if (requestType == (int)WarpRequestTypeCode.LIST_GAMES)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onListGameDone != null)
@@ -2441,7 +2440,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onListGameDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.SUB_GAME)
+        else if (requestType == (int)WarpRequestTypeCode.SUBSCRIBE_GAME)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onSubGameDone != null)
@@ -2450,7 +2449,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onSubGameDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.UNSUB_GAME)
+        else if (requestType == (int)WarpRequestTypeCode.UNSUBSCRIBE_GAME)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onUnsubGameDone != null)
@@ -2459,7 +2458,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onUnsubGameDone(status);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.TAIXIU_REQUEST)
+        else if (requestType == (int)WarpRequestTypeCode.TAI_XIU)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onTaiXiuRequestDone != null)
@@ -2508,7 +2507,7 @@ public class TemplateWarpClient : MonoBehaviour
                 onCardProviderConfigDone(status, dataObject);
             }
         }
-        else if (requestType == (int)WarpRequestTypeCode.GET_STREAMER_USERNAME)
+        else if (requestType == (int)WarpRequestTypeCode.GET_STREAMER_BY_GAME)
         {
             StopTimeOut((WarpRequestTypeCode)requestType);
             if (onGetStreamerDone != null)
@@ -2592,7 +2591,7 @@ public class TemplateWarpClient : MonoBehaviour
 
         // A separate if, outside the chain above. Game actions all go through MODIFY_GAME, and the
         // "type" field inside the payload picks the handler.
-        if (requestType == (int)WarpRequestTypeCode.MODIFY_GAME)
+        if (requestType == (int)WarpRequestTypeCode.UPDATE_PEERS)
         {
             if (resultCode == (int)WarpResponseResultCode.SUCCESS)
             {
@@ -2833,7 +2832,7 @@ public class TemplateWarpClient : MonoBehaviour
                 }
             }
             // chan set cuoc
-            else if (resultCode == (int)WarpResponseResultCode.CASINO_ROOM_STARTED)
+            else if (resultCode == (int)WarpResponseResultCode.ROOM_STARTED)
             {
                 StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
                 UIHelper.Log("------------ROOM_STARTED---------------");

@@ -232,11 +232,11 @@ public static class TemplateWarpRequestBuilder
 	}
 
 	/// <summary>
-	/// Sent with no payload and no timeout delegate, so a lost keep-alive produces no log here.
+	/// Sent with the default {"z":""} payload and no timeout delegate, so a lost keep-alive produces no log here.
 	/// </summary>
 	public static void sendKeepAlive()
 	{
-		TemplateWarpClient._wc.Send(WarpRequestTypeCode.SEND_KEEP_ALIVE);
+		TemplateWarpClient._wc.Send(WarpRequestTypeCode.SEND_KEEP_ALIVE, null, null);
 	}
 
 	public static void changeState(changeStateRequest _params)

@@ -115,3 +115,29 @@ public class RootStat {
     public List<Stat> data;
     public int userid;
 }
+
+[Serializable]
+public class UserData {
+    public int id;
+    public string userName;
+    public string password;
+    public string displayName;
+    public string avatar;
+    public string faceBookId;
+    public string mobile;
+    public string passport;
+    public int gender;
+    public long gold;
+    public long koin;
+    public long avaiableAmount;
+    public long buyinGold;
+    public long buyinKoin;
+    public long chipChange;
+    public bool isMod;
+    public int modZoneId;
+    public string modZone;
+    public int streamerId;
+    public string desc;
+    public Properties properties;
+    public Properties oldProperties;
+}

@@ -298,7 +298,7 @@ public class XocdiaGameManager : CasinoGameManager {
                 return;
             }
 
-            Room room = casinoTurn.room;
+            RoomInfo room = casinoTurn.room;
 
             if (room != null) {
                 XocdiaUIController.SetRoomData (room);

@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObjectPooling;
 using DG.Tweening;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using GameCasinoMega;
 
 public class XocdiaUIController : MonoBehaviour {
 	public static readonly string AddChipsTweenId = "AddChipsTweenId";

@@ -1,4 +1,3 @@
-using M_SFS2X_CSharp_API;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,7 +93,7 @@ public class _ChatView_Helper : MonoBehaviour
       BuildWarpHelper.SendChat(content, (System.Action) (() => this.sendchatButton.enabled = true));
   }
 
-  public void FillData(RootChatData chatData, bool updateSizeListView)
+  public void FillData(RootChatData chatData, bool updateSizeListView = true)
   {
     if (string.IsNullOrEmpty(chatData.message))
     {

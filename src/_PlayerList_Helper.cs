@@ -1,4 +1,3 @@
-using Com.Ootii.Messages;
 using Facebook.Unity;
 using System;
 using System.Collections.Generic;

@@ -30,6 +30,9 @@ public enum MINIGAME
     /// Implicitly 222, one past the explicit 221 above.
     /// </summary>
     GET_USER_HISTORY,
+    TAIXIU_NHACAI = 96,
+    LOC_XOAY,
+    BAO_CAO,
 }
 public enum MINIGAMETAIXIU
 {
@@ -80,6 +83,7 @@ public enum SystemMessageType
 [System.Serializable]
 public enum TaiXiuGameState
 {
+    UNKNOW = -3,
     STREAMER_STOP = -2,
     STOP = -1,
     /// <summary>
@@ -173,9 +177,10 @@ public enum WarpNotifyTypeCode
     SET_READY,
     UPDATE_MONEY,
     ROOM_OWNER_CHANGED,
-    /// <summary>
-    /// Codes 10 to 13 are unused here; the members below continue from 14 up to 21.
-    /// </summary>
+    END_MATCH,
+    SUBMIT_TURN,
+    PASS_TURN,
+    SET_TURN,
     ACTIONS_IN_LOBBY = 14,
     SET_UNREADY,
     CHIP_CHANGE,
@@ -184,9 +189,13 @@ public enum WarpNotifyTypeCode
     USER_UNSUBSCRIBE_ROOM,
     CHAT_NOTIFICATION,
     INVITE_TO_PLAY,
+    WHITE_WIN,
     SUBSCRIBER_TO_PLAYER = 23,
     ROOM_INFO_CHANGE,
     GENERAL_MESSAGE_NOTIFICATION,
+    REQUEST_TURN,
+    CANCEL_TURN,
+    RED_ALERT,
     BONUS_INFO = 46,
     NOTIFY_SESSION_EXPIRED,
     NEW_CHAT_NOTIFICATION = 49,
@@ -396,6 +405,12 @@ public enum WarpResponseResultCode
     INVALID_CARD_PROVIDER = 55,
     COULD_NOT_UPDATE_PEER = 60,
     OWNER_NOT_ENOUGH_CHIP,
+    STREAMER_NOT_ONLINE,
+    CASINO_GAME_NO_MORE_BET,
+    CASINO_INVALID_CHIP_MAX_BET,
+    CASINO_OWNER_DISCONNECTED,
+    NOT_USER_CHIP,
+    CASINO_CANNOT_SET_BET_ON_SAME_CAT,
     JOIN_ROOM_NOT_ENOUGH_MONEY = 70,
     TABLE_IS_FULL,
     INVALID_TABLE_PASSWORD = 73,

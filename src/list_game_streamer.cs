@@ -1,9 +1,7 @@
-using IgniteSubmodule.EventDispatcherSystem;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using SimpleJSON;
 using System.Text;
 using UnityEngine.UI;
 using Facebook.Unity;

@@ -8,9 +8,7 @@ using UnityEngine.SceneManagement;
 using System;
 using DG.Tweening;
 using Facebook.Unity;
-using Stores;
 using System.Linq;
-using UnityEngine.Networking;
 
 public class login : MonoBehaviour {
 	public static readonly Queue<Action> ExecuteOnMainThread = new Queue<Action> ();

@@ -1,0 +1,86 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    // The typed commands of the player (and the same calls from tests): screen, type, click, toggle, send, load, wait.
+    public static class Commands
+    {
+        public static string Run(string line)
+        {
+            string[] parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return "";
+            try
+            {
+                switch (parts[0])
+                {
+                    case "screen": return Host.Screen();
+                    case "type":
+                        var input = Component<InputField>(parts[1]);
+                        input.Select();
+                        input.text = parts.Length > 2 ? parts[2] : "";
+                        input.onEndEdit.Invoke(input.text);
+                        return "ok";
+                    case "click":
+                        var button = Component<Button>(parts[1]);
+                        button.onClick.Invoke();
+                        return "ok";
+                    case "toggle":
+                        var toggle = Component<Toggle>(parts[1]);
+                        toggle.isOn = !toggle.isOn;
+                        return "ok";
+                    case "send": return Send(parts[1], parts.Length > 2 ? parts[2] : null);
+                    case "load": SceneManager.LoadScene(parts[1]); Host.Frame(); return "ok";
+                    case "wait": Wait(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return "ok";
+                    default: return "unknown command: " + parts[0];
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+            {
+                return e.Message;
+            }
+        }
+
+        public static void Wait(double seconds)
+        {
+            var clock = Stopwatch.StartNew();
+            do { Host.Frame(); Thread.Sleep(16); } while (clock.Elapsed.TotalSeconds < seconds);
+        }
+
+        static T Component<T>(string name) where T : Component
+        {
+            GameObject go = Host.Find(name);
+            if (go == null) throw new ArgumentException("no active object " + name);
+            T c = go.GetComponent<T>();
+            if (c == null) throw new ArgumentException(name + " has no " + typeof(T).Name);
+            return c;
+        }
+
+        // GameObject.SendMessage as a scene file's handler or an animation event calls it; the typed argument is converted to the method's parameter.
+        static string Send(string name, string call)
+        {
+            if (call == null) return "usage: send NAME METHOD [ARG]";
+            string[] a = call.Split(' ', 2);
+            GameObject go = Host.Find(name);
+            if (go == null) return "no active object " + name;
+            foreach (var c in go.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(x => x.Name == a[0] && x.GetParameters().Length <= 1);
+                if (m == null) continue;
+                var ps = m.GetParameters();
+                object[] args = ps.Length == 0 ? new object[0]
+                    : new[] { Convert.ChangeType(a.Length > 1 ? a[1] : null, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                m.Invoke(c, args);
+                return "ok";
+            }
+            return "no method " + a[0] + " on " + name;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class DataConfig
+{
+    public int min;
+    public double rate;
+}

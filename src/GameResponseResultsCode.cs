@@ -1,0 +1,17 @@
+/// <summary>
+/// Values of BadData.type in failed game-action replies.
+/// </summary>
+public enum GameResponseResultsCode
+{
+    CASINO_CANNOT_SET_BET_AS_ROOM_STARTED = 1,
+    CANNOT_SET_CHICKEN_BET,
+    CANNOT_SUBMIT_TURN,
+    CANNOT_PASS_TURN,
+    CANNOT_START_GAME,
+    PHOM_CANNOT_PICK_CARD,
+    PHOM_NOT_PICK_CARD,
+    PHOM_NOT_GET_CARD,
+    PHOM_ATTACH_CARD_TO_SUITE_FAILED,
+    PHOM_SUBMIT_SUITE_FAILS,
+    CANNOT_SET_BET_AS_BANKER_NOT_ENOUGH_CHIP
+}

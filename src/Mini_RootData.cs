@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class Mini_RootData
+{
+    public int type;
+}

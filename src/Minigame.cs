@@ -1,0 +1,7 @@
+public static class Minigame
+{
+    /// <summary>
+    /// DOTween id shared by minigame tweens so they can be killed together.
+    /// </summary>
+    public const string MinigameTweenId = "Minigame";
+}

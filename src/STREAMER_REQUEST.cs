@@ -1,0 +1,4 @@
+public enum STREAMER_REQUEST
+{
+    CHANGE_URL_VIDEO = 71
+}

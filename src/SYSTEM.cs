@@ -1,0 +1,4 @@
+public enum SYSTEM
+{
+    NOTIFY_NEW_HEADLINE = 60
+}

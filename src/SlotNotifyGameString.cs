@@ -1,0 +1,4 @@
+public enum SlotNotifyGameString
+{
+    SLOT_UPDATE_JACKPOT = 63
+}

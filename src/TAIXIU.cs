@@ -1,0 +1,4 @@
+public enum TAIXIU
+{
+    NOTIFY = 59
+}

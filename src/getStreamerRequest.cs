@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class getStreamerRequest
+{
+    public int zone_id;
+}

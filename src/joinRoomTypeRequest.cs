@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class joinRoomTypeRequest
+{
+    public int streamer_id;
+}

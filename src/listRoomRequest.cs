@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class listRoomRequest
+{
+    public int streamer_id;
+    public int chip_type;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>Settings popup.</summary>
+public class melderia_setting : MonoBehaviour
+{
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class sendStreamLinkTypeRequest
+{
+    public string url;
+    public string type;
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class transferRequest
+{
+    public int amount;
+    public int userId;
+    public string message;
+    public string second_password;
+}

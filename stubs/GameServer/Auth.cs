@@ -1,0 +1,79 @@
+// Stand-in for the game's server: log-in, sign-out, keep-alive and user info.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        void RegisterHandlers()
+        {
+            On(WarpRequestTypeCode.AUTH, Auth);
+            On(WarpRequestTypeCode.SIGNOUT, (s, t, b) => { s.Respond(t, 0); OnDisconnect(s); s.User = null; });
+            On(WarpRequestTypeCode.SEND_KEEP_ALIVE, (s, t, b) => s.Respond(t, 0));
+            On(WarpRequestTypeCode.GET_USER_INFO, UserInfo);
+        }
+
+        void Auth(Session s, byte type, JObject b)
+        {
+            Account acc = null;
+            int result;
+            int loginType = (int?)b["loginType"] ?? 0;
+            if (loginType == GameConstants.LOGIN_USERNAME) acc = State.Find((string)b["username"] ?? "");
+            if (acc == null || acc.password != (string)b["password"]) result = ErrorCode.LOGIN_FAIL;
+            else if (acc.locked) result = ErrorCode.ACCOUNT_LOCK;
+            else if (sessions.Any(o => o != s && o.User == acc)) result = ErrorCode.ALREADY_LOGIN;
+            else result = ErrorCode.SUCCESS;
+            if (result != ErrorCode.SUCCESS) { s.Respond(type, result); return; }
+            s.User = acc;
+            if (s.SessionId == 0) s.SessionId = State.nextSessionId++;
+            var root = new RootUserData
+            {
+                sessionid = s.SessionId, desc = ToUser(acc), isMod = acc.isMod,
+                modZoneId = acc.modZoneId, modZone = acc.isMod ? ZoneName(acc.modZoneId) : null, streamerId = acc.streamerId
+            };
+            FillCurrentRoom(acc, root);
+            s.Respond(type, result, JsonUtility.ToJson(root));
+        }
+
+        void UserInfo(Session s, byte type, JObject b)
+        {
+            int id = (int?)b["userId"] ?? 0;
+            Account acc = id == 0 ? s.User : State.Find(id);
+            if (acc == null) { s.Respond(type, (int)WarpResponseResultCode.BAD_REQUEST); return; }
+            var info = new RootUserInfo { user = ToUser(acc), mobile = acc.mobile, passport = acc.passport.ToString() };
+            FillUserInfo(s.User, acc, info);
+            s.Respond(type, 0, JsonUtility.ToJson(info));
+        }
+
+        public UserData ToUser(Account a)
+        {
+            return new UserData
+            {
+                id = a.id, userName = a.username, displayName = a.displayName, avatar = a.avatar, gold = a.gold, koin = a.koin,
+                isMod = a.isMod, mobile = a.mobile, passport = a.passport.ToString(), gender = a.gender
+            };
+        }
+
+        // A balance changed outside a request: the user's sessions get UPDATE_MONEY.
+        public void PushMoney(Account a, long change, int moneyType, int chipType)
+        {
+            var data = new UpdatedMoneyData { total = (int)(chipType == 0 ? a.koin : a.gold), change = (int)change, type = moneyType, chipType = chipType };
+            foreach (var s in sessions.Where(x => x.User == a)) s.Notify((int)MoneyUpdateType.UPDATE_MONEY, JsonUtility.ToJson(data));
+        }
+
+        // A test's own call: the server tells every logged-in user a general message.
+        public void GeneralMessage(string text)
+        {
+            lock (Lock)
+                foreach (var s in sessions.Where(x => x.User != null))
+                    s.Notify((int)NOTIFICATION.GENERAL_MESSAGE_NOTIFICATION, JsonUtility.ToJson(new GeneralMessage { message = text }));
+        }
+
+        string ZoneName(int zoneId) { return null; }
+        void FillCurrentRoom(Account acc, RootUserData root) { }
+        void FillUserInfo(Account viewer, Account acc, RootUserInfo info) { }
+        void OnDisconnect(Session s) { }
+    }
+}

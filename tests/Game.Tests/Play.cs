@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // Drives the real scenes through the player's commands, against the server stand-in run in-process.
+    public static class Play
+    {
+        static Server server;
+        static readonly Dictionary<FieldInfo, object> statics = new Dictionary<FieldInfo, object>();
+
+        public static Server Server { get { return server; } }
+
+        // A fresh engine and fresh script statics, the server reloaded from its data file, then scene 0.
+        public static void Start(bool withServer = true)
+        {
+            if (server == null) Boot();
+            Host.Reset();
+            foreach (var kv in statics) kv.Key.SetValue(null, kv.Value);
+            server.Stop();
+            server.Reset();
+            if (withServer) server.Start(server.TcpPort, server.HttpPort);
+            Player.Program.Start(Args());
+        }
+
+        static string[] Args()
+        {
+            return new[] { "--server", "127.0.0.1:" + server.TcpPort, "--api", "http://127.0.0.1:" + server.HttpPort + "/api/", "--prefs", System.IO.Path.GetTempFileName() };
+        }
+
+        static void Boot()
+        {
+            server = new Server(System.IO.Path.Combine(AppContext.BaseDirectory, "data.json"));
+            server.Start();
+            Player.Program.Configure(Args());
+            foreach (Type t in typeof(TemplateWarpClient).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                    statics[f] = f.GetValue(null);
+            }
+        }
+
+        public static string Run(string command) { return Player.Commands.Run(command); }
+
+        public static string Screen() { return Host.Screen(); }
+
+        // Runs frames until the screen shows every text, or the time is up; returns the last screen.
+        public static string WaitFor(double seconds, params string[] texts)
+        {
+            var clock = Stopwatch.StartNew();
+            string screen;
+            while (true)
+            {
+                Host.Frame();
+                screen = Host.Screen();
+                if (texts.All(screen.Contains) || clock.Elapsed.TotalSeconds > seconds) return screen;
+                Thread.Sleep(10);
+            }
+        }
+    }
+}
