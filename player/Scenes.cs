@@ -2,9 +2,10 @@ using UnityEngine;
 
 namespace Player
 {
-    // The scene list, in build order: the root scripts the code shows live in each scene and the children it looks up.
-    // No scene files exist; the engine fills every other scene reference the way a scene file would.
-    public static class Scenes
+    // The scene list, in build order: the root scripts the code shows live in each scene and the children it looks up
+    // (one file per scene: Scenes.<scene>.cs). No scene files exist; the engine fills every other scene reference the
+    // way a scene file would.
+    public static partial class Scenes
     {
         public static void Register()
         {
@@ -15,32 +16,70 @@ namespace Player
                 Root<WarpChannel>("WarpChannel");
                 Root<ImageSheet>("ImageSheet");
                 Root<SoundManager>("SoundManager");
+                BuildLogin();
             });
-            Host.RegisterScene("List_game_Portable", () => Root<list_game>("list_game"));
-            Host.RegisterScene("List_game_portable_streamer", () => Root<list_game_streamer>("list_game_streamer"));
-            Host.RegisterScene("Game_Xocdia_V2", () =>
-            {
-                Root<XocdiaGameManager>("XocdiaGameManager");
-                Root<XocdiaUIController>("XocdiaUIController");
-            });
-            Host.RegisterScene("Game_TaiXiu", () =>
-            {
-                Root<TaiXiuGameManager>("TaiXiuGameManager");
-                Root<TaiXiuUIController>("TaiXiuUIController");
-            });
-            Host.RegisterScene("usercp", () => Root<usercp>("usercp"));
+            Host.RegisterScene("List_game_Portable", BuildLobby);
+            Host.RegisterScene("List_game_portable_streamer", BuildStreamerLobby);
+            Host.RegisterScene("Game_Xocdia_V2", BuildXocdia);
+            Host.RegisterScene("Game_TaiXiu", BuildTaiXiu);
+            Host.RegisterScene("usercp", BuildUsercp);
         }
 
-        static T Root<T>(string name) where T : Component
+        static partial void BuildLogin();
+
+        static void BuildLobby()
+        {
+            Root<list_game>("list_game");
+            LobbyChildren();
+        }
+        static partial void LobbyChildren();
+
+        static void BuildStreamerLobby()
+        {
+            Root<list_game_streamer>("list_game_streamer");
+            StreamerLobbyChildren();
+        }
+        static partial void StreamerLobbyChildren();
+
+        static void BuildXocdia()
+        {
+            Root<XocdiaGameManager>("XocdiaGameManager");
+            Root<XocdiaUIController>("XocdiaUIController");
+            XocdiaChildren();
+        }
+        static partial void XocdiaChildren();
+
+        static void BuildTaiXiu()
+        {
+            Root<TaiXiuGameManager>("TaiXiuGameManager");
+            Root<TaiXiuUIController>("TaiXiuUIController");
+            TaiXiuChildren();
+        }
+        static partial void TaiXiuChildren();
+
+        static void BuildUsercp()
+        {
+            Root<usercp>("usercp");
+            UsercpChildren();
+        }
+        static partial void UsercpChildren();
+
+        public static T Root<T>(string name) where T : Component
         {
             return new GameObject(name).AddComponent<T>();
         }
 
-        static GameObject Child(Transform parent, string name)
+        // A child object the code looks up by name or index; fields it is assigned to are then not filled by the engine.
+        public static GameObject Child(Transform parent, string name)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent);
             return go;
+        }
+
+        public static T Child<T>(Transform parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
         }
     }
 }

@@ -13,7 +13,20 @@ namespace GameServer
             On(WarpRequestTypeCode.SIGNOUT, (s, t, b) => { s.Respond(t, 0); OnDisconnect(s); s.User = null; });
             On(WarpRequestTypeCode.SEND_KEEP_ALIVE, (s, t, b) => s.Respond(t, 0));
             On(WarpRequestTypeCode.GET_USER_INFO, UserInfo);
+            LobbyHandlers(); StreamerHandlers(); XocdiaHandlers(); TaiXiuHandlers();
+            WalletHandlers(); MailHandlers(); UserInfoHandlers(); PopupHandlers(); ProfileHandlers();
         }
+
+        // Each area of the game registers its requests in its own file.
+        partial void LobbyHandlers();
+        partial void StreamerHandlers();
+        partial void XocdiaHandlers();
+        partial void TaiXiuHandlers();
+        partial void WalletHandlers();
+        partial void MailHandlers();
+        partial void UserInfoHandlers();
+        partial void PopupHandlers();
+        partial void ProfileHandlers();
 
         void Auth(Session s, byte type, JObject b)
         {

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
-    public class Account
+    public partial class Account
     {
         public int id;
         public string username, password, displayName, avatar = "0", mobile = "", email = "", address = "", device;
@@ -17,7 +17,7 @@ namespace GameServer
         public int currentRoomId;
     }
 
-    public class World
+    public partial class World
     {
         public List<Account> accounts = new List<Account>();
         public JObject version;          // the data object of /api/version_cfg
@@ -34,8 +34,24 @@ namespace GameServer
             return w;
         }
 
+        // The server's record of balance changes (matches, transfers, cash-outs...) that the history screens page through.
+        public List<Record> records = new List<Record>();
+
+        public void Record(Account a, string reasonCode, long change, int chipType, string desc)
+        {
+            records.Add(new Record { userId = a.id, reasonCode = reasonCode, change = change, chipType = chipType, balance = chipType == 0 ? a.koin : a.gold, desc = desc, time = System.DateTime.Now });
+        }
+
         public Account Find(string username) { return accounts.FirstOrDefault(a => a.username == username); }
         public Account Find(int id) { return accounts.FirstOrDefault(a => a.id == id); }
+    }
+
+    public class Record
+    {
+        public int userId, chipType;
+        public string reasonCode, desc;
+        public long change, balance;
+        public System.DateTime time;
     }
 
     public partial class Server

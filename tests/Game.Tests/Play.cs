@@ -49,6 +49,16 @@ namespace Game.Tests
             }
         }
 
+        // Logs in through the login form and waits for the scene the server's answer leads to.
+        public static string Login(string username, string password, string scene = "List_game_Portable")
+        {
+            WaitFor(10, "textLoginUsername");
+            Run("type textLoginUsername " + username);
+            Run("type textLoginPassword " + password);
+            Run("click btn_login");
+            return WaitFor(15, "[scene " + scene + "]");
+        }
+
         public static string Run(string command) { return Player.Commands.Run(command); }
 
         public static string Screen() { return Host.Screen(); }
