@@ -93,7 +93,7 @@ namespace GameServer
         void On(WarpRequestTypeCode code, Action<Session, byte, JObject> handler) { handlers[(int)code] = handler; }
     }
 
-    public class Session
+    public partial class Session
     {
         readonly Server server;
         readonly TcpClient client;
