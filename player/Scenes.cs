@@ -29,31 +29,40 @@ namespace Player
 
         static void BuildLobby()
         {
-            Root<list_game>("list_game");
+            var root = Root<list_game>("list_game").gameObject;
             LobbyChildren();
+            Popups1(root);
+            Popups2(root);
         }
         static partial void LobbyChildren();
+        // The popups the lobbies (and tables) open: part 1 (top-up, mailbox, user info, histories), part 2 (the rest).
+        static partial void Popups1(GameObject root);
+        static partial void Popups2(GameObject root);
 
         static void BuildStreamerLobby()
         {
-            Root<list_game_streamer>("list_game_streamer");
+            var root = Root<list_game_streamer>("list_game_streamer").gameObject;
             StreamerLobbyChildren();
+            Popups1(root);
+            Popups2(root);
         }
         static partial void StreamerLobbyChildren();
 
         static void BuildXocdia()
         {
             Root<XocdiaGameManager>("XocdiaGameManager");
-            Root<XocdiaUIController>("XocdiaUIController");
+            var ui = Root<XocdiaUIController>("XocdiaUIController").gameObject;
             XocdiaChildren();
+            Popups1(ui);
         }
         static partial void XocdiaChildren();
 
         static void BuildTaiXiu()
         {
             Root<TaiXiuGameManager>("TaiXiuGameManager");
-            Root<TaiXiuUIController>("TaiXiuUIController");
+            var ui = Root<TaiXiuUIController>("TaiXiuUIController").gameObject;
             TaiXiuChildren();
+            Popups1(ui);
         }
         static partial void TaiXiuChildren();
 

@@ -92,6 +92,10 @@ namespace GameServer
             foreach (var s in sessions.Where(x => x.User == a)) s.Notify(code, json);
         }
 
+        // The live round of a streamer reached its result (called by the round control); the tables settle their bets.
+        partial void OnRoundResult(Streamer st);
+        public void RoundResult(Streamer st) { OnRoundResult(st); }
+
         // The room as the client's RoomInfo: the streamer's live round seen from this table.
         public RoomInfo ToRoomInfo(Table t)
         {
