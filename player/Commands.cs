@@ -26,9 +26,11 @@ namespace Player
                         input.Select();
                         input.text = parts.Length > 2 ? parts[2] : "";
                         input.onEndEdit.Invoke(input.text);
+                        Input.heldFrames = 1;
                         return "ok";
                     case "click":
-                        var button = Component<Button>(parts[1]);
+                        // Popup buttons are named after their label, which may hold spaces ("Đồng ý").
+                        var button = Component<Button>(string.Join(" ", parts.Skip(1)));
                         button.onClick.Invoke();
                         return "ok";
                     case "toggle":
@@ -55,7 +57,12 @@ namespace Player
 
         static T Component<T>(string name) where T : Component
         {
-            GameObject go = Host.Find(name);
+            // "PARENT/NAME#N": the N-th active child of that name (cloned rows share one name).
+            int hash = name.LastIndexOf('#'), slash = name.LastIndexOf('/');
+            GameObject go = hash > slash && slash > 0 && int.TryParse(name.Substring(hash + 1), out int n)
+                ? Host.Find(name.Substring(0, slash))?.transform.Cast<Transform>().Select(t => t.gameObject)
+                    .Where(g => g.activeInHierarchy && g.name == name.Substring(slash + 1, hash - slash - 1)).ElementAtOrDefault(n - 1)
+                : Host.Find(name);
             if (go == null) throw new ArgumentException("no active object " + name);
             T c = go.GetComponent<T>();
             if (c == null) throw new ArgumentException(name + " has no " + typeof(T).Name);

@@ -12,6 +12,7 @@ namespace Player
     {
         public static void Configure(string[] args)
         {
+            string geo = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 string value = args[i + 1];
@@ -23,10 +24,13 @@ namespace Player
                         WarpConfig.warp_port = int.Parse(value.Substring(colon + 1));
                         break;
                     case "--api": WarpConfig.httpRequest = value; break;
+                    case "--geo": geo = value; break;
                     case "--prefs": Host.PrefsPath = value; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
+            // The geo lookup defaults to /geo on the API's host.
+            WarpConfig.geo_url = geo ?? new Uri(new Uri(WarpConfig.httpRequest), "/geo").ToString();
         }
 
         public static void Start(string[] args)

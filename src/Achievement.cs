@@ -17,4 +17,8 @@ public class Reward {
 
 [Serializable]
 public class Achievement {
+    public int id, actual, target, gold, koin;
+    public string name;
+    /// <summary>0 in progress, 1 reached (the bonus can be claimed), 2 claimed.</summary>
+    public int status;
 }

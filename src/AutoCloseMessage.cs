@@ -5,11 +5,12 @@ using System.Collections;
 public class AutoCloseMessage : MonoBehaviour {
 
     public Text message;
+    private Image image;
 
     IEnumerator AutoHide(int delay)
     {
         yield return new WaitForSeconds(delay);
-        GetComponentInChildren<Image>().gameObject.SetActive(false);
+        image.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -18,7 +19,9 @@ public class AutoCloseMessage : MonoBehaviour {
     public void SetText(string str,int delay = 2)
     {
         message.text = str;
-        GetComponentInChildren<Image>().gameObject.SetActive(true);
+        // Looked up once: once hidden, the image is no longer found among the active children.
+        if (image == null) image = GetComponentInChildren<Image>();
+        image.gameObject.SetActive(true);
         StartCoroutine(AutoHide(delay));
     }
 }

@@ -74,13 +74,16 @@ public class listAchievementName
 }
 
 /// <summary>
-/// -1 means waiting for a new round, and 0 to 6 are the phases within a round.
+/// -4/-3 the stream reopened/closed, -2 the session stopped, -1 waiting for a new round, and 0 to 6 the phases of a round.
 /// </summary>
 public class StateName
 {
     //Used in enum-like properties of lobby id
     static public Dictionary<int, string> stateDictionary = new Dictionary<int, string>
     {
+        {-4,"Mở lại stream"},
+        {-3,"Đóng stream"},
+        {-2,"Dừng phiên"},
         {-1,"Chờ ván mới"}, //Lắc bát/ xóc đĩa 
         {0,"Xóc đĩa"}, //Lắc bát/ xóc đĩa 
         {1,"Đặt cược"}, //Nếu cược hỗ trợ thì sẽ bắt đầu đặt cược lên 

@@ -44,7 +44,7 @@ public class Global
     public DaysLogin days_login;
     public int currentSystemMessage;
     public List<SystemMessage> systemHeadline;
-    public List<SystemMessage> piorityHeadline;
+    public List<SystemMessage> piorityHeadline = new List<SystemMessage>();
 
 
     public Texture2D textureCapcha;

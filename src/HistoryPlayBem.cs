@@ -92,11 +92,11 @@ public class HistoryPlayBem : MonoBehaviour {
                 GameObject go = Instantiate(itemPrefab);
                 Text[] txts = go.GetComponentsInChildren<Text>();
                 // JSON escapes slashes, so "a\/b" becomes "a/b".
-                txts[0].text = item["datetime"].ToString().Replace("\\/", "/");
-                txts[1].text = item["reason"].ToString();
+                txts[0].text = item["datetime"].ToString().Trim('"').Replace("\\/", "/");
+                txts[1].text = item["reason"].ToString().Trim('"');
                 txts[2].text = Ultility.FormatNumber(long.Parse(item["goldChange"].ToString()));
                 txts[3].text = Ultility.FormatNumber(long.Parse(item["gold"].ToString()));
-                txts[4].text = item["reason"].ToString();
+                txts[4].text = item["reason"].ToString().Trim('"');
                 // SetParent keeps the world transform, so scale and position are reset to fit the
                 // grid.
                 go.transform.SetParent(gridView);

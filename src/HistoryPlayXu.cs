@@ -105,11 +105,11 @@ public class HistoryPlayXu : MonoBehaviour
                 GameObject go = Instantiate(itemPrefab);
                 // The prefab needs at least five Text children, filled in hierarchy order.
                 Text[] txts = go.GetComponentsInChildren<Text>();
-                txts[0].text = item["datetime"].ToString().Replace("\\/", "/");
-                txts[1].text = item["reason"].ToString();
+                txts[0].text = item["datetime"].ToString().Trim('"').Replace("\\/", "/");
+                txts[1].text = item["reason"].ToString().Trim('"');
                 txts[2].text = Ultility.FormatNumber(long.Parse(item["koinChange"].ToString()));
                 txts[3].text = Ultility.FormatNumber(long.Parse(item["koin"].ToString()));
-                txts[4].text = item["reason"].ToString();
+                txts[4].text = item["reason"].ToString().Trim('"');
                 // SetParent keeps the world transform, so scale and position are reset for the
                 // grid.
                 go.transform.SetParent(gridView);

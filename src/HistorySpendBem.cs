@@ -122,11 +122,11 @@ public class HistorySpendBem : MonoBehaviour
                 GameObject go = Instantiate(itemPrefab);
                 // Needs five Text children in the prefab, filled in hierarchy order.
                 Text[] txts = go.GetComponentsInChildren<Text>();
-                txts[0].text = item["datetime"].ToString().Replace("\\/", "/");
-                txts[1].text = item["reason"].ToString();
+                txts[0].text = item["datetime"].ToString().Trim('"').Replace("\\/", "/");
+                txts[1].text = item["reason"].ToString().Trim('"');
                 txts[2].text = Ultility.FormatNumber(long.Parse(item["goldChange"].ToString()));
                 txts[3].text = Ultility.FormatNumber(long.Parse(item["gold"].ToString()));
-                txts[4].text = item["reason"].ToString(); 
+                txts[4].text = item["reason"].ToString().Trim('"'); 
                 // SetParent keeps world transform, so scale and position are reset.
                 go.transform.SetParent(gridView);
                 go.transform.localScale = Vector3.one;

@@ -87,6 +87,7 @@ public class MessageDialog : MonoBehaviour {
     }
 
     private void onGetMessagesDone(int resultCode, RootMessage rootMessages) {
+        if (resultCode != 0) return;
         allMessages = rootMessages.messages;
         // Delete-all shows only when there are messages, and receive-all only when at least one
         // message has type 1.
@@ -173,8 +174,8 @@ public class MessageDialog : MonoBehaviour {
     }
 
     private void onReadMessageDone(int resultCode, RootMessage rootMessage) {
-        Message msg = rootMessage.message;
         if (resultCode == 0) {
+            Message msg = rootMessage.message;
             detailMessDialog.SetActive(true);
             titleMessage.text = "Tiêu đề: " + msg.title;
             contentMessage.text = "Nội dung: " + msg.content;

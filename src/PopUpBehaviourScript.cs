@@ -2,14 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A popup with a tab bar: tabs[i] is a tab button, pages[i] its page. Picking a tab shows its page
-/// and tells the popup_topup on the same object through tabHandle(int).
+/// A popup with a tab bar: tabs[i] is a tab button, pages[i] its page. The pages of the shown tab
+/// buttons stay active (lists fill while another tab is picked); picking a tab marks its button and
+/// tells the popup_topup on the same object through tabHandle(int).
 /// </summary>
 public class PopUpBehaviourScript : MonoBehaviour
 {
     public Button[] tabs;
     public GameObject[] pages;
     public GridLayoutGroup tabBar;
+    public Button btnClose;
 
     void Awake()
     {
@@ -18,6 +20,7 @@ public class PopUpBehaviourScript : MonoBehaviour
             int index = i;
             tabs[i].onClick.AddListener(() => SelectTab(index));
         }
+        btnClose.onClick.AddListener(() => gameObject.SetActive(false));
     }
 
     void SelectTab(int index)
@@ -27,11 +30,14 @@ public class PopUpBehaviourScript : MonoBehaviour
         if (owner != null) owner.tabHandle(index);
     }
 
-    /// <summary>Shows the page of tab index and hides the others.</summary>
+    /// <summary>Marks tab index as picked; a page shows while its tab button does.</summary>
     public void CheckTabsIsOff(int index)
     {
         for (int i = 0; i < pages.Length; i++)
-            pages[i].SetActive(i == index);
+        {
+            pages[i].SetActive(tabs[i].gameObject.activeSelf);
+            tabs[i].image.sprite = ImageSheet.instance.buttonDics[i == index ? "bg_on" : "bg_off"];
+        }
     }
 
     /// <summary>Sizes the tab buttons so that count of them fill the tab bar.</summary>

@@ -9,7 +9,8 @@ namespace Engine
 {
     /// <summary>
     /// Non-blocking TCP client for WarpChannel. Connect runs as a coroutine; a background thread
-    /// receives into a locked buffer that Recv empties. A lost link clears isConnected and sets error.
+    /// receives into a locked buffer that Recv empties. A failed connect sets error; a lost link only
+    /// clears isConnected, which WarpChannel answers with recovery.
     /// </summary>
     public class TCPSocket
     {
@@ -79,28 +80,20 @@ namespace Engine
                     int n = stream.Read(buffer, 0, buffer.Length);
                     if (n <= 0)
                     {
-                        Fail("Connection closed by the server");
+                        Lost();
                         return;
                     }
                     lock (locker)
                         received.Write(buffer, 0, n);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                Fail(e.Message);
+                Lost();
             }
         }
 
-        void Fail(string message)
-        {
-            lock (locker)
-            {
-                if (closed) return;
-                lastError = message;
-                connected = false;
-            }
-        }
+        void Lost() { connected = false; }
 
         /// <summary>
         /// All bytes received since the last call, or null when none came.
@@ -122,9 +115,9 @@ namespace Engine
             {
                 stream.Write(buffer, 0, buffer.Length);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                Fail(e.Message);
+                Lost();
                 throw;
             }
         }

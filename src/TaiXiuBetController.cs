@@ -25,6 +25,12 @@ public class TaiXiuBetController : MonoBehaviour
 
     private int potId;
 
+    // The form opens on the quick amounts (TaiXiuUIController.BetClick), so the mode flag starts there too.
+    void OnEnable()
+    {
+        isValueGroup = true;
+    }
+
     void Start()
     {
         DestroyValue();

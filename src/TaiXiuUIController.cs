@@ -339,6 +339,7 @@ public class TaiXiuUIController : MonoBehaviour
                         break;
                     case TaiXiuGameState.END:
                         TaiXiuUIController.Instance.stateMessage.SetText("Kết quả!");
+                        if (roomData.vi != null && roomData.vi.faces != null) SetVis(roomData.vi);
                         Open();
                         break;
                     case TaiXiuGameState.CALCULATE:
@@ -978,7 +979,7 @@ public class TaiXiuUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only decreases are animated, and only for pots 1 to 6. The amount is the old bet minus the
+    /// Only decreases are animated, for each of the nine pots. The amount is the old bet minus the
     /// new one, and each pot is handled on its own.
     /// </summary>
     private void ClearBetUser(Transform playerTransform, UserData data)
@@ -1006,6 +1007,18 @@ public class TaiXiuUIController : MonoBehaviour
         if (data.oldProperties.pot_bet_6 > data.properties.pot_bet_6)
         {
             ClearBetByPot(playerTransform, 6, data.oldProperties.pot_bet_6 - data.properties.pot_bet_6);
+        }
+        if (data.oldProperties.pot_bet_7 > data.properties.pot_bet_7)
+        {
+            ClearBetByPot(playerTransform, 7, data.oldProperties.pot_bet_7 - data.properties.pot_bet_7);
+        }
+        if (data.oldProperties.pot_bet_8 > data.properties.pot_bet_8)
+        {
+            ClearBetByPot(playerTransform, 8, data.oldProperties.pot_bet_8 - data.properties.pot_bet_8);
+        }
+        if (data.oldProperties.pot_bet_9 > data.properties.pot_bet_9)
+        {
+            ClearBetByPot(playerTransform, 9, data.oldProperties.pot_bet_9 - data.properties.pot_bet_9);
         }
     }
 
@@ -1381,7 +1394,7 @@ public class TaiXiuUIController : MonoBehaviour
                 {
                     other.Data = user;
                     other.SetData(user);
-                    other.SetCoin(user.gold);
+                    other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? user.koin : user.gold);
                     other.SetChipType(Global._G.currentRoom.room.chipType);
                     other.SetReady(true);
                     other.SetTurn(false, 0f);
@@ -1559,10 +1572,9 @@ public class TaiXiuUIController : MonoBehaviour
             if (userId == currentUser.Data.id)
             {
                 ReturnBetToUser(currentUser.transform, potId, value);
-                // The user's bet on this door is overwritten with the amount carried in the
-                // notice.
-                doors[potId - 1].SetCurrentUserBet(value);
-                changeValue = doors[potId - 1].GetUserBetAmount() - value;
+                // The notice carries the amount returned: it comes off the user's bet on this door.
+                changeValue = value;
+                doors[potId - 1].SetCurrentUserBet(doors[potId - 1].GetUserBetAmount() - value);
             }
             else
             {

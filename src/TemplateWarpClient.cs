@@ -467,9 +467,9 @@ public class TemplateWarpClient : MonoBehaviour
     }
     void OnApplicationQuit()
     {
-        WarpChannel.Channel.socket_close();
         UIHelper.Log("Application ending after " + Time.time + " seconds", true);
         TemplateWarpRequestBuilder.signOut();
+        WarpChannel.Channel.socket_close();
     }
     public void initialize(string _api, string _secret, string _host)
     {
@@ -492,6 +492,7 @@ public class TemplateWarpClient : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             UnityEngine.Debug.Log("Error " + www.error);
+            status = 100;
         }
         else
         {
@@ -710,7 +711,7 @@ public class TemplateWarpClient : MonoBehaviour
     public IEnumerator checkLocation()
     {
 
-        var url = "http://ipinfo.io/geo";
+        var url = WarpConfig.geo_url;
         WWW www = new WWW(url);
 
 
@@ -812,10 +813,10 @@ public class TemplateWarpClient : MonoBehaviour
     int readedCount;
     BinaryReader reader;
     /// <summary>
-    /// Parses one frame from the front of the buffered bytes. A response header is 9 bytes: call
-    /// type, request type, result code, reserved, payload type, and a 4-byte length. A notification
-    /// header is 8 bytes because it has no result code. Call type 1 is a response, 2 is a
-    /// notification. Any other value throws away everything buffered.
+    /// Parses the frames at the front of the buffered bytes, each next one in a nested call. A
+    /// response header is 9 bytes: call type, request type, result code, reserved, payload type,
+    /// and a 4-byte length. A notification header is 8 bytes because it has no result code. Call
+    /// type 1 is a response, 2 is a notification. Any other value throws away everything buffered.
     /// </summary>
     IEnumerator ResponseData(BinaryReader reader)
     {
@@ -845,7 +846,7 @@ public class TemplateWarpClient : MonoBehaviour
                 readedCount += length + 9;
                 if (fileLength - readedCount > 9)
                 {
-                    ResponseData(reader);
+                    StartCoroutine(ResponseData(reader));
                 }
             }
         }
@@ -867,7 +868,7 @@ public class TemplateWarpClient : MonoBehaviour
                 readedCount += length + 8;
                 if (fileLength - readedCount > 8)
                 {
-                    ResponseData(reader);
+                    StartCoroutine(ResponseData(reader));
                 }
             }
         }

@@ -172,8 +172,8 @@ public class WarpChannel : MonoBehaviour
             {
                 Debug.Log("++++++++++++++++++++ DISCONNECT FROM IN GAME ++++++++++++++++++++++++++");
                 Debug.Log("set status to RECOVERING");
-                TemplateWarpClient._wc.connectionState = WARPConnectionState.RECOVERING;
                 socket_close();
+                TemplateWarpClient._wc.connectionState = WARPConnectionState.RECOVERING;
                 isConnected = false;
             }
         }

@@ -22,6 +22,8 @@ public class WarpConfig
     //LookUp adress
     static public string lookup_host = "valdefen.example";
     static public int lookup_port = prod_port;
+    //Geo lookup adress (country of the client)
+    static public string geo_url = "http://ipinfo.io/geo";
     
     static public string WarpClient=null;
     static public string httpRequest = httpRequestServer;

@@ -14,6 +14,15 @@ using System.Linq;
 /// logic here.
 /// </summary>
 public class XocdiaGameManager : CasinoGameManager {
+    // Dealing (ShouldPlay, cash-out) checks the create-table rules, which only the create-table popup fetched.
+    public override void Start(){
+        base.Start();
+        if (Global._G.currConfig == null) {
+            TemplateWarpClient._wc.onGetConfigCreateTable = (status, data) => { if (status == 0) Global._G.currConfig = data.data; };
+            TemplateWarpRequestBuilder.getConfig(new configRequest { type = 4 });
+        }
+    }
+
     public override void _wc_OnNotifyJoinRoom (Room data){
         base._wc_OnNotifyJoinRoom (data);
         XocdiaUIController.Instance.OnNotifyJoinRoom (data);
@@ -39,6 +48,8 @@ public class XocdiaGameManager : CasinoGameManager {
         TemplateWarpClient._wc.OnEatPotDone += _wc_OnEatPotDone;
         TemplateWarpClient._wc.OnNotifyUserEatPot += _wc_OnNotifyUserEatPot;
         TemplateWarpClient._wc.OnInvalidChipMaxBet += _wc_OnInvalidChipMaxBet;
+        // The seat popup shows the requested player once the server answers.
+        TemplateWarpClient._wc.onGetUserInfoDone = (status, data) => { if (status == 0) XocdiaUIController.SetUserInfo(data); };
     }
     public override void RemoveListener(){
         base.RemoveListener();
@@ -56,6 +67,7 @@ public class XocdiaGameManager : CasinoGameManager {
         TemplateWarpClient._wc.OnEatPotDone -= _wc_OnEatPotDone;
         TemplateWarpClient._wc.OnNotifyUserEatPot -= _wc_OnNotifyUserEatPot;
         TemplateWarpClient._wc.OnInvalidChipMaxBet -= _wc_OnInvalidChipMaxBet;
+        TemplateWarpClient._wc.onGetUserInfoDone = null;
     }
 
     //===================> Notify

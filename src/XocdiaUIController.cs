@@ -578,6 +578,8 @@ public class XocdiaUIController : MonoBehaviour {
 	}
 
 	void InitRoomInfo() {
+		// Back into a table at log-in the room comes without its users.
+		if (Global._G.currentRoom.users == null) Global._G.currentRoom.users = new List<UserData>();
 		SetUsers(Global._G.currentRoom.users);
 
 	}
@@ -1761,8 +1763,8 @@ public void showDonateStreamer()
 				
 				if (userId == currentUser.Data.id) {
 					ReturnBetToUser(currentUser.transform, pot, amount);
-					doors[pot - 1].SetCurrentUserBet(amount);
-					ownBetAmount = doors[pot - 1].GetUserBetAmount() - amount;
+					ownBetAmount = amount;
+					doors[pot - 1].SetCurrentUserBet(doors[pot - 1].GetUserBetAmount() - amount);
 				} else {
 					int temp = 0;
 					foreach (_PlayerScript p in listUserToShow) {

@@ -110,7 +110,7 @@ public class changepass : MonoBehaviour
         }
         else if (textNewPass.text != textRePass.text)
         {
-            UIHelper.ShowPopup("Thông Báo ", "Bạn cần nhập đầy đủ thông tin");
+            UIHelper.ShowPopup("Thông Báo ", "Mật khẩu nhập lại không khớp");
         }
         else
         {

@@ -3,4 +3,5 @@ using System;
 [Serializable]
 public class feedbackRequest
 {
+    public string content;
 }

@@ -3,4 +3,5 @@ using System;
 [Serializable]
 public class giftCodeRequest
 {
+    public string code;
 }

@@ -3,4 +3,5 @@ using System;
 [Serializable]
 public class idRequest
 {
+    public int id;
 }

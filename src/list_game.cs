@@ -725,9 +725,9 @@ public class list_game : MonoBehaviour
                 int roomId = Int32.Parse(room["id"].ToString());
                 tempBtn.onClick.AddListener(() =>
                 {
-                    // The join uses the global currChipType, not this room's chipType. hasPassword
-                    // is read again from the captured room when clicked.
-                    OnRoomTouch(roomId, Global._G.currChipType, bool.Parse(room["hasPassword"].ToString()));
+                    // The join uses this room's chipType. hasPassword is read again from the captured
+                    // room when clicked.
+                    OnRoomTouch(roomId, roomType, bool.Parse(room["hasPassword"].ToString()));
                 });
 
                 // Rooms with chipType 0 go to the chip list and all others to the gold list,
@@ -1176,7 +1176,7 @@ public class list_game : MonoBehaviour
     {
         // The badge shows only when there is at least one message.
         messageCount.SetActive(data.countMsg > 0 ? true : false);
-        messageCount.GetComponentInChildren<Text>().text = data.countMsg.ToString();
+        if (data.countMsg > 0) messageCount.GetComponentInChildren<Text>().text = data.countMsg.ToString();
     }
 
     void onActionsInLobbyDone(SlotJacpot data)
@@ -1370,7 +1370,8 @@ public class list_game : MonoBehaviour
     {
         joinRoomRequest request = new joinRoomRequest();
         request.streamer_id = Global._G.currStreamer.id;
-        request.type = Global._G.currChipType;
+        // The chip type of the tab shown (OnBetTouch shows the gold group for 1, the chip group for 0).
+        request.type = goldBetGroup.activeSelf ? 1 : 0;
         TemplateWarpRequestBuilder.joinRoom(request);
     }
 

@@ -552,14 +552,6 @@ public class list_game_streamer : MonoBehaviour
             }
         );
 
-        btnChip.onClick.AddListener
-        (
-            () =>
-            {
-                OnTopUp();
-            }
-        );
-
         btnInsertLinkStream.onClick.AddListener
            (
                () =>
@@ -1190,6 +1182,12 @@ public class list_game_streamer : MonoBehaviour
         TemplateWarpClient._wc.onUserMessageCountDone = null;
         TemplateWarpClient._wc.onActionsInLobbyDone = null;
         TemplateWarpClient._wc.onNewHeadLine = null;
+        TemplateWarpClient._wc.onJoinRoomDone = null;
+        TemplateWarpClient._wc.onJoinRoomTypeDone = null;
+        TemplateWarpClient._wc.onChangeStateDone = null;
+        TemplateWarpClient._wc.onListRoomDone = null;
+        TemplateWarpClient._wc.onGetStreamerDone = null;
+        TemplateWarpClient._wc.onLoadStreamController = null;
 
         TemplateWarpClient._wc.OnWorldChat -= _wc_OnWorldChat;
     }
@@ -2060,14 +2058,14 @@ public class list_game_streamer : MonoBehaviour
     void onUserMessageCountDone(int resultCode, UserMessageCount data)
     {
         // Each badge is shown only for a positive count, while its text is always updated.
-        achiCount.SetActive(data.countAchi > 0 ? true : false);
         achiCount.GetComponentInChildren<Text>().text = data.countAchi.ToString();
-        dailyCount.SetActive(data.countTask > 0 ? true : false);
+        achiCount.SetActive(data.countAchi > 0 ? true : false);
         dailyCount.GetComponentInChildren<Text>().text = data.countTask.ToString();
-        consCount.SetActive(data.countCons > 0 ? true : false);
+        dailyCount.SetActive(data.countTask > 0 ? true : false);
         consCount.GetComponentInChildren<Text>().text = data.countCons.ToString();
-        messageCount.SetActive(data.countMsg > 0 ? true : false);
+        consCount.SetActive(data.countCons > 0 ? true : false);
         messageCount.GetComponentInChildren<Text>().text = data.countMsg.ToString();
+        messageCount.SetActive(data.countMsg > 0 ? true : false);
     }
 
     void onActionsInLobbyDone(SlotJacpot data)
@@ -2136,8 +2134,8 @@ public class list_game_streamer : MonoBehaviour
 
 
     /// <summary>
-    /// Each branch steps groupDisplay down and calls OnBack again. From 2 the chain passes through
-    /// 1 and 0.5 to 0 and ends at the sign-out prompt.
+    /// Each press steps back one level: tables (2) to the host list (1), a lobby (1 or 0.5) to the
+    /// lobby list (0), and the lobby list to the sign-out prompt.
     /// </summary>
     void OnBack()
     {
@@ -2173,7 +2171,6 @@ public class list_game_streamer : MonoBehaviour
             InitZone();
             streamControllerView.SetActive(false);
             updateLinkStream.SetActive(false);
-            OnBack();
         }
         else if (groupDisplay == 1)
         {
@@ -2185,7 +2182,6 @@ public class list_game_streamer : MonoBehaviour
             InitZone();
             streamControllerView.SetActive(false);
             updateLinkStream.SetActive(false);
-            OnBack();
         }
         else if (groupDisplay == 2)
         {
@@ -2196,7 +2192,6 @@ public class list_game_streamer : MonoBehaviour
             groupDisplay = 1;
             streamControllerView.SetActive(false);
             updateLinkStream.SetActive(false);
-            OnBack();
         }
     }
 
@@ -2277,6 +2272,7 @@ public class list_game_streamer : MonoBehaviour
     /// </summary>
     void OnBetTouch(int _group)
     {
+        Global._G.currChipType = _group;
         var message = new listRoomRequest();
         message.streamer_id = Global._G.currStreamer.id;
         message.chip_type = _group;

@@ -214,7 +214,7 @@ public class login : MonoBehaviour {
 						} else if (latest_version > currentVersion) {
 							//No force update
 							string title = "CẬP NHẬT";
-							string content = "Đã có phiên bản mới của" + Global._G.gameName + "!";
+							string content = "Đã có phiên bản mới của " + Global._G.gameName + "!";
 							string textNo = "Đồng ý";
 							string textYes = "Hủy";
 
@@ -616,7 +616,7 @@ public class login : MonoBehaviour {
 			// Update phiên bản mới nhất thì hiện lên pop up và điều kiện update là bạn phải cập nhật phiên bản mới nhất để có thể tiếp tục sử dụng
 		
 			string title = "CẬP NHẬT";
-			string content = "Đã có phiên bản mới của" + Global._G.gameName + ", bạn cần phải cập nhật phiên bản mới nhất để có thể tiếp tục chơi!";
+			string content = "Đã có phiên bản mới của " + Global._G.gameName + ", bạn cần phải cập nhật phiên bản mới nhất để có thể tiếp tục chơi!";
 			string textNo = "Từ chối";
 			string textYes = "Đồng ý";
 

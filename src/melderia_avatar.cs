@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>An avatar cell: shows the avatar sprite of a key ("1", "f1".., "m1"..).</summary>
+/// <summary>An avatar cell: shows the avatar sprite of a key ("1", "f1".., "m1"..); the cell is named after its key.</summary>
 public class melderia_avatar : MonoBehaviour
 {
     public Image avatar;
@@ -9,5 +9,6 @@ public class melderia_avatar : MonoBehaviour
     public void ChangeImage(string key)
     {
         avatar.sprite = ImageSheet.instance.avaDics[key];
+        gameObject.name = "ava_" + key;
     }
 }

@@ -210,7 +210,8 @@ public class popup_topup : MonoBehaviour
 			}
 		});
 		// Handlers are assigned, not added, so registering replaces any earlier screen's callbacks
-		// on the shared client. This must run before the first request so its reply is caught.
+		// on the shared client (user-info replies not for tfID are passed on to the replaced one).
+		// This must run before the first request so its reply is caught.
 		addListener();
 		initCard();
 		btnTopup.onClick.AddListener(delegate
@@ -313,8 +314,15 @@ public class popup_topup : MonoBehaviour
 				onGetConfigDone(status, data);
 			});
 		};
+		Action<int, RootUserInfo> replaced = TemplateWarpClient._wc.onGetUserInfoDone;
 		TemplateWarpClient._wc.onGetUserInfoDone = delegate(int status, RootUserInfo data)
 		{
+			// A reply that is not the lookup of the ID in tfID goes to the screen whose handler this replaced.
+			if (data == null ? tfID.text.Trim().Length == 0 : data.user.id.ToString() != tfID.text.Trim())
+			{
+				if (replaced != null) replaced(status, data);
+				return;
+			}
 			ExecuteOnMainThread.Enqueue(delegate
 			{
 				onGetUserInfoDone(status, data);
@@ -380,9 +388,9 @@ public class popup_topup : MonoBehaviour
 
 	private void onGetKoinExchangeDone(int resultCode, RootTopup data)
 	{
-		List<ValueTopup> value = data.value;
 		if (resultCode == 0)
 		{
+			List<ValueTopup> value = data.value;
 			for (int i = 0; i < value.Count; i++)
 			{
 				// Only "card" entries are listed, each as two cells: money and then gold.
@@ -572,13 +580,11 @@ public class popup_topup : MonoBehaviour
 			}
 			listDealer = null;
 		}
-		// The payload is parsed before resultCode is checked, so it must have a "data" key even on
-		// failure.
-		JSONObject jSONObject = new JSONObject(_data["data"].ToString());
 		if (resultCode != 0)
 		{
 			return;
 		}
+		JSONObject jSONObject = new JSONObject(_data["data"].ToString());
 		dealerConfigDone = true;
 		JSONObject jSONObject2 = new JSONObject(jSONObject["agency"].ToString());
 		int num = 0;
@@ -856,6 +862,7 @@ public class popup_topup : MonoBehaviour
 				listCard[i].image.sprite = ImageSheet.instance.buttonDics["card_select"];
 				cardName.text = listCardName[i];
 				telCoCode = listTelco[i];
+				drdSelectTypeCard.value = i;
 			}
 			else
 			{

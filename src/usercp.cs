@@ -171,7 +171,7 @@ public class usercp : MonoBehaviour
                 listStat[i].GetComponent<melderia_stat>().levelCount.text = data[i].level.ToString();
                 listStat[i].GetComponent<melderia_stat>().winCount.text = data[i].win.ToString();
                 listStat[i].GetComponent<melderia_stat>().loseCount.text = data[i].loss.ToString();
-                if (data[i].archs != null && data[i].archs.Count > 1)
+                if (data[i].archs != null && data[i].archs.Count > 2)
                 {
 
                     List<Arch> archs = data[i].archs;
@@ -232,7 +232,7 @@ public class usercp : MonoBehaviour
     IEnumerator OnGoBack()
     {
         yield return new WaitForSeconds(0.5f);
-        SceneManager.LoadScene("list_game");
+        SceneManager.LoadScene(Global._G.list_game);
     }
 
     void TabHandle(string _tabname)

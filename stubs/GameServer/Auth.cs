@@ -1,16 +1,24 @@
 // Stand-in for the game's server: log-in, sign-out, keep-alive and user info.
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace GameServer
 {
+    public partial class World
+    {
+        public HashSet<int> sessionIds = new HashSet<int>(); // the session ids given out since the start, until signed out
+    }
+
     public partial class Server
     {
+        readonly System.Random random = new System.Random();
+
         void RegisterHandlers()
         {
             On(WarpRequestTypeCode.AUTH, Auth);
-            On(WarpRequestTypeCode.SIGNOUT, (s, t, b) => { s.Respond(t, 0); OnDisconnect(s); s.User = null; });
+            On(WarpRequestTypeCode.SIGNOUT, (s, t, b) => { s.Respond(t, 0); OnDisconnect(s); s.User = null; State.sessionIds.Remove(s.SessionId); s.SessionId = 0; });
             On(WarpRequestTypeCode.SEND_KEEP_ALIVE, (s, t, b) => s.Respond(t, 0));
             On(WarpRequestTypeCode.GET_USER_INFO, UserInfo);
             LobbyHandlers(); StreamerHandlers(); XocdiaHandlers(); TaiXiuHandlers();
@@ -40,7 +48,8 @@ namespace GameServer
             else result = ErrorCode.SUCCESS;
             if (result != ErrorCode.SUCCESS) { s.Respond(type, result); return; }
             s.User = acc;
-            if (s.SessionId == 0) s.SessionId = State.nextSessionId++;
+            if (s.SessionId == 0)
+                do s.SessionId = random.Next(1, int.MaxValue); while (!State.sessionIds.Add(s.SessionId));
             var root = new RootUserData
             {
                 sessionid = s.SessionId, desc = ToUser(acc), isMod = acc.isMod,
@@ -84,9 +93,17 @@ namespace GameServer
                     s.Notify((int)NOTIFICATION.GENERAL_MESSAGE_NOTIFICATION, JsonUtility.ToJson(new GeneralMessage { message = text }));
         }
 
-        string ZoneName(int zoneId) { return null; }
-        void FillCurrentRoom(Account acc, RootUserData root) { }
-        void FillUserInfo(Account viewer, Account acc, RootUserInfo info) { }
+        string ZoneName(int zoneId) { return State.ZoneOf(zoneId)?.name; }
+        void FillCurrentRoom(Account acc, RootUserData root)
+        {
+            var t = State.TableOf(acc);
+            var st = t == null ? null : State.StreamerOf(t.streamerId);
+            if (st == null) return;
+            root.currentZone = new CurrentZone { id = st.zoneId };
+            root.currentRoomType = new CurrentRoomType { roomType = new Roomtype { id = st.id } };
+            root.currentRoom = ToRoomInfo(t);
+        }
+        void FillUserInfo(Account viewer, Account acc, RootUserInfo info) { info.isFriend = State.FriendsOf(viewer).Contains(acc.id); }
         void OnDisconnect(Session s) { }
     }
 }

@@ -78,6 +78,10 @@ namespace GameServer
                         return;
                     case "/api/auth/register": json = Register(form, token); break;
                     case "/api/auth/forgot_password": json = ForgotPassword(form, token); break;
+                    case "/api/dealer_cfg": json = DealerConfig(token); break;
+                    case var p when p.StartsWith("/avatar/") && StreamerAvatar(p) != null:
+                        Write(ctx, StreamerAvatar(p), "image/png");
+                        return;
                     default:
                         ctx.Response.StatusCode = 404;
                         json = new JObject { ["status"] = 404 };

@@ -104,8 +104,8 @@ namespace GameServer
             return new RoomInfo
             {
                 id = t.id, chipType = t.chipType, minBet = (int)t.minBet, state = st?.state ?? -1, timeCountDown = st?.timeCountDown ?? 0,
-                ownerUser = owner == null ? null : ToUser(owner),
-                slots = t.bets.GroupBy(b => b.pot).Select(g => new Slot { pot = g.Key, bet = (int)g.Sum(b => b.amount), count = g.Count() }).ToList()
+                ownerUser = owner == null ? null : ToOwner(t, owner),
+                slots = !IsXocdia(t) ? TaiXiuSlots(t) : t.bets.GroupBy(b => b.pot).Select(g => new Slot { pot = g.Key, bet = (int)g.Sum(b => b.amount), count = g.Count() }).ToList()
             };
         }
     }

@@ -73,13 +73,22 @@ namespace GameServer
 
         public IEnumerable<Session> Sessions { get { lock (Lock) return sessions.ToList(); } }
 
-        internal void Handle(Session s, byte type, string json)
+        internal void Handle(Session s, byte type, int sessionId, string json)
         {
             JObject body;
             try { body = string.IsNullOrEmpty(json) ? new JObject() : JObject.Parse(json); }
             catch (Newtonsoft.Json.JsonException) { s.Respond(type, (int)WarpResponseResultCode.BAD_REQUEST); return; }
             lock (Lock)
             {
+                if (s.Expired) return;
+                // A session id this server does not hold (issued before a restart, or signed out): the session has expired
+                // and the server stops answering that link.
+                if (sessionId != 0 && sessionId != s.SessionId && !State.sessionIds.Contains(sessionId))
+                {
+                    s.Expired = true;
+                    s.Respond(type, (int)WarpResponseResultCode.INVALID_SESSION);
+                    return;
+                }
                 if (type != (byte)WarpRequestTypeCode.AUTH && type != (byte)WarpRequestTypeCode.SEND_KEEP_ALIVE && s.User == null)
                 {
                     s.Respond(type, (int)WarpResponseResultCode.AUTH_ERROR);
@@ -101,6 +110,7 @@ namespace GameServer
         readonly object writeLock = new object();
         public Account User;
         public int SessionId;
+        public bool Expired;
         public string Address;
 
         public Session(Server server, TcpClient client)
@@ -124,7 +134,7 @@ namespace GameServer
                     int len = BigEndian(header, 12);
                     var payload = new byte[len];
                     ReadExact(payload, len);
-                    server.Handle(this, type, Unpack(payload));
+                    server.Handle(this, type, BigEndian(header, 2), Unpack(payload));
                 }
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is EndOfStreamException || e is InvalidOperationException) { }

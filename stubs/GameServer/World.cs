@@ -23,7 +23,7 @@ namespace GameServer
         public JObject version;          // the data object of /api/version_cfg
         public string country = "VN";    // the country the geo lookup gives a loopback client
         public Dictionary<string, string> countries = new Dictionary<string, string>(); // client address -> country
-        public int nextSessionId = 1, maxAccountsPerDevice = 3;
+        public int maxAccountsPerDevice = 3;
         public long newAccountGold;
         [JsonIgnore] public HashSet<string> tokens = new HashSet<string>();
         [JsonIgnore] public Dictionary<string, string> captchas = new Dictionary<string, string>(); // token -> code

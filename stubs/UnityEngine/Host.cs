@@ -45,6 +45,7 @@ namespace UnityEngine
                 if (b.awoken && !b.started && b.isActiveAndEnabled) { b.started = true; Send(b, "Start"); }
             foreach (var name in new[] { "Update", "FixedUpdate" })
                 foreach (var b in live) if (b.started && b.isActiveAndEnabled) Send(b, name);
+            if (Input.heldFrames > 0) Input.heldFrames--;
             foreach (var c in coroutines.ToArray()) if (!c.done && c.Ready) c.Step();
             coroutines.RemoveAll(c => c.done);
             try { OnFrame?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
