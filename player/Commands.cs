@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Player
 {
-    // The typed commands of the player (and the same calls from tests): screen, type, click, toggle, send, load, wait.
+    // The typed commands of the player (and the same calls from tests): screen, type, click, toggle, slide, send, load, wait.
     public static class Commands
     {
         public static string Run(string line)
@@ -36,6 +36,9 @@ namespace Player
                     case "toggle":
                         var toggle = Component<Toggle>(parts[1]);
                         toggle.isOn = !toggle.isOn;
+                        return "ok";
+                    case "slide":
+                        Component<Slider>(parts[1]).value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
                         return "ok";
                     case "send": return Send(parts[1], parts.Length > 2 ? parts[2] : null);
                     case "load": SceneManager.LoadScene(parts[1]); Host.Frame(); return "ok";
@@ -84,7 +87,8 @@ namespace Player
                 var ps = m.GetParameters();
                 object[] args = ps.Length == 0 ? new object[0]
                     : new[] { Convert.ChangeType(a.Length > 1 ? a[1] : null, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
-                m.Invoke(c, args);
+                try { m.Invoke(c, args); }
+                catch (TargetInvocationException e) { UnityEngine.Debug.LogException(e.InnerException); }
                 return "ok";
             }
             return "no method " + a[0] + " on " + name;

@@ -14,8 +14,6 @@ namespace Player
             var lgs = Host.Find("list_game_streamer").GetComponent<list_game_streamer>();
             var root = lgs.transform;
             lgs.soundManager = SoundManager.instance;
-            if (lgs.soundManager != null && (lgs.soundManager.clips == null || lgs.soundManager.clips.Length < Enum.GetValues(typeof(AudioList)).Length))
-                lgs.soundManager.clips = Enum.GetNames(typeof(AudioList)).Select(n => new AudioClip { name = n }).ToArray();
             Root<ZenDownloadHelper>("ZenDownloadHelper");
             var prefabs = Child(root, "prefabs");
             lgs.lobbyCell = Child<Button>(prefabs.transform, "lobbyCell");

@@ -14,8 +14,6 @@ namespace Player
         {
             var ui = Host.Find("TaiXiuUIController").GetComponent<TaiXiuUIController>();
             var root = ui.transform;
-            if (SoundManager.instance != null && (SoundManager.instance.clips == null || SoundManager.instance.clips.Length < Enum.GetValues(typeof(AudioList)).Length))
-                SoundManager.instance.clips = Enum.GetNames(typeof(AudioList)).Select(n => new AudioClip { name = n }).ToArray();
 
             var prefabs = Child(root, "prefabs");
             ui.chipPrefabs = Enumerable.Range(0, 4).Select(i =>

@@ -15,7 +15,8 @@ namespace Player
                 Root<TemplateWarpClient>("TemplateWarpClient");
                 Root<WarpChannel>("WarpChannel");
                 Root<ImageSheet>("ImageSheet");
-                Root<SoundManager>("SoundManager");
+                // One clip per AudioList member, as the sound manager indexes them.
+                Root<SoundManager>("SoundManager").clips = System.Array.ConvertAll(System.Enum.GetNames(typeof(AudioList)), n => new AudioClip { name = n });
                 BuildLogin();
             });
             Host.RegisterScene("List_game_Portable", BuildLobby);

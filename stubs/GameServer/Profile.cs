@@ -16,7 +16,7 @@ namespace GameServer
                 if (acc == null) { s.Respond(t, (int)WarpResponseResultCode.INVALID_USER); return; }
                 var stats = State.zones.Where(z => z.name.EndsWith("_LIVE")).Select(z =>
                 {
-                    var rounds = State.records.Where(r => r.userId == acc.id && r.reasonCode == z.name.Replace("_LIVE", "")).ToList();
+                    var rounds = State.records.Where(r => r.userId == acc.id && r.game == z.name.Replace("_LIVE", "")).ToList();
                     int win = rounds.Count(r => r.change > 0), loss = rounds.Count(r => r.change < 0), best = 0, run = 0;
                     foreach (var r in rounds) best = System.Math.Max(best, run = r.change > 0 ? run + 1 : 0);
                     return new Stat

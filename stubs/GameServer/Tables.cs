@@ -260,7 +260,7 @@ namespace GameServer
                 if (a == null || kv.Value == 0) continue;
                 if (t.chipType == GameConstants.CHIP_TYPE_GOLD) a.gold += kv.Value; else a.koin += kv.Value;
                 if (a.id == t.ownerId) t.ownerBuyIn += kv.Value;
-                State.Record(a, "XOCDIA", kv.Value, t.chipType, "Xóc Đĩa bàn " + t.id + ": " + red + " đỏ");
+                State.Record(a, ConfigGetHistory.endMatch.ToString(), kv.Value, t.chipType, "Xóc Đĩa bàn " + t.id + ": " + red + " đỏ", "XOCDIA");
             }
             long Paid(int pot) { return t.bets.Where(x => x.pot == pot).Sum(x => x.amount * State.xocdiaPayout.GetValueOrDefault(pot, 1)); }
             var vi = new CasinoVi { face = faces, mainPot = win[0], smallPot = win[1] };

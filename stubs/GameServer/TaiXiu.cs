@@ -54,7 +54,7 @@ namespace GameServer
                 var a = State.Find(kv.Key);
                 if (a == null) continue;
                 if (t.chipType == GameConstants.CHIP_TYPE_GOLD) a.gold += kv.Value; else a.koin += kv.Value;
-                State.Record(a, "TAIXIU", kv.Value, t.chipType, "Tài Xỉu bàn " + t.id + ": " + string.Join("-", vi.faces) + " = " + vi.point);
+                State.Record(a, ConfigGetHistory.endMatch.ToString(), kv.Value, t.chipType, "Tài Xỉu bàn " + t.id + ": " + string.Join("-", vi.faces) + " = " + vi.point, "TAIXIU");
             }
             int Paid(int pot) { return (int)t.bets.Where(x => x.pot == pot).Sum(Won); }
             int mainPaid = Paid(vi.mainPot), smallPaid = Paid(vi.smallPot);

@@ -37,9 +37,9 @@ namespace GameServer
         // The server's record of balance changes (matches, transfers, cash-outs...) that the history screens page through.
         public List<Record> records = new List<Record>();
 
-        public void Record(Account a, string reasonCode, long change, int chipType, string desc)
+        public void Record(Account a, string reasonCode, long change, int chipType, string desc, string game = null)
         {
-            records.Add(new Record { userId = a.id, reasonCode = reasonCode, change = change, chipType = chipType, balance = chipType == 0 ? a.koin : a.gold, desc = desc, time = System.DateTime.Now });
+            records.Add(new Record { userId = a.id, reasonCode = reasonCode, change = change, chipType = chipType, balance = chipType == 0 ? a.koin : a.gold, desc = desc, game = game, time = System.DateTime.Now });
         }
 
         public Account Find(string username) { return accounts.FirstOrDefault(a => a.username == username); }
@@ -49,7 +49,7 @@ namespace GameServer
     public class Record
     {
         public int userId, chipType;
-        public string reasonCode, desc;
+        public string reasonCode, desc, game;
         public long change, balance;
         public System.DateTime time;
     }

@@ -16,6 +16,7 @@ namespace Game.Tests
     {
         static Server server;
         static readonly Dictionary<FieldInfo, object> statics = new Dictionary<FieldInfo, object>();
+        static readonly List<System.Collections.ICollection> emptyAtBoot = new List<System.Collections.ICollection>();
 
         public static Server Server { get { return server; } }
 
@@ -25,6 +26,8 @@ namespace Game.Tests
             if (server == null) Boot();
             Host.Reset();
             foreach (var kv in statics) kv.Key.SetValue(null, kv.Value);
+            // Queues of main-thread work (readonly statics) must not carry a previous test's actions over.
+            foreach (var c in emptyAtBoot) c.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(c, null);
             server.Stop();
             server.Reset();
             if (withServer) server.Start(server.TcpPort, server.HttpPort);
@@ -44,8 +47,11 @@ namespace Game.Tests
             foreach (Type t in typeof(TemplateWarpClient).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
             {
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                    statics[f] = f.GetValue(null);
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
+                {
+                    if (!f.IsInitOnly) statics[f] = f.GetValue(null);
+                    else if (f.GetValue(null) is System.Collections.ICollection c && c.Count == 0 && c.GetType().GetMethod("Clear", Type.EmptyTypes) != null) emptyAtBoot.Add(c);
+                }
             }
         }
 

@@ -24,13 +24,16 @@ namespace Game.Tests
             return Play.WaitFor(10, texts);
         }
 
-        // Stats come from the match records: 3 Xóc Đĩa rounds (2 won in a row) give three achievement rows, the stars of each.
+        // Stats come from the match records: only 3 Xóc Đĩa rounds (2 won in a row) give three achievement rows, the stars of each.
         [Fact]
         public void ProfileShowsInfoStatsAndChangesAvatar()
         {
             Play.Start();
             lock (Play.Server.Lock)
-                foreach (long change in new long[] { -1000, 5000, 3000 }) Play.Server.State.Record(Player1, "XOCDIA", change, 1, "test round");
+            {
+                Play.Server.State.records.RemoveAll(r => r.userId == Player1.id);
+                foreach (long change in new long[] { -1000, 5000, 3000 }) Play.Server.State.Record(Player1, "endMatch", change, 1, "test round", "XOCDIA");
+            }
             Play.Login("player1", "abc12345");
             Play.WaitFor(10, "lobbyCell(Clone)");
             Play.Run("load usercp");

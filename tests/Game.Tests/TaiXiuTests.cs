@@ -152,7 +152,7 @@ namespace Game.Tests
             Assert.Contains("chipChangeTxt: \"+9.000\"", s);
             Assert.Contains("coinTxt: \"1.009.000\"", s);
             Assert.Equal(1009000, Play.Server.State.Find("player1").gold);
-            Assert.Contains(Play.Server.State.records, r => r.userId == 1001 && r.reasonCode == "TAIXIU" && r.change == 9000);
+            Assert.Contains(Play.Server.State.records, r => r.userId == 1001 && r.game == "TAIXIU" && r.reasonCode == "endMatch" && r.change == 9000);
             Assert.Empty(Host.Errors);
         }
 

@@ -161,7 +161,7 @@ namespace Game.Tests
             Assert.Contains("evenRatio: \"100%\"", s);
             Assert.Equal(1001000, Acc(1001).gold);
             Assert.Equal(499000, Acc(1002).gold);
-            Assert.Contains(Play.Server.State.records, r => r.userId == 1002 && r.change == -1000 && r.reasonCode == "XOCDIA");
+            Assert.Contains(Play.Server.State.records, r => r.userId == 1002 && r.change == -1000 && r.reasonCode == "endMatch" && r.game == "XOCDIA");
         }
 
         [Fact]
