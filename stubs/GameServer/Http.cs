@@ -40,6 +40,8 @@ namespace GameServer
             }) { IsBackground = true }.Start();
         }
 
+        public bool Listening { get { return http != null && http.IsListening; } }
+
         void StopHttp() { try { http?.Stop(); } catch (ObjectDisposedException) { } }
 
         void Serve(HttpListenerContext ctx)

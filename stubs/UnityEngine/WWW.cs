@@ -25,7 +25,8 @@ namespace UnityEngine
     // Yielding it waits until the answer is in (keepWaiting until the request task ends).
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        static readonly HttpClient client = new HttpClient();
+        // No connection is kept for reuse: each request connects afresh, as a restarted server would need.
+        static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { PooledConnectionLifetime = TimeSpan.Zero });
         readonly Task<(byte[] body, string error)> request;
 
         public WWW(string url) : this(url, null, null) { }

@@ -28,9 +28,10 @@ namespace Game.Tests
             foreach (var kv in statics) kv.Key.SetValue(null, kv.Value);
             // Queues of main-thread work (readonly statics) must not carry a previous test's actions over.
             foreach (var c in emptyAtBoot) c.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(c, null);
-            server.Stop();
+            // The server keeps listening between tests (pooled HTTP connections stay valid); only its state is reloaded.
             server.Reset();
-            if (withServer) server.Start(server.TcpPort, server.HttpPort);
+            if (!withServer) server.Stop();
+            else if (!server.Listening) server.Start(server.TcpPort, server.HttpPort);
             Player.Program.Start(Args());
         }
 
