@@ -16,14 +16,7 @@ namespace Player
             var root = ui.transform;
 
             var prefabs = Child(root, "prefabs");
-            ui.chipPrefabs = Enumerable.Range(0, 4).Select(i =>
-            {
-                var chip = Child(prefabs.transform, "chip" + i);
-                chip.AddComponent<ChipSprite>();
-                chip.AddComponent<Animator>();
-                chip.tag = "chip";
-                return chip;
-            }).ToArray();
+            ui.chipPrefabs = ChipPrefabs(prefabs.transform);
             ui.chipButtons = Enumerable.Range(0, 4).Select(i =>
             {
                 var b = Child<ChipButton>(root, "chipButton" + i);

@@ -16,14 +16,7 @@ namespace Player
             var root = ui.transform;
 
             var prefabs = Child(root, "prefabs");
-            ui.chipPrefabs = Enumerable.Range(0, 4).Select(i =>
-            {
-                var chip = Child(prefabs.transform, "chip" + i);
-                chip.AddComponent<ChipSprite>();
-                chip.AddComponent<Animator>();
-                chip.tag = "chip";
-                return chip;
-            }).ToArray();
+            ui.chipPrefabs = ChipPrefabs(prefabs.transform);
             ui.chipButtons = Enumerable.Range(0, 4).Select(i =>
             {
                 var b = Child<ChipButton>(root, "chipButton" + i);
@@ -119,6 +112,19 @@ namespace Player
             Child<Text>(b.transform, "label").text = label;
             b.gameObject.SetActive(false);
             return b;
+        }
+
+        // The four chip prefabs that both tables pool and fly to the doors.
+        static GameObject[] ChipPrefabs(Transform prefabs)
+        {
+            return Enumerable.Range(0, 4).Select(i =>
+            {
+                var chip = Child(prefabs, "chip" + i);
+                chip.AddComponent<ChipSprite>();
+                chip.AddComponent<Animator>();
+                chip.tag = "chip";
+                return chip;
+            }).ToArray();
         }
     }
 }
