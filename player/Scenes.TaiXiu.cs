@@ -17,20 +17,16 @@ namespace Player
 
             var prefabs = Child(root, "prefabs");
             ui.chipPrefabs = ChipPrefabs(prefabs.transform);
-            ui.chipButtons = Enumerable.Range(0, 4).Select(i =>
-            {
-                var b = Child<ChipButton>(root, "chipButton" + i);
-                b.toggle = b.gameObject.AddComponent<Toggle>();
-                return b;
-            }).ToArray();
+            ui.chipButtons = ChipButtons(Child(root, "chipMenu").transform, ui.CoinClick, -1);
             ui.destroyChipButton = LabelButton(root, "destroyChipButton", "Bỏ chọn chip");
             Child<Image>(ui.destroyChipButton.transform, "panel");
 
-            // Door i is pot i + 1 (Aspot): its name, the pot's total, the player's own bet; five chip anchors (the 5th is the loose area).
+            // Door i is pot i + 1 (Aspot), a button betting on it: its name, the pot's total, the player's own bet; five chip anchors (the 5th is the loose area).
             ui.doors = Enumerable.Range(1, 9).Select(p =>
             {
                 var door = Child<Door>(root, "door" + p);
                 Child<Text>(door.transform, "name").text = ui.getPotName(p);
+                door.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.BetClick(p - 1));
                 door.chipsTransform = Enumerable.Range(0, 5).Select(i => Child(door.transform, "anchor" + i).transform).ToArray();
                 return door;
             }).ToArray();
@@ -98,14 +94,14 @@ namespace Player
             chat.contentListView = Child<GridLayoutGroup>(chat.chatListView.transform, "contentListView");
             chat.chatView = Child<_ChatInListData>(prefabs.transform, "chatRow").gameObject;
             chat.inputField = Child<InputField>(chat.transform, "chatInput");
-            chat.sendchatButton = LabelButton(chat.transform, "sendchatButton", "Gửi");
-            chat.sendchatButton.onClick.AddListener(chat.SendChat);
             chat.chatItem = Child<ChatItem>(prefabs.transform, "chatItem");
             chat.chatItem.gameObject.AddComponent<Button>();
             chat.chatItem.content = Child<Text>(chat.chatItem.transform, "content");
             chat.listChat = Child(chat.transform, "listChat");
             chat.listChat.SetActive(false);
             ui.chatViewHelper = chat;
+            TableButtons(root, ui.BuyCoinClick, ui.SoundClick, ui.SettingClick, chat, players);
+            LabelButton(root, "clearBetBtn", "Hủy cược").onClick.AddListener(ui.ClearBetClick);
             ui.donateGroup = Child(root, "donateGroup");
             ui.donateGroup.SetActive(false);
             prefabs.SetActive(false);

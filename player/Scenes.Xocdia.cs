@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Player
@@ -17,24 +18,20 @@ namespace Player
 
             var prefabs = Child(root, "prefabs");
             ui.chipPrefabs = ChipPrefabs(prefabs.transform);
-            ui.chipButtons = Enumerable.Range(0, 4).Select(i =>
-            {
-                var b = Child<ChipButton>(root, "chipButton" + i);
-                b.toggle = b.gameObject.AddComponent<Toggle>();
-                b.toggle.isOn = i == 0;
-                return b;
-            }).ToArray();
+            ui.chipMenu = Child(root, "chipMenu");
+            ui.chipButtons = ChipButtons(ui.chipMenu.transform, ui.CoinClick, 0);
 
             // Seats: the dealer's (a placeholder until someone deals), the local player's and six others, shown when filled.
             ui.ownerUser = Seat(root, "ownerUser", true);
             ui.currentUser = Seat(root, "currentUser", false);
             ui.listUserToShow = Enumerable.Range(0, 6).Select(i => Seat(root, "seat" + i, false)).ToArray();
 
-            // The six doors (chẵn, lẻ, the four sấp), labelled; their chip spots and labels come from the scene filler.
+            // The six doors (chẵn, lẻ, the four sấp), labelled buttons betting on door i - 1; their chip spots and labels come from the scene filler.
             ui.doors = Enumerable.Range(1, 6).Select(i =>
             {
                 var door = Child<Door>(root, "door" + i);
                 door.gameObject.AddComponent<Text>().text = ui.getPotName(i);
+                door.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.BetClick(i - 1));
                 return door;
             }).ToArray();
             ui.streamVideo = Child<UniversalMediaPlayer>(root, "streamVideo").gameObject;
@@ -79,6 +76,7 @@ namespace Player
             chat.listChat = Child(chat.transform, "listChat");
             chat.listChat.SetActive(false);
             ui.chatViewHelper = chat;
+            TableButtons(root, ui.BuyCoinClick, ui.SoundClick, ui.SettingClick, chat, players);
 
             // Buttons the round states show; a slider is added as a second child of the button.
             ui.shouldPlayBtn = Hidden(root, "shouldPlayBtn", "");
@@ -112,6 +110,35 @@ namespace Player
             Child<Text>(b.transform, "label").text = label;
             b.gameObject.SetActive(false);
             return b;
+        }
+
+        // The four chip toggles of a table, one group: the toggle switched on calls the table's CoinClick(i).
+        static ChipButton[] ChipButtons(Transform menu, UnityAction<int> coinClick, int on)
+        {
+            var group = menu.gameObject.AddComponent<ToggleGroup>();
+            return Enumerable.Range(0, 4).Select(i =>
+            {
+                var b = Child<ChipButton>(menu, "chipButton" + i);
+                b.toggle = b.gameObject.AddComponent<Toggle>();
+                b.lightChip = Child<Text>(b.transform, "lightChip").gameObject;   // the chosen chip's highlight, shown by UpdateChipStage
+                b.lightChip.GetComponent<Text>().text = "Đang chọn";
+                b.toggle.isOn = i == on;
+                b.toggle.group = group;
+                b.toggle.onValueChanged.AddListener(isOn => { if (isOn) coinClick(i); });
+                return b;
+            }).ToArray();
+        }
+
+        // The buttons both tables wire to their scripts: top-up, sound, settings, the chat panel (and its send button), the player list.
+        static void TableButtons(Transform root, UnityAction buyCoin, UnityAction sound, UnityAction setting, _ChatView_Helper chat, _PlayerList_Helper players)
+        {
+            LabelButton(root, "buyCoinBtn", "Nạp tiền").onClick.AddListener(buyCoin);
+            LabelButton(root, "soundBtn", "Âm thanh").onClick.AddListener(sound);
+            LabelButton(root, "settingBtn", "Cài đặt").onClick.AddListener(setting);
+            LabelButton(root, "chatBtn", "Trò chuyện").onClick.AddListener(chat.Show);
+            LabelButton(root, "playerListBtn", "Người chơi").onClick.AddListener(players.Show);
+            chat.sendchatButton = LabelButton(chat.transform, "sendchatButton", "Gửi");
+            chat.sendchatButton.onClick.AddListener(chat.SendChat);
         }
 
         // The four chip prefabs that both tables pool and fly to the doors.

@@ -105,7 +105,7 @@ namespace Game.Tests
             Play.Start();
             Play.Login("seated1", "abc12345", "Game_Xocdia_V2");
             Play.WaitFor(10, "RoomId: \"#104\"");
-            Play.Run("send XocdiaUIController BuyCoinClick");
+            Play.Run("click buyCoinBtn");
             Play.WaitFor(10, "btnTransfer");
             Type("tfID", "1002", "Tên tài khoản: Player Two");
             Type("tfValue", "20000");

@@ -93,7 +93,7 @@ namespace Game.Tests
             Assert.Contains("ownerUser [button] \"valdeFen.com\"", s);
             Assert.Contains("currentUser [button] \"Player One\"", s);
             Assert.Contains("seat0 [button] \"Player Two\"", s);
-            Assert.Contains("door2: \"cửa Lẻ\"\n    txtAllBet: \"5.000\"", s);
+            Assert.Contains("door2 [button] \"cửa Lẻ\"\n    txtAllBet: \"5.000\"", s);
             Assert.Contains("Nhà cái bắt đầu nhận cược!", s);
         }
 
@@ -127,18 +127,20 @@ namespace Game.Tests
             Start();
             Enter();
             using var mod = OpenBets();
-            Play.Run("send XocdiaUIController BetClick 0");
-            Assert.Contains("door1: \"cửa Chẵn\"\n    txtAllBet: \"1.000\"\n    txtOwnerBet: \"1.000\"", Play.WaitFor(3, "txtOwnerBet: \"1.000\""));
+            Play.Run("toggle chipButton1");
+            Assert.Contains("chipButton0 [toggle off]", Play.Screen());
+            Play.Run("click door1");
+            Assert.Contains("door1 [button] \"cửa Chẵn\"\n    txtAllBet: \"5.000\"\n    txtOwnerBet: \"5.000\"", Play.WaitFor(3, "txtOwnerBet: \"5.000\""));
             Play.Run("click clearBetBtn");
             string s = Play.WaitFor(3, "Hủy cược thành công");
-            Assert.Contains("door1: \"cửa Chẵn\"\n    txtAllBet: \"0\"", s);
-            Play.Run("send XocdiaUIController BetClick 2");
+            Assert.Contains("door1 [button] \"cửa Chẵn\"\n    txtAllBet: \"0\"", s);
+            Play.Run("click door3");
             Play.WaitFor(3, "Đang cân cửa. Không được đặt vị!");
             Acc(1001).gold = 500;   // spent elsewhere since the log-in
-            Play.Run("send XocdiaUIController BetClick 1");
+            Play.Run("click door2");
             Play.WaitFor(3, "Không đủ tiền");
             Play.WaitFor(5, "Nhà cái đang cân cửa!");
-            Play.Run("send XocdiaUIController BetClick 0");
+            Play.Run("click door1");
             Play.WaitFor(3, "Hết thời gian đặt cửa!");
             Assert.Empty(Play.Server.State.TableOf(101).bets);
         }
@@ -150,7 +152,7 @@ namespace Game.Tests
             using var p2 = Join("player2", 101);
             Enter();
             using var mod = OpenBets();
-            Play.Run("send XocdiaUIController BetClick 0");
+            Play.Run("click door1");
             Play.WaitFor(3, "txtOwnerBet: \"1.000\"");
             Assert.Equal(0, Peer(p2, 214, 2, 1000));
             Until(() => Linh.state == 4);
@@ -226,12 +228,13 @@ namespace Game.Tests
             Start();
             using var p2 = Join("player2", 101);
             Enter();
+            Play.Run("click chatBtn");
             Play.Run("type inputField xin chào");
-            Play.Run("send chatViewHelper SendChat");
+            Play.Run("click sendchatButton");
             p2.Send(WarpRequestTypeCode.CHAT, new JObject { ["room_id"] = 101, ["message"] = "chào bạn" });
             string s = Play.WaitFor(5, "ChatTxt: \"xin chào\"", "statusTxt: \"chào bạn\"");
             Assert.Contains("statusTxt: \"chào bạn\"", s);
-            Play.Run("send playerListView Show");
+            Play.Run("click playerListBtn");
             s = Play.WaitFor(5, "MoneyTxt: \"500.000\"");
             Assert.Contains("NameTxt: \"Player One\"\n", s);
             Play.Run("click seat0");
