@@ -98,6 +98,12 @@ namespace Player
             // The create-table popup: btnCreateTable shows it (list_game fills it through Show), its close button hides it.
             var create = Child<create_table_popup>(root, "popup_create_table");
             lg.popup_create_table = create;
+            // Its Bem and Xu toggles: one group, so switching one on switches the other off.
+            var kinds = create.gameObject.AddComponent<ToggleGroup>();
+            (create.tgVip, create.tgThuong) = (Child<Toggle>(create.transform, "tgVip"), Child<Toggle>(create.transform, "tgThuong"));
+            create.tgVip.group = create.tgThuong.group = kinds;
+            Child<Text>(create.tgVip.transform, "label").text = "Bem";
+            Child<Text>(create.tgThuong.transform, "label").text = "Xu";
             lg.btnCreateTable.onClick.AddListener(() => create.gameObject.SetActive(true));
             Child<Button>(create.transform, "btnCloseCreateTable").onClick.AddListener(() => create.gameObject.SetActive(false));
             create.gameObject.SetActive(false);

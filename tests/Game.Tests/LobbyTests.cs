@@ -128,6 +128,9 @@ namespace Game.Tests
         {
             Tables();
             Click("btnCreateTable", "buyIn [slider 1000000 (200000..1000000)]");
+            Play.Run("toggle tgThuong");
+            Assert.Contains("tgVip [toggle off]", Play.Screen());
+            Play.Run("toggle tgVip");
             Play.Run("type tableName Bàn của tôi");
             Play.Run("type tablePassword 42");
             Click("ButtonSubmit", "[scene Game_Xocdia_V2]");
