@@ -1783,6 +1783,10 @@ public class TemplateWarpClient : MonoBehaviour
                 onChangeStateDone(status);
             }
         }
+        else if (requestType == (int)WarpRequestTypeCode.ROOMTYPE_UPDATE_STREAM_URL)
+        {
+            StopTimeOut((WarpRequestTypeCode)requestType);
+        }
 
         else if (requestType == (int)WarpRequestTypeCode.SUBSCRIBE_LOBBY)
         {

@@ -123,7 +123,13 @@ namespace Game.Tests
             Play.Run("send linkTypeOptions set_value 1");
             Play.Run("click btnSendLink");
             Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai\"", Play.WaitFor(5, "showLinkStream"));
-            Assert.Equal("rtmp://127.0.0.1/live/mai", Play.Server.State.StreamerOf(2).rtmp_url);
+            // A second link within the first one's 10 s timeout goes through too (its reply stops the timer).
+            Play.Run("click btnInsertLinkStream");
+            Play.WaitFor(2, "btnSendLink");
+            Play.Run("type link rtmp://127.0.0.1/live/mai2");
+            Play.Run("click btnSendLink");
+            Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai2\"", Play.WaitFor(5, "live/mai2"));
+            Assert.Equal("rtmp://127.0.0.1/live/mai2", Play.Server.State.StreamerOf(2).rtmp_url);
             Play.Run("click btnInsertLinkStream");
             Play.WaitFor(2, "btnSendLink");
             Play.Run("type link -3");
@@ -134,7 +140,7 @@ namespace Game.Tests
             Play.WaitFor(2, "btnSendLink");
             Play.Run("type link -4");
             Play.Run("click btnSendLink");
-            Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai\"", Play.WaitFor(5, "Mở lại stream"));
+            Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai2\"", Play.WaitFor(5, "Mở lại stream"));
         }
 
         [Fact]
