@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace GameServer
 {
-    // A lobby ("zone"): XOCDIA_LIVE, TAIXIU_LIVE, SLOT... with the game it belongs to.
+    // A lobby ("zone"): XOCDIA_LIVE, TAIXIU_LIVE, with the game it belongs to.
     public partial class Zone
     {
         public int id, gameId, order, status = 1;

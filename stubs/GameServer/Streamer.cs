@@ -1,4 +1,4 @@
-// Stand-in for the game's server: a moderator's control of its streamer's live round, the stream address, the SLOT zone.
+// Stand-in for the game's server: a moderator's control of its streamer's live round, the stream address.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,17 +9,10 @@ using UnityEngine;
 
 namespace GameServer
 {
-    public class SlotRoom
-    {
-        public int id, zoneId, bet;
-        public long funds;
-    }
-
     public partial class World
     {
         // Seconds each state of a zone's round lasts (index = state); from the data file.
         public Dictionary<string, int[]> roundSeconds = new Dictionary<string, int[]>();
-        public List<SlotRoom> slotRooms = new List<SlotRoom>();
     }
 
     public partial class Streamer
@@ -40,12 +33,6 @@ namespace GameServer
         {
             On(WarpRequestTypeCode.UPDATE_STATE, ChangeState);
             On(WarpRequestTypeCode.ROOMTYPE_UPDATE_STREAM_URL, UpdateStreamUrl);
-            On(WarpRequestTypeCode.GET_ROOMS, (s, t, b) =>
-            {
-                int zone = (int?)b["lobbyId"] ?? 0;
-                var rooms = State.slotRooms.Where(r => r.zoneId == zone).Select(r => new RoomSlot { id = r.id, bet = r.bet, funds = r.funds }).ToList();
-                s.Respond(t, 0, JsonUtility.ToJson(new RootRoomSlot { rooms = rooms }));
-            });
             if (roundTimer == null) roundTimer = new Timer(_ => { lock (Lock) Tick(); }, null, 200, 200);
         }
 
@@ -147,18 +134,6 @@ namespace GameServer
             var rt = new JObject { ["id"] = st.id, ["name"] = st.name, ["config"] = st.VideoConfig() };
             var json = new JObject { ["roomType"] = new JObject { ["state"] = st.state, ["timeCountDown"] = st.timeCountDown, ["roomType"] = rt } };
             NotifyUser(mod, (int)STREAMER_REQUEST.CHANGE_URL_VIDEO, json.ToString(Formatting.None));
-        }
-
-        // A slot room's jackpot changed (the server's own call): the zone's subscribers get SLOT_UPDATE_JACKPOT.
-        public void UpdateJackpot(int roomId, long jackpot)
-        {
-            lock (Lock)
-            {
-                var room = State.slotRooms.FirstOrDefault(r => r.id == roomId);
-                if (room == null) return;
-                room.funds = jackpot;
-                NotifyZone(room.zoneId, (int)SlotNotifyGameString.SLOT_UPDATE_JACKPOT, JsonUtility.ToJson(new SlotJacpot { roomId = roomId, jackpot = (int)jackpot }));
-            }
         }
     }
 }

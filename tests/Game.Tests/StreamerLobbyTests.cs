@@ -144,20 +144,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M5_SlotModeratorSeesRoomsAndJackpotUpdate()
-        {
-            Play.Start();
-            Play.Login("modslot", "mod12345", "List_game_portable_streamer");
-            Play.WaitFor(10, "lobbyCell(Clone)");
-            Play.Run("send list_game_streamer onSubGameDone 0");
-            Play.WaitFor(3, "gameName: \"SLOT\"");
-            Play.Run("send list_game_streamer goRoom");
-            Assert.Contains("\"1.250.000\"", Play.WaitFor(5, "1.250.000", "5.000.000"));
-            Play.Server.UpdateJackpot(1, 1300000);
-            Assert.Contains("\"1.300.000\"", Play.WaitFor(5, "1.300.000"));
-        }
-
-        [Fact]
         public void RoundRulesRefuseNonModeratorsAndMovesOutOfTurn()
         {
             Play.Start();
