@@ -85,7 +85,7 @@ namespace GameServer
             foreach (var s in sessions.Where(x => x.User == a)) s.Notify((int)MoneyUpdateType.UPDATE_MONEY, JsonUtility.ToJson(data));
         }
 
-        // A test's own call: the server tells every logged-in user a general message.
+        // The console's message line or a test's call: the server tells every logged-in user a general message.
         public void GeneralMessage(string text)
         {
             lock (Lock)

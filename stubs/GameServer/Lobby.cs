@@ -249,7 +249,7 @@ namespace GameServer
             Seat(s, t, table);
         }
 
-        // A test's own call: the server publishes a new headline (a type-3 system message) to every logged-in user.
+        // The console's headline line or a test's call: the server publishes a new headline (a type-3 system message) to every logged-in user.
         public void AddHeadline(string content)
         {
             lock (Lock)

@@ -334,7 +334,7 @@ namespace GameServer
             a.currentRoomId = 0;
         }
 
-        // An administrator's reset of a user (a test's own call): the table is told, the user goes back to the lobby.
+        // An administrator's reset of a user (the console's kick line or a test's call): the table is told, the user goes back to the lobby.
         public void Kick(int tableId, int userId, int reason)
         {
             lock (Lock)

@@ -258,7 +258,7 @@ namespace Game.Tests
                 account.gold += 50000;
                 Play.Server.PushMoney(account, 50000, (int)MoneyUpdateType.TOPUP_BY_ADMIN, GameConstants.CHIP_TYPE_GOLD);
             }
-            Play.Server.GeneralMessage("Bảo trì lúc 23h");
+            GameServer.Program.Admin(Play.Server, "message Bảo trì lúc 23h"); // a line typed on the server's console
             // Both frames arrive in one read and are handled in the same frame.
             string screen = Play.WaitFor(5, "Tài khoản vừa nạp thành công 50.000 Bem từ hệ thống.");
             Assert.Contains("Bảo trì lúc 23h", screen);
