@@ -42,12 +42,19 @@ namespace GameServer
             int result;
             int loginType = (int?)b["loginType"] ?? 0;
             if (loginType == GameConstants.LOGIN_USERNAME) acc = State.Find((string)b["username"] ?? "");
+            var live = sessions.FirstOrDefault(o => o != s && o.User == acc);
             if (acc == null || acc.password != (string)b["password"]) result = ErrorCode.LOGIN_FAIL;
             else if (acc.locked) result = ErrorCode.ACCOUNT_LOCK;
-            else if (sessions.Any(o => o != s && o.User == acc)) result = ErrorCode.ALREADY_LOGIN;
+            else if (live != null && live.SessionId != s.Carried) result = ErrorCode.ALREADY_LOGIN;
             else result = ErrorCode.SUCCESS;
             if (result != ErrorCode.SUCCESS) { s.Respond(type, result); return; }
             s.User = acc;
+            // A login carrying the live session's id is that session coming back on a new link: it takes the session over.
+            if (live != null)
+            {
+                sessions.Remove(live); live.Close();
+                s.SessionId = live.SessionId; s.SubscribedGame = live.SubscribedGame; s.SubscribedZone = live.SubscribedZone;
+            }
             if (s.SessionId == 0)
                 do s.SessionId = random.Next(1, int.MaxValue); while (!State.sessionIds.Add(s.SessionId));
             var root = new RootUserData

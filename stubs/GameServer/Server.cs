@@ -94,6 +94,7 @@ namespace GameServer
                     s.Respond(type, (int)WarpResponseResultCode.AUTH_ERROR);
                     return;
                 }
+                s.Carried = sessionId;
                 if (handlers.TryGetValue(type, out var h)) h(s, type, body);
                 else s.Respond(type, (int)WarpResponseResultCode.BAD_REQUEST);
             }
@@ -110,6 +111,7 @@ namespace GameServer
         readonly object writeLock = new object();
         public Account User;
         public int SessionId;
+        public int Carried; // the session id in the header of the request being handled
         public bool Expired;
         public string Address;
 

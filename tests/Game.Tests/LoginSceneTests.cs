@@ -5,10 +5,10 @@ namespace Game.Tests
 {
     public class LoginSceneTests
     {
-        static void Until(System.Func<bool> ok)
+        static void Until(System.Func<bool> ok, double seconds = 10)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!ok() && clock.Elapsed.TotalSeconds < 10) Play.Run("wait 0.02");
+            while (!ok() && clock.Elapsed.TotalSeconds < seconds) Play.Run("wait 0.02");
         }
 
         [Fact]
@@ -228,6 +228,24 @@ namespace Game.Tests
             screen = Play.WaitFor(15, "Quá thời gian kết nối, Vui lòng đăng nhập lại", "[scene Main_2]");
             Assert.Contains("[scene Main_2]", screen);
             Assert.Contains("Quá thời gian kết nối, Vui lòng đăng nhập lại", screen);
+        }
+
+        [Fact]
+        public void LobbyRecoversWhenOnlyTheClientsSideOfTheLinkDrops()
+        {
+            Play.Start();
+            Play.Login("player1", "abc12345");
+            Play.WaitFor(10, "lobbyCell(Clone)");
+            Assert.Contains("42", Assert.Throws<System.InvalidOperationException>(() => new RawClient("player1", "abc12345")).Message);
+            // The client loses its socket while the server's side stays open, as when the network drops.
+            var lost = WarpChannel.Channel.client_socket;
+            WarpChannel.Channel.client_socket = new Engine.TCPSocket("127.0.0.1", Play.Server.TcpPort);
+            Play.WaitFor(10, "Mất kết nối tới máy chủ, đang thử lại");
+            Until(() => !Play.Screen().Contains("đang thử lại"), 30);
+            Play.Run("click lobbyContent/lobbyCell(Clone)#2");
+            Assert.Contains("streamerCell(Clone)", Play.WaitFor(10, "streamerCell(Clone)"));
+            Assert.Single(Play.Server.Sessions, x => x.User?.username == "player1");
+            lost.Close();
         }
 
         [Fact]
