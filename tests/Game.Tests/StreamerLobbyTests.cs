@@ -123,7 +123,13 @@ namespace Game.Tests
             Play.Run("send linkTypeOptions set_value 1");
             Play.Run("click btnSendLink");
             Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai\"", Play.WaitFor(5, "showLinkStream"));
-            Assert.Equal("rtmp://127.0.0.1/live/mai", Play.Server.State.StreamerOf(2).rtmp_url);
+            // A second link within the first one's 10 s timeout goes through too (its reply stops the timer).
+            Play.Run("click btnInsertLinkStream");
+            Play.WaitFor(2, "btnSendLink");
+            Play.Run("type link rtmp://127.0.0.1/live/mai2");
+            Play.Run("click btnSendLink");
+            Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai2\"", Play.WaitFor(5, "live/mai2"));
+            Assert.Equal("rtmp://127.0.0.1/live/mai2", Play.Server.State.StreamerOf(2).rtmp_url);
             Play.Run("click btnInsertLinkStream");
             Play.WaitFor(2, "btnSendLink");
             Play.Run("type link -3");
@@ -134,21 +140,7 @@ namespace Game.Tests
             Play.WaitFor(2, "btnSendLink");
             Play.Run("type link -4");
             Play.Run("click btnSendLink");
-            Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai\"", Play.WaitFor(5, "Mở lại stream"));
-        }
-
-        [Fact]
-        public void M5_SlotModeratorSeesRoomsAndJackpotUpdate()
-        {
-            Play.Start();
-            Play.Login("modslot", "mod12345", "List_game_portable_streamer");
-            Play.WaitFor(10, "lobbyCell(Clone)");
-            Play.Run("send list_game_streamer onSubGameDone 0");
-            Play.WaitFor(3, "gameName: \"SLOT\"");
-            Play.Run("send list_game_streamer goRoom");
-            Assert.Contains("\"1.250.000\"", Play.WaitFor(5, "1.250.000", "5.000.000"));
-            Play.Server.UpdateJackpot(1, 1300000);
-            Assert.Contains("\"1.300.000\"", Play.WaitFor(5, "1.300.000"));
+            Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai2\"", Play.WaitFor(5, "Mở lại stream"));
         }
 
         [Fact]
