@@ -10,7 +10,7 @@ namespace GameServer
     public partial class Account
     {
         public int id;
-        public string username, password, displayName, avatar = "0", mobile = "", email = "", address = "", device;
+        public string username, password, displayName, avatar = "1", mobile = "", email = "", address = "", device;
         public long gold, koin;
         public bool locked, isMod;
         public int modZoneId, streamerId, gender, passport;

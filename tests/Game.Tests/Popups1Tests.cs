@@ -156,6 +156,14 @@ namespace Game.Tests
             Click("btnDeleteAll", "Bạn có đồng ý xóa tin nhắn ?");
             Click("Xóa", "Chưa có tin nhắn nào!");
             Assert.Empty(State.MailOf(State.Find("player1")));
+
+            Play.Run("click btnCloseMail");
+            Click("btnBack", "Bạn muốn đăng xuất?");
+            Click("Đồng ý", "[scene Main_2]");
+            Play.Login("player2", "abc12345");
+            Play.WaitFor(10, "title: \"THÔNG BÁO\"");
+            Click("btnMessage", "Người gửi : Player One - (Re: Chào bạn)");
+            Assert.Contains("Nội dung: Ok 8h gặp nhé", Click("mailList/cellMess(Clone)#1", "Nội dung: Ok 8h gặp nhé"));
             NoExceptions();
         }
 
