@@ -1434,8 +1434,8 @@ public class list_game : MonoBehaviour
     {
         RootUserInfo user = new RootUserInfo();
         user.user = Global._G.user;
-        // displayInfo runs only when the popup is first made, so later opens show the user data
-        // from that time. The number passed to OnShow picks the tab.
+        // displayInfo runs only when the popup is first made; OnShow shows the user data again as
+        // it is then. The number passed to OnShow picks the tab.
         if (!_popup_info)
         {
             _popup_info = Instantiate(this.popup_info);

@@ -77,6 +77,7 @@ public class popup_userInfo : MonoBehaviour
         gameObject.SetActive(true);
         for (int i = 0; i < tabs.Length; i++)
             if (tabs[i] != null) tabs[i].SetActive(i == tab);
+        if (shown != null) displayInfo(shown);
         if (tab == 2) TemplateWarpRequestBuilder.getUserAchievement();
         else if (tab == 3) TemplateWarpRequestBuilder.getDailyMission();
     }
@@ -93,11 +94,11 @@ public class popup_userInfo : MonoBehaviour
         {
             GameObject row = Instantiate(goalCell);
             row.transform.SetParent(content, false);
-            Text[] texts = row.GetComponentsInChildren<Text>();
+            Text[] texts = row.GetComponentsInChildren<Text>(true);
             texts[0].text = a.name;
             texts[1].text = a.actual + "/" + a.target;
             texts[2].text = RewardText(a.gold, a.koin);
-            Button claim = row.GetComponentInChildren<Button>();
+            Button claim = row.GetComponentInChildren<Button>(true);
             claim.gameObject.SetActive(a.status == 1);
             int id = a.id;
             claim.onClick.AddListener(() =>

@@ -55,30 +55,30 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!activeInHierarchy) return default;
+            if (!includeInactive && !activeInHierarchy) return default;
             var t = GetComponent<T>();
             if (t != null) return t;
             foreach (var child in transform.children)
             {
-                t = child.gameObject.GetComponentInChildren<T>();
+                t = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (t != null) return t;
             }
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(list);
+            Collect(list, includeInactive);
             return list.ToArray();
         }
-        void Collect<T>(List<T> list)
+        void Collect<T>(List<T> list, bool includeInactive)
         {
-            if (!activeInHierarchy) return;
+            if (!includeInactive && !activeInHierarchy) return;
             foreach (var c in components) if (c is T t) list.Add(t);
-            foreach (var child in transform.children) child.gameObject.Collect(list);
+            foreach (var child in transform.children) child.gameObject.Collect(list, includeInactive);
         }
 
         // Calls the parameterless method of that name on each script of the object (iTween's oncomplete).

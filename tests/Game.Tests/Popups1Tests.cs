@@ -182,10 +182,17 @@ namespace Game.Tests
             Play.Run("click Close");
             Assert.DoesNotContain("btnClaim", Play.WaitFor(2, "nothing"));
 
+            // The achievements reply is filled while the daily page shows (its own page inactive).
+            Play.Run("send list_game OnAchievement");
             Play.Run("send list_game OnDailyQuest");
             Play.WaitFor(10, "goalName: \"Đổi Bem sang Xu 1 lần\"", "btnClaim");
             screen = Click("btnClaim", "Nhận thưởng thành công: 10.000 Bem");
             Assert.Contains("gold: \"1.009.000\"", screen);
+            Play.Run("click Close");
+            Play.Run("click btnCloseUserInfo");
+            screen = Click("btnUsercp", "infoName: \"Player One\"");
+            Assert.Contains("infoGold: \"1.009.000\"", screen);
+            Assert.Contains("infoKoin: \"6.500\"", screen);
             var dupe = new RawClient("player2", "abc12345");
             Assert.Equal((int)WarpResponseResultCode.INVALID_CLAIM_VALUE, dupe.Request(WarpRequestTypeCode.GET_DAILY_BONUS, new JObject { ["id"] = 1 }).result);
             dupe.Dispose();
