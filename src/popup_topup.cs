@@ -431,6 +431,8 @@ public class popup_topup : MonoBehaviour
 		if (_data.type == 2)
 		{
 			transferLoadDone = true;
+			// tabHandle's type 0 request is dropped while this one is pending (TemplateWarpClient.Send).
+			if (!exchangeLoadDone) TemplateWarpRequestBuilder.getConfig(new configRequest { type = 0 });
 			// A zero min or rate from the server keeps the defaults (minimum 0, rate 1.0).
 			// rateTransfer keeps the remainder after the fee, for example a rate of 0.02 gives
 			// 0.98.
@@ -617,8 +619,8 @@ public class popup_topup : MonoBehaviour
 			listDealer[i].transform.SetParent(contentDealer.transform, false);
 			// The cellDealer prefab must hold its Texts in the order number, name, phone, address,
 			// and its Buttons in the order select, then page link.
-			Text[] componentsInChildren = listDealer[i].GetComponentsInChildren<Text>();
-			Button[] componentsInChildren2 = listDealer[i].GetComponentsInChildren<Button>();
+			Text[] componentsInChildren = listDealer[i].GetComponentsInChildren<Text>(true);
+			Button[] componentsInChildren2 = listDealer[i].GetComponentsInChildren<Button>(true);
 			JSONObject currAgent = new JSONObject(jSONObject2[i].ToString());
 			componentsInChildren[0].text = (idx + 1).ToString();
 			componentsInChildren[1].text = currAgent["name"].ToString().Trim('"');
@@ -735,15 +737,15 @@ public class popup_topup : MonoBehaviour
 			listSMS[num2].transform.SetParent(contentSMS.transform, false);
 			if (num3 != -1)
 			{
-				listSMS[num2].GetComponentsInChildren<Image>()[1].sprite = ImageSheet.instance.iconDics["card_icon_" + listCardImage[num3]];
+				listSMS[num2].GetComponentsInChildren<Image>(true)[1].sprite = ImageSheet.instance.iconDics["card_icon_" + listCardImage[num3]];
 			}
 			else
 			{
-				listSMS[num2].GetComponentsInChildren<Image>()[1].color = new Color(0f, 0f, 0f, 0f);
+				listSMS[num2].GetComponentsInChildren<Image>(true)[1].color = new Color(0f, 0f, 0f, 0f);
 			}
 			if (listCardName != null && num3 != -1 && listCardName[num3] != null)
 			{
-				listSMS[num2].GetComponentInChildren<Text>().text = listCardName[num3];
+				listSMS[num2].GetComponentInChildren<Text>(true).text = listCardName[num3];
 			}
 			if (num2 == 0)
 			{
@@ -927,7 +929,7 @@ public class popup_topup : MonoBehaviour
 				}
 				listMessage[i2] = UnityEngine.Object.Instantiate(cellSMS);
 				listMessage[i2].transform.SetParent(contentMessage.transform, false);
-				Text[] componentsInChildren = listMessage[i2].GetComponentsInChildren<Text>();
+				Text[] componentsInChildren = listMessage[i2].GetComponentsInChildren<Text>(true);
 				string arg = Ultility.CoinToStringNoMark(Convert.ToInt32(message["money"].str));
 				string arg2 = Ultility.CoinToStringNoMark(Convert.ToInt32(message["gold"].str));
 				componentsInChildren[0].text = "Nạp " + arg + " Đồng được " + arg2 + " " + Global._G.goldName;

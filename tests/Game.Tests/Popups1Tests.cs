@@ -117,10 +117,17 @@ namespace Game.Tests
             State.country = "US";
             Play.Login("player1", "abc12345");
             Play.WaitFor(10, "messageCount: \"3\"");
-            string screen = Click("btnTopup", "btnExchange");
+            string screen = Click("btnTopup", "(Tỷ lệ: 1Bem = 1Xu)");
             Assert.DoesNotContain("btnCardTopup", screen);
             Assert.DoesNotContain("tfID", screen);
             Assert.DoesNotContain("tabSMS", screen);
+            Type("tfValueExchange", "5000", "labelChip: \"5.000\"");
+            Click("btnExchange", "Bạn có muốn đổi 5.000 Xu bằng 5.000 Bem?");
+            Click("Đổi", "Đổi Xu thành công. Bạn hiện có 995.000 Bem và 10.000 Xu");
+            Assert.Equal(10000, State.Find("player1").koin);
+            // The hidden tabs' rows are filled all the same (the dealer list comes over HTTP).
+            var dealers = Host.Find("popup_topup(Clone)").GetComponent<popup_topup>().contentDealer.transform;
+            for (int i = 0; i < 1000 && dealers.childCount == 0; i++) Play.WaitFor(0.01, "nothing");
             NoExceptions();
         }
 
