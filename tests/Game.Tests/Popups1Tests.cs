@@ -117,10 +117,17 @@ namespace Game.Tests
             State.country = "US";
             Play.Login("player1", "abc12345");
             Play.WaitFor(10, "messageCount: \"3\"");
-            string screen = Click("btnTopup", "btnExchange");
+            string screen = Click("btnTopup", "(Tỷ lệ: 1Bem = 1Xu)");
             Assert.DoesNotContain("btnCardTopup", screen);
             Assert.DoesNotContain("tfID", screen);
             Assert.DoesNotContain("tabSMS", screen);
+            Type("tfValueExchange", "5000", "labelChip: \"5.000\"");
+            Click("btnExchange", "Bạn có muốn đổi 5.000 Xu bằng 5.000 Bem?");
+            Click("Đổi", "Đổi Xu thành công. Bạn hiện có 995.000 Bem và 10.000 Xu");
+            Assert.Equal(10000, State.Find("player1").koin);
+            // The hidden tabs' rows are filled all the same (the dealer list comes over HTTP).
+            var dealers = Host.Find("popup_topup(Clone)").GetComponent<popup_topup>().contentDealer.transform;
+            for (int i = 0; i < 1000 && dealers.childCount == 0; i++) Play.WaitFor(0.01, "nothing");
             NoExceptions();
         }
 
@@ -156,6 +163,14 @@ namespace Game.Tests
             Click("btnDeleteAll", "Bạn có đồng ý xóa tin nhắn ?");
             Click("Xóa", "Chưa có tin nhắn nào!");
             Assert.Empty(State.MailOf(State.Find("player1")));
+
+            Play.Run("click btnCloseMail");
+            Click("btnBack", "Bạn muốn đăng xuất?");
+            Click("Đồng ý", "[scene Main_2]");
+            Play.Login("player2", "abc12345");
+            Play.WaitFor(10, "title: \"THÔNG BÁO\"");
+            Click("btnMessage", "Người gửi : Player One - (Re: Chào bạn)");
+            Assert.Contains("Nội dung: Ok 8h gặp nhé", Click("mailList/cellMess(Clone)#1", "Nội dung: Ok 8h gặp nhé"));
             NoExceptions();
         }
 
@@ -174,10 +189,17 @@ namespace Game.Tests
             Play.Run("click Close");
             Assert.DoesNotContain("btnClaim", Play.WaitFor(2, "nothing"));
 
+            // The achievements reply is filled while the daily page shows (its own page inactive).
+            Play.Run("send list_game OnAchievement");
             Play.Run("send list_game OnDailyQuest");
             Play.WaitFor(10, "goalName: \"Đổi Bem sang Xu 1 lần\"", "btnClaim");
             screen = Click("btnClaim", "Nhận thưởng thành công: 10.000 Bem");
             Assert.Contains("gold: \"1.009.000\"", screen);
+            Play.Run("click Close");
+            Play.Run("click btnCloseUserInfo");
+            screen = Click("btnUsercp", "infoName: \"Player One\"");
+            Assert.Contains("infoGold: \"1.009.000\"", screen);
+            Assert.Contains("infoKoin: \"6.500\"", screen);
             var dupe = new RawClient("player2", "abc12345");
             Assert.Equal((int)WarpResponseResultCode.INVALID_CLAIM_VALUE, dupe.Request(WarpRequestTypeCode.GET_DAILY_BONUS, new JObject { ["id"] = 1 }).result);
             dupe.Dispose();
