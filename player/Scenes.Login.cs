@@ -26,6 +26,7 @@ namespace Player
             l.btn_register = Child<Button>(form, "btn_register");
             l.btn_facebook = Child<Button>(form, "btn_facebook");
             l.btn_forgotPassword = Child<Button>(form, "btn_forgotPassword");
+            l.loginGroup.gameObject.SetActive(false);   // login.cs shows it once the version config is in
 
             l.registerGroup = Child<_PopupMessage>(canvas, "registerGroup");
             form = l.registerGroup.transform;

@@ -12,20 +12,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StartWithoutServerShowsLoginFormAndRetryPopup()
+        public void StartWithoutServerShowsRetryPopupThenLoginForm()
         {
             Play.Start(withServer: false);
             string screen = Play.WaitFor(10, "Kết nối internet của bạn gặp sự cố");
             Assert.Contains("[scene Main_2]", screen);
-            Assert.Contains("textLoginUsername", screen);
-            Assert.Contains("textLoginPassword", screen);
-            Assert.Contains("btn_login", screen);
+            Assert.DoesNotContain("textLoginUsername", screen);   // the form waits for the version config
             Assert.Contains("Kết nối internet của bạn gặp sự cố", screen);
             Assert.Empty(Host.Errors);
             // The server comes up; the popup's button retries the check.
             Play.Server.Start(Play.Server.TcpPort, Play.Server.HttpPort);
             Play.Run("click Đồng ý");
-            Assert.Contains("Hotline: 0901234567", Play.WaitFor(10, "Hotline: 0901234567"));
+            screen = Play.WaitFor(10, "Hotline: 0901234567", "textLoginUsername");
+            Assert.Contains("textLoginPassword", screen);
+            Assert.Contains("btn_login", screen);
         }
 
         [Fact]

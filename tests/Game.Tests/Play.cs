@@ -56,10 +56,11 @@ namespace Game.Tests
             }
         }
 
-        // Logs in through the login form and waits for the scene the server's answer leads to.
+        // Logs in through the login form, once login.cs has shown it (Show("Start") on the version config), and waits for
+        // the scene the server's answer leads to.
         public static string Login(string username, string password, string scene = "List_game_Portable")
         {
-            WaitFor(10, "textLoginUsername");
+            WaitFor(10, "title: \"Start\"", "textLoginUsername");
             Run("type textLoginUsername " + username);
             Run("type textLoginPassword " + password);
             Run("click btn_login");
