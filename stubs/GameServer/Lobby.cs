@@ -218,7 +218,7 @@ namespace GameServer
             bool isNew = !table.players.Contains(acc.id);
             foreach (var other in State.tables.Where(x => x != table)) other.players.Remove(acc.id);
             if (isNew) table.players.Add(acc.id);
-            var room = new Room { room = ToRoomInfo(table), users = table.players.Select(id => ToUser(State.Find(id))).ToList(), user = ToUser(acc) };
+            var room = new Room { room = ToRoomInfo(table), users = table.players.Select(id => id == table.ownerId ? ToOwner(table, State.Find(id)) : ToUser(State.Find(id))).ToList(), user = ToUser(acc) };
             s.Respond(t, 0, JsonUtility.ToJson(room));
             if (isNew)
                 foreach (var o in sessions.Where(x => x != s && x.User != null && table.players.Contains(x.User.id)))

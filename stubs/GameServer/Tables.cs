@@ -266,8 +266,10 @@ namespace GameServer
             var vi = new CasinoVi { face = faces, mainPot = win[0], smallPot = win[1] };
             int mainPaid = (int)Paid(win[0]), smallPaid = (int)Paid(win[1]);
             t.bets.Clear(); t.buys.Clear(); t.eats.Clear(); t.selling.Clear(); t.offers.Clear();
-            // The dealer who asked to stop, or can no longer cover a round, leaves the seat; a registered player takes it.
-            if (t.ownerId != 0 && (t.ownerStops || t.ownerBuyIn < MinBuyIn(t))) { t.ownerId = 0; t.ownerBuyIn = 0; }
+            // The dealer who asked to stop, or can no longer cover a round, leaves the seat (the round's users still show its
+            // buy-in); a registered player takes it.
+            var left = t.ownerId != 0 && (t.ownerStops || t.ownerBuyIn < MinBuyIn(t)) ? ToOwner(t, State.Find(t.ownerId)) : null;
+            if (left != null) { t.ownerId = 0; t.ownerBuyIn = 0; }
             t.ownerStops = false;
             if (t.ownerId == 0 && t.nextOwnerId != 0 && t.players.Contains(t.nextOwnerId)) { t.ownerId = t.nextOwnerId; t.ownerBuyIn = t.nextBuyIn; }
             t.nextOwnerId = 0;
@@ -276,6 +278,7 @@ namespace GameServer
                 var a = State.Find(id);
                 if (a == null) continue;
                 var u = Player(t, a);
+                if (id == left?.id) { u.buyinGold = left.buyinGold; u.buyinKoin = left.buyinKoin; }
                 u.chipChange = net.GetValueOrDefault(id);
                 users.Add(u);
             }

@@ -170,14 +170,17 @@ namespace Game.Tests
             Start();
             Dealer(102, 1001, 400000, false);
             Enter(102);
+            const string seat = "ownerUser [button] \"Player One\"\n    coinTxt: ";
+            Assert.Contains(seat + "\"400.000\"", Play.WaitFor(5, seat + "\"400.000\""));
             using var bettor = Join("player2", 102);
             using var mod = OpenBets();
             Assert.Equal(0, Peer(bettor, 214, 1, 20000));
+            Assert.Equal(0, Peer(bettor, 214, 2, 20000));
             Play.WaitFor(5, "Đuổi cửa Chẵn");
             Play.Run("click returnBtn1");
             Play.Run("click UIHelper/Popup/Đuổi");
             Play.WaitFor(3, "Đuổi thành công cửa Chẵn");
-            Assert.Empty(Play.Server.State.TableOf(102).bets);
+            Assert.DoesNotContain(Play.Server.State.TableOf(102).bets, b => b.pot == 1);
             Play.Run("click ownerBetEvenBtn");
             Play.Run("click submitBtn");
             Play.WaitFor(3, "Chẵn thừa 10.000 thành công!");
@@ -186,6 +189,8 @@ namespace Game.Tests
             Play.WaitFor(3, "Dừng cái thành công!");
             Until(() => Linh.state == 4);
             State(mod, 5, 1);
+            // Lẻ won: the leaving dealer's seat shows what is left of its buy-in beside its loss.
+            Assert.Contains(seat + "\"380.000\"", Play.WaitFor(15, "chipChangeTxt: \"-20.000\""));
             Play.WaitFor(15, "Vui lòng đợi ván tiếp theo!");
             Assert.Equal(0, Play.Server.State.TableOf(102).ownerId);
             Assert.Contains("ownerUser [button] \"valdeFen.com\"", Play.WaitFor(5, "ownerUser [button] \"valdeFen.com\""));
