@@ -172,6 +172,13 @@ namespace Game.Tests
             Enter(102);
             const string seat = "ownerUser [button] \"Player One\"\n    coinTxt: ";
             Assert.Contains(seat + "\"400.000\"", Play.WaitFor(5, seat + "\"400.000\""));
+            // The top-up's own configs leave the table's rules alone: the cash-out keeps 20 × the min bet on the table.
+            Play.Run("send XocdiaUIController BuyCoinClick");
+            Play.WaitFor(10, "phí giao dịch 2%");
+            Play.Run("click btnCloseTopup");
+            Play.Run("click cashOutBtn");
+            Assert.Contains("sellSlider [slider 10000 (10000..200000)]", Play.WaitFor(3, "sellSlider"));
+            Play.Run("click cancelBtn");
             using var bettor = Join("player2", 102);
             using var mod = OpenBets();
             Assert.Equal(0, Peer(bettor, 214, 1, 20000));
