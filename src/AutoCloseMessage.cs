@@ -6,6 +6,7 @@ public class AutoCloseMessage : MonoBehaviour {
 
     public Text message;
     private Image image;
+    private Coroutine hiding;   // the timer of the text shown now
 
     IEnumerator AutoHide(int delay)
     {
@@ -22,6 +23,7 @@ public class AutoCloseMessage : MonoBehaviour {
         // Looked up once: once hidden, the image is no longer found among the active children.
         if (image == null) image = GetComponentInChildren<Image>();
         image.gameObject.SetActive(true);
-        StartCoroutine(AutoHide(delay));
+        if (hiding != null) StopCoroutine(hiding);
+        hiding = StartCoroutine(AutoHide(delay));
     }
 }

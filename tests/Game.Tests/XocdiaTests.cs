@@ -192,8 +192,12 @@ namespace Game.Tests
             Play.Run("click submitBtn");
             Play.WaitFor(3, "Chẵn thừa 10.000 thành công!");
             Assert.Equal(10000, Play.Server.State.TableOf(102).offers[1]);
+            // A toast that follows another within its 2 s keeps its own 2 s.
+            Play.Run("wait 1");
             Play.Run("click shouldPlayBtn");
             Play.WaitFor(3, "Dừng cái thành công!");
+            Play.Run("wait 1.2");
+            Assert.Contains("Dừng cái thành công!", Play.Screen());
             Until(() => Linh.state == 4);
             State(mod, 5, 1);
             // Lẻ won: the leaving dealer's seat shows what is left of its buy-in beside its loss.
