@@ -175,7 +175,7 @@ namespace Game.Tests
             const string seat = "ownerUser [button] \"Player One\"\n    coinTxt: ";
             Assert.Contains(seat + "\"400.000\"", Play.WaitFor(5, seat + "\"400.000\""));
             // The top-up's own configs leave the table's rules alone: the cash-out keeps 20 × the min bet on the table.
-            Play.Run("send XocdiaUIController BuyCoinClick");
+            Play.Run("click buyCoinBtn");
             Play.WaitFor(10, "phí giao dịch 2%");
             Play.Run("click btnCloseTopup");
             Play.Run("click cashOutBtn");
