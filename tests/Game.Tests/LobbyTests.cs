@@ -50,7 +50,7 @@ namespace Game.Tests
             int unread = Play.Server.State.MailOf(Play.Server.State.Find(1001)).Count(m => m.status == 0);
             Assert.Contains("messageCount: \"" + unread + "\"", s);
             Assert.Contains("headlineText: \"Tối nay 20:00 Linh lên sóng Xóc Đĩa\"", Play.WaitFor(10, "headlineText"));
-            Play.Server.AddHeadline("Tin mới");
+            GameServer.Program.Admin(Play.Server, "headline Tin mới");   // a line typed on the server's console
             Assert.Contains("headlineText: \"Tin mới\"", Play.WaitFor(10, "Tin mới"));
             Assert.Empty(Host.Errors);
         }

@@ -266,7 +266,7 @@ namespace Game.Tests
             Play.WaitFor(10, "[scene List_game_Portable]", "tableName: \"Bàn 1\"");
             Assert.DoesNotContain(1001, Play.Server.State.TableOf(101).players);
             Enter(101, false);
-            Play.Server.Kick(101, 1001, 10);
+            GameServer.Program.Admin(Play.Server, "kick 101 1001 10");   // a line typed on the server's console
             Play.WaitFor(5, "Quản trị reset phòng. Vui lòng chọn phòng khác!");
             Play.Run("click UIHelper/Popup/Đồng ý");
             Play.WaitFor(10, "[scene List_game_Portable]");
