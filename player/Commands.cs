@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Player
 {
-    // The typed commands of the player (and the same calls from tests): screen, type, click, toggle, slide, send, load, wait.
+    // The typed commands of the player (and the same calls from tests): screen, type, click, toggle, slide, select, send, load, wait.
     public static class Commands
     {
         public static string Run(string line)
@@ -39,6 +39,9 @@ namespace Player
                         return "ok";
                     case "slide":
                         Component<Slider>(parts[1]).value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
+                        return "ok";
+                    case "select":
+                        Component<Dropdown>(parts[1]).value = int.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
                         return "ok";
                     case "send": return Send(parts[1], parts.Length > 2 ? parts[2] : null);
                     case "load": SceneManager.LoadScene(parts[1]); Host.Frame(); return "ok";

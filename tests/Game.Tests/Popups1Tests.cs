@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -210,14 +211,20 @@ namespace Game.Tests
         public void SeatInfoShowsOtherPlayerAndAddsFriend()
         {
             Play.Start();
+            using var seated2 = new RawClient("seated2", "abc12345");
+            Assert.Equal(0, seated2.Request(WarpRequestTypeCode.JOIN_ROOM, new JObject { ["streamer_id"] = 1, ["room_id"] = 101, ["type"] = 1 }).result);
             Play.Login("seated1", "abc12345", "Game_Xocdia_V2");
-            Play.WaitFor(10, "RoomId: \"#104\"");
-            Play.Run("send XocdiaUIController Avatar_Click2 1006");
-            Play.WaitFor(10, "infoName: \"Seated Two\"", "btnAddFriend");
+            Play.WaitFor(10, "RoomId: \"#104\"", "Vui lòng đợi ván tiếp theo!");
+            Click("backBtn", "lobbyCell(Clone)");
+            Click("lobbyContent/lobbyCell(Clone)#2", "streamerCell(Clone)");
+            Click("streamerContent/streamerCell(Clone)#1", "betCellVip(Clone)");
+            string seat = Regex.Match(Click("goldBetGroup/betCellVip(Clone)#1", "RoomId: \"#101\"", "[button] \"Seated Two\""),
+                @"(\w+) \[button\] ""Seated Two""").Groups[1].Value;
+            Click(seat, "infoName: \"Seated Two\"", "btnAddFriend");
             Click("btnAddFriend", "Đã kết bạn với Seated Two");
             Assert.Contains(1006, State.FriendsOf(State.Find("seated1")));
             Play.Run("click btnCloseUserInfo");
-            Play.Run("send XocdiaUIController Avatar_Click2 1006");
+            Play.Run("click " + seat);
             Assert.DoesNotContain("btnAddFriend", Play.WaitFor(10, "infoName: \"Seated Two\""));
         }
 

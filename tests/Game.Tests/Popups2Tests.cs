@@ -90,7 +90,7 @@ namespace Game.Tests
         public void GiftCodeCreditsOnceUnknownAndUsedCodesRefused()
         {
             Lobby();
-            Play.Run("send list_game ShowGiftCodePopup");
+            Play.Run("click btnGiftCode");
             Click("btnSendGiftCode", "Bạn cần nhập mã quà tặng");
             foreach (var (code, message) in new[] { ("SAIMA", "Mã quà tặng không tồn tại"), ("DADUNG", "Mã quà tặng đã được sử dụng") })
             {

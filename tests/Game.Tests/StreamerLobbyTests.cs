@@ -120,7 +120,7 @@ namespace Game.Tests
             Play.Run("click btnInsertLinkStream");
             Play.WaitFor(2, "btnSendLink");
             Play.Run("type link rtmp://127.0.0.1/live/mai");
-            Play.Run("send linkTypeOptions set_value 1");
+            Play.Run("select linkTypeOptions 1");
             Play.Run("click btnSendLink");
             Assert.Contains("showLinkStream: \"rtmp://127.0.0.1/live/mai\"", Play.WaitFor(5, "showLinkStream"));
             // A second link within the first one's 10 s timeout goes through too (its reply stops the timer).
