@@ -129,6 +129,7 @@ namespace Game.Tests
             // The hidden tabs' rows are filled all the same (the dealer list comes over HTTP).
             var dealers = Host.Find("popup_topup(Clone)").GetComponent<popup_topup>().contentDealer.transform;
             for (int i = 0; i < 1000 && dealers.childCount == 0; i++) Play.WaitFor(0.01, "nothing");
+            Assert.NotEqual(0, dealers.childCount);
             NoExceptions();
         }
 
