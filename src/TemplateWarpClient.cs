@@ -763,7 +763,10 @@ public class TemplateWarpClient : MonoBehaviour
         {
             if (currentData == null)
             {
+                // Nothing of a fresh buffer is consumed yet, even when the last one was dropped
+                // in the middle of a parse.
                 currentData = data;
+                readedCount = 0;
             }
             else
             {
@@ -834,9 +837,9 @@ public class TemplateWarpClient : MonoBehaviour
             int length = BitConverter.ToInt32(buffLength, 0);
             int fileLength = (int)reader.BaseStream.Length;
             // Dispatch only happens once the whole frame is buffered. With a 300-byte payload, at
-            // least 309 bytes must be present. Otherwise nothing is consumed and the bytes wait
-            // for the next chunk from the socket.
-            if (length + 9 <= fileLength)
+            // least 309 bytes must be present after the frames already consumed. Otherwise nothing
+            // more is consumed and the bytes wait for the next chunk from the socket.
+            if (readedCount + length + 9 <= fileLength)
             {
                 UIHelper.Log("--WarpMessageTypeCode.RESPONSE: " + calltype + " requestType: " + requestType);
                 byte[] payLoad = reader.ReadBytes(length);
@@ -860,8 +863,8 @@ public class TemplateWarpClient : MonoBehaviour
             int length = BitConverter.ToInt32(buffLength, 0);
             int fileLength = (int)reader.BaseStream.Length;
             // Notification frames have an 8-byte header, so a 300-byte payload needs 308 bytes
-            // buffered.
-            if (length + 8 <= fileLength)
+            // buffered after the frames already consumed.
+            if (readedCount + length + 8 <= fileLength)
             {
                 byte[] payLoad = reader.ReadBytes(length);
                 OnNotify(notifyType, payLoad);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using UnityEngine;
 
@@ -241,7 +242,8 @@ namespace Game.Tests
             var lost = WarpChannel.Channel.client_socket;
             WarpChannel.Channel.client_socket = new Engine.TCPSocket("127.0.0.1", Play.Server.TcpPort);
             Play.WaitFor(10, "Mất kết nối tới máy chủ, đang thử lại");
-            Until(() => !Play.Screen().Contains("đang thử lại"), 30);
+            Until(() => TemplateWarpClient._wc.connectionState == (int)WarpConnectionState.CONNECTED, 30);
+            // Picked as soon as the link is back: the lobby's replies come in the read after the reconnect's.
             Play.Run("click lobbyContent/lobbyCell(Clone)#2");
             Assert.Contains("streamerCell(Clone)", Play.WaitFor(10, "streamerCell(Clone)"));
             Assert.Single(Play.Server.Sessions, x => x.User?.username == "player1");
@@ -282,6 +284,37 @@ namespace Game.Tests
             Assert.Contains("Bảo trì lúc 23h", screen);
             Assert.Equal(1050000, Global._G.user.gold);
             Assert.Equal("1.050.000", list_game.instance.gold.text);
+            // One write ending inside a short message after a long one; the rest of it comes in a later write.
+            byte[] first = Message("Bàn Xóc Đĩa của Linh mở lại lúc 20:00, mời các bạn vào chơi"), second = Message("Chúc vui");
+            lock (Play.Server.Lock)
+            {
+                Push(first.Concat(second.Take(12)));
+                Play.WaitFor(5, "mời các bạn vào chơi");
+                Push(second.Skip(12));
+                Assert.Contains("Chúc vui", Play.WaitFor(5, "Chúc vui"));
+            }
+        }
+
+        // A frame as the server writes it (Session.Write): its head, the payload's length, the payload (a MessagePack string).
+        static byte[] Frame(byte[] head, string json)
+        {
+            byte[] payload = MessagePack.MessagePackSerializer.Serialize(json);
+            int n = payload.Length;
+            return head.Concat(new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n }).Concat(payload).ToArray();
+        }
+
+        static byte[] Message(string text)
+        {
+            return Frame(new byte[] { 2, (byte)NOTIFICATION.GENERAL_MESSAGE_NOTIFICATION, 0, 3 }, JsonUtility.ToJson(new GeneralMessage { message = text }));
+        }
+
+        // Bytes written to player1's link at the server in one write.
+        static void Push(System.Collections.Generic.IEnumerable<byte> bytes)
+        {
+            var link = Play.Server.Sessions.Single(x => x.User?.username == "player1");
+            var stream = (System.IO.Stream)typeof(GameServer.Session).GetField("stream", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(link);
+            byte[] b = bytes.ToArray();
+            stream.Write(b, 0, b.Length);
         }
     }
 }
