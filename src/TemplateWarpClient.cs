@@ -2904,7 +2904,7 @@ public class TemplateWarpClient : MonoBehaviour
                     StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
                     UIHelper.Toast("Cái không đủ tiền");
 
-                    XocdiaUIController.Instance.toastMessage.SetText("Cái không đủ tiền!", 2);
+                    if (XocdiaUIController.Instance != null) XocdiaUIController.Instance.toastMessage.SetText("Cái không đủ tiền!", 2);
                 }
             }
         }

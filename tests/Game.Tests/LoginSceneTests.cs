@@ -292,6 +292,13 @@ namespace Game.Tests
                 Play.WaitFor(5, "mời các bạn vào chơi");
                 Push(second.Skip(12));
                 Assert.Contains("Chúc vui", Play.WaitFor(5, "Chúc vui"));
+                // A dealer's refusal of a bet that reaches the lobby (the player has left the table), a message behind it.
+                string refused = JsonUtility.ToJson(new BadData { type = (int)GameResponseResultsCode.CANNOT_SET_BET_AS_BANKER_NOT_ENOUGH_CHIP });
+                Push(Frame(new byte[] { 1, (byte)WarpRequestTypeCode.UPDATE_PEERS, (byte)WarpResponseResultCode.OWNER_NOT_ENOUGH_CHIP, 0, 3 }, refused)
+                    .Concat(Message("Hẹn gặp lại")));
+                screen = Play.WaitFor(5, "Hẹn gặp lại", "Cái không đủ tiền");
+                Assert.Contains("Cái không đủ tiền", screen);
+                Assert.Contains("Hẹn gặp lại", screen);
             }
         }
 
