@@ -2615,7 +2615,7 @@ public class TemplateWarpClient : MonoBehaviour
                     // 202 is slot start, 221 is jackpot history, and 222 is user history. The
                     // payload is decoded twice: once untyped to read "type", then again typed for
                     // the history results.
-                    if ((int)responseBody["type"].n == 202)
+                    else if ((int)responseBody["type"].n == 202)
                     {
                         StopTimeOut(GameRequestTypesCode_SLOT.START_MATCH);
                         UIHelper.Log("------------GameRequestTypesCode_SLOT.START_MATCH---------------");
