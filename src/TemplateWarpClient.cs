@@ -604,6 +604,7 @@ public class TemplateWarpClient : MonoBehaviour
         else
         {
             dataJSON = new JSONObject(www.text);
+            status = 0;
             // The 4x4 texture is only a container. LoadImageIntoTexture replaces its size and
             // contents with the downloaded image.
             Texture2D tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
