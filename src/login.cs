@@ -203,9 +203,9 @@ public class login : MonoBehaviour {
 					if (supported_versions) {
 						Global._G.forceDownload = false;
 						string temp = supported_versions.ToString ().Trim (charsToTrim);
-						int currentVersion = int.Parse (Global._G.clientVersion.Replace (".", String.Empty));
-						int supported_version = int.Parse (temp.Replace (".", String.Empty));
-						int latest_version = int.Parse (Global._G.latest_version.Replace (".", String.Empty));
+						Version currentVersion = new Version (Global._G.clientVersion);
+						Version supported_version = new Version (temp);
+						Version latest_version = new Version (Global._G.latest_version);
 
 						if (currentVersion < supported_version) {
 							Global._G.forceDownload = true;

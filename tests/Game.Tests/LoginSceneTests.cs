@@ -60,6 +60,10 @@ namespace Game.Tests
             screen = Play.WaitFor(3, "[scene List_game_Portable]");
             Assert.Contains("[scene Main_2]", screen);
             Assert.Contains("bạn cần phải cập nhật phiên bản mới nhất", screen);
+
+            Play.Start();
+            Play.Server.State.version["download_urls"][0]["supported_versions"] = "1.0.12"; // older than 1.1.3, part by part
+            Assert.DoesNotContain("CẬP NHẬT", Play.Login("player1", "abc12345"));
         }
 
         [Fact]
