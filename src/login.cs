@@ -640,10 +640,10 @@ public class login : MonoBehaviour {
 
 				Hashtable _params = new Hashtable ();
 				_params.Add ("username", textRegUsername.text.ToLower());
-				_params.Add ("password", textRegPassword.text.ToLower());
+				_params.Add ("password", textRegPassword.text);
 				_params.Add ("captcha", ipCapcha.text);
 				Global._G.user.userName = textRegUsername.text.ToLower();
-				Global._G.user.password = textRegPassword.text.ToLower();
+				Global._G.user.password = textRegPassword.text;
 
 				if (TemplateWarpClient._wc.apiToken == null) {
 					Action<int> setCallback = delegate (int status) {

@@ -133,7 +133,7 @@ namespace Game.Tests
             Assert.Contains("Bạn đã đăng ký tài khoản đầu tiên trên thiết bị này", Play.WaitFor(10, "Bạn đã đăng ký thành công tài khoản newbie1"));
             Play.Run("click Đồng ý");
             Assert.Contains("displayName: \"newbie1\"", Play.WaitFor(10, "[scene List_game_Portable]", "displayName: \"newbie1\""));
-            Assert.Equal("secret123", Play.Server.State.Find("newbie1").password);
+            Assert.Equal("Secret123", Play.Server.State.Find("newbie1").password); // as typed, as log-in sends it
         }
 
         [Fact]
