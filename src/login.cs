@@ -111,9 +111,9 @@ public class login : MonoBehaviour {
 
 		Global._G.clientVersion = Application.version;
 
+		Global._G.packagename = Application.identifier;
 		//AppsFlyer
 		InitAppsFlyer ();
-		Global._G.packagename = Application.identifier;
 
 		Global._G.GetDeviceId ();
 
@@ -632,7 +632,7 @@ public class login : MonoBehaviour {
 			if (ipCapcha.text==string.Empty){
 				UIHelper.ShowPopup("Bạn cần phải nhập Capcha");
 			}
-			if (textRegUsername.text == string.Empty || textRegPassword.text == string.Empty|| textRegRepassword.text == string.Empty) {
+			else if (textRegUsername.text == string.Empty || textRegPassword.text == string.Empty|| textRegRepassword.text == string.Empty) {
 				alert = "Bạn cần nhập tên đăng nhập, mật khẩu và nhập lại mật khẩu";
 			} else if (textRegPassword.text != textRegRepassword.text) {
 				alert = "Mật khẩu và nhập lại mật khẩu phải giống nhau";
