@@ -43,7 +43,8 @@ public class ZenDownloadHelper : MonoBehaviour
         Texture2D texture2d = new Texture2D(1, 1); //Create a texture with a size that will be overwritten  
         www.LoadImageIntoTexture(texture2d);
 
-        Sprite sprite = Sprite.Create(texture2d, new Rect(0, 0, www.texture.width, www.texture.height),
+        // Each read of www.texture makes a new texture, so the size comes from texture2d.
+        Sprite sprite = Sprite.Create(texture2d, new Rect(0, 0, texture2d.width, texture2d.height),
                                                  new Vector2(0.5f, 0.5f));
         //Create a sprite and put the texture into it  
 
