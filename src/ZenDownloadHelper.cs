@@ -48,10 +48,10 @@ public class ZenDownloadHelper : MonoBehaviour
                                                  new Vector2(0.5f, 0.5f));
         //Create a sprite and put the texture into it  
 
-        if (img != null && sprite != null)
+        if (img != null && sprite != null && string.IsNullOrEmpty(www.error))
         {
             // Unity's == treats a destroyed Image as null, so a cell removed mid-download is
-            // skipped.
+            // skipped, and a failed download leaves the image as it was.
             img.sprite = sprite; //Adjust the Image component  
         }
 
