@@ -118,8 +118,8 @@ public class MessageDialog : MonoBehaviour {
             //containers length would be loooonger and longer due to sizeDeltas are accumulated.
             RectTransform contTransform2 = content.GetComponent(typeof(RectTransform)) as RectTransform;
             // Needs the height to equal one row before the first call. With 120 per row and 3
-            // messages, the height becomes 360.
-            contTransform2.sizeDelta = new Vector2 (contTransform2.sizeDelta.x, contTransform2.sizeDelta.y * allMessages.Count);
+            // messages, the height becomes 360; an empty list keeps one row's height.
+            contTransform2.sizeDelta = new Vector2 (contTransform2.sizeDelta.x, contTransform2.sizeDelta.y * Math.Max(allMessages.Count, 1));
 
             listMess = new GameObject[allMessages.Count];
             for (int i = 0; i < allMessages.Count; i++) {
