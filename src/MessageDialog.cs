@@ -141,7 +141,7 @@ public class MessageDialog : MonoBehaviour {
                     if (name.Length > 30) friendName = name.Substring(0, 28) + "+";
                     else friendName = name + " - ";
                     string titleMess = string.Empty;
-                    if (allMessages[i].title == null) messTitle += "(Unknown Message)";
+                    if (allMessages[i].title == null) titleMess = "(Unknown Message)";
                     else {
                         string title = allMessages[i].title;
                         if (title.Length > 19) titleMess = "(" + title.Substring(0, 17) + "+)";
