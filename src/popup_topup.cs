@@ -160,7 +160,7 @@ public class popup_topup : MonoBehaviour
 
 	private int exchangeGold;
 
-	private int exchangeChip;
+	private long exchangeChip;
 
 	private int inputGold;
 
@@ -279,9 +279,9 @@ public class popup_topup : MonoBehaviour
 					tfValueExchange.text = Global._G.user.gold.ToString();
 				}
 				exchangeGold = int.Parse(tfValueExchange.text);
-				// Convert.ToInt32 rounds to the nearest integer and throws OverflowException past
-				// int range. For example, 1500 gold at rate 100 gives 150000 chips.
-				exchangeChip = Convert.ToInt32((double)exchangeGold * rateGoldChip);
+				// Convert.ToInt64 rounds to the nearest integer. For example, 1500 gold at rate 100
+				// gives 150000 chips.
+				exchangeChip = Convert.ToInt64((double)exchangeGold * rateGoldChip);
 				labelChip.text = Ultility.CoinToStringNoMark(exchangeChip);
 			}
 			else
