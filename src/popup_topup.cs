@@ -287,6 +287,8 @@ public class popup_topup : MonoBehaviour
 			else
 			{
 				labelChip.text = string.Empty;
+				// A cleared field clears the amount too, so OnExchange ignores the click.
+				if (tfValueExchange.text.Trim().Length == 0) exchangeGold = 0;
 			}
 		}
 	}
