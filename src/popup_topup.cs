@@ -947,8 +947,8 @@ public class popup_topup : MonoBehaviour
 	private void openSMS(string number, string content)
 	{
 		// This builds an sms: URI with the short code as recipient and the message as body. The
-		// content is not escaped.
-		string data = string.Format("sms:{0}?body={1}", number, content);
+		// content is escaped: "BEM NAP10" goes as "BEM%20NAP10".
+		string data = string.Format("sms:{0}?body={1}", number, Uri.EscapeDataString(content));
 		UnityEngine.Application.OpenURL(data);
 	}
 

@@ -46,7 +46,7 @@ namespace Game.Tests
             string screen = Click("btnTopup", "cellKoinExchange(Clone): \"50.000 VNĐ\"", "BEM NAP10 >> 8798");
             Assert.Contains("cellKoinExchange(Clone): \"50.000 Bem\"", screen);
             Click("contentMessage/cellSMS(Clone)#1", "BEM NAP10");
-            Assert.Contains("sms:8798?body=BEM NAP10", Application.OpenedUrls);
+            Assert.Contains("sms:8798?body=BEM%20NAP10", Application.OpenedUrls);
             Click("contentCard/cellCard(Clone)#3", "drdSelectTypeCard [dropdown: \"Thẻ Vinaphone\"]");
             Type("tfSerial", "10001234567");
             Type("tfCode", "9998887776665");
