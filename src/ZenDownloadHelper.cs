@@ -43,14 +43,15 @@ public class ZenDownloadHelper : MonoBehaviour
         Texture2D texture2d = new Texture2D(1, 1); //Create a texture with a size that will be overwritten  
         www.LoadImageIntoTexture(texture2d);
 
-        Sprite sprite = Sprite.Create(texture2d, new Rect(0, 0, www.texture.width, www.texture.height),
+        // Each read of www.texture makes a new texture, so the size comes from texture2d.
+        Sprite sprite = Sprite.Create(texture2d, new Rect(0, 0, texture2d.width, texture2d.height),
                                                  new Vector2(0.5f, 0.5f));
         //Create a sprite and put the texture into it  
 
-        if (img != null && sprite != null)
+        if (img != null && sprite != null && string.IsNullOrEmpty(www.error))
         {
             // Unity's == treats a destroyed Image as null, so a cell removed mid-download is
-            // skipped.
+            // skipped, and a failed download leaves the image as it was.
             img.sprite = sprite; //Adjust the Image component  
         }
 

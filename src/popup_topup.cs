@@ -160,7 +160,7 @@ public class popup_topup : MonoBehaviour
 
 	private int exchangeGold;
 
-	private int exchangeChip;
+	private long exchangeChip;
 
 	private int inputGold;
 
@@ -279,14 +279,16 @@ public class popup_topup : MonoBehaviour
 					tfValueExchange.text = Global._G.user.gold.ToString();
 				}
 				exchangeGold = int.Parse(tfValueExchange.text);
-				// Convert.ToInt32 rounds to the nearest integer and throws OverflowException past
-				// int range. For example, 1500 gold at rate 100 gives 150000 chips.
-				exchangeChip = Convert.ToInt32((double)exchangeGold * rateGoldChip);
+				// Convert.ToInt64 rounds to the nearest integer. For example, 1500 gold at rate 100
+				// gives 150000 chips.
+				exchangeChip = Convert.ToInt64((double)exchangeGold * rateGoldChip);
 				labelChip.text = Ultility.CoinToStringNoMark(exchangeChip);
 			}
 			else
 			{
 				labelChip.text = string.Empty;
+				// A cleared field clears the amount too, so OnExchange ignores the click.
+				if (tfValueExchange.text.Trim().Length == 0) exchangeGold = 0;
 			}
 		}
 	}
@@ -945,8 +947,8 @@ public class popup_topup : MonoBehaviour
 	private void openSMS(string number, string content)
 	{
 		// This builds an sms: URI with the short code as recipient and the message as body. The
-		// content is not escaped.
-		string data = string.Format("sms:{0}?body={1}", number, content);
+		// content is escaped: "BEM NAP10" goes as "BEM%20NAP10".
+		string data = string.Format("sms:{0}?body={1}", number, Uri.EscapeDataString(content));
 		UnityEngine.Application.OpenURL(data);
 	}
 
