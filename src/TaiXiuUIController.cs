@@ -1048,6 +1048,7 @@ public class TaiXiuUIController : MonoBehaviour
                 {
                     sprite.gameObject.Recycle();
                 }
+                doors[pot - 1].Reset();
             }
             catch (Exception ex)
             {
@@ -1612,6 +1613,7 @@ public class TaiXiuUIController : MonoBehaviour
                 {
                     sprite.gameObject.Recycle();
                 }
+                doors[potId - 1].Reset();
             }
             catch (Exception ex)
             {

@@ -956,6 +956,7 @@ public	void ClearBet(UserData data) {
 			foreach (ChipSprite chip in doors[pot - 1].chipOnArea) {
 				chip.gameObject.Recycle();
 			}
+			doors[pot - 1].Reset();
 				}
 				catch (System.Exception e)
 				{
@@ -1727,6 +1728,7 @@ public void showDonateStreamer()
 			foreach (ChipSprite chip in doors[pot - 1].chipOnArea) {
 				chip.gameObject.Recycle();
 			}
+			doors[pot - 1].Reset();
 			}
 			catch (System.Exception e)
 		{

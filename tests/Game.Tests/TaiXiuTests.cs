@@ -235,6 +235,7 @@ namespace Game.Tests
             Play.Run("click clearBetBtn");
             Play.WaitFor(6, "Hủy cược thành công");
             Assert.All(door9.chipOnColumn, c => Assert.False(c.gameObject.activeSelf));
+            Assert.Empty(door9.chipOnColumn);
             Play.Run("click destroyChipButton");
             Play.Run("click door1");
             Play.WaitFor(0.2);

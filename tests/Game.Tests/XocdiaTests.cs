@@ -134,6 +134,7 @@ namespace Game.Tests
             Play.Run("click clearBetBtn");
             string s = Play.WaitFor(3, "Hủy cược thành công");
             Assert.Contains("door1 [button] \"cửa Chẵn\"\n    txtAllBet: \"0\"", s);
+            Assert.Empty(Host.Find("door1").GetComponent<Door>().chipOnColumn);   // its chips went back to the pool
             Play.Run("click door3");
             Play.WaitFor(3, "Đang cân cửa. Không được đặt vị!");
             Acc(1001).gold = 500;   // spent elsewhere since the log-in
@@ -189,6 +190,8 @@ namespace Game.Tests
             Play.Run("click returnBtn1");
             Play.Run("click UIHelper/Popup/Đuổi");
             Play.WaitFor(3, "Đuổi thành công cửa Chẵn");
+            Assert.Contains("Chủ bàn đuổi cửa Chẵn", Play.WaitFor(3, "Chủ bàn đuổi cửa Chẵn"));
+            Assert.Empty(Host.Find("door1").GetComponent<Door>().chipOnColumn);
             Assert.DoesNotContain(Play.Server.State.TableOf(102).bets, b => b.pot == 1);
             Play.Run("click ownerBetEvenBtn");
             Play.Run("click submitBtn");
