@@ -155,9 +155,13 @@ namespace Game.Tests
             using var mod = OpenBets();
             Play.Run("click door1");
             Play.WaitFor(3, "txtOwnerBet: \"1.000\"");
+            Play.Run("click door1");
+            Play.WaitFor(3, "txtOwnerBet: \"2.000\"");
             Assert.Equal(0, Peer(p2, 214, 2, 1000));
             Until(() => Linh.state == 4);
             State(mod, 5, 2);
+            // No dealer: the house evens chẵn with lẻ and gives player1 back its excess.
+            Assert.Contains("Bạn bị trả lại 1.000", Play.WaitFor(5, "Bạn bị trả lại 1.000"));
             string s = Play.WaitFor(10, "Thắng", "Thua");
             Assert.Contains("currentUser [button] \"Player One\"\n    coinTxt: \"1.001.000\"\n    effectTxt: \"Thắng\"\n    chipChangeTxt: \"+1.000\"", s);
             Assert.Contains("seat0 [button] \"Player Two\"\n    coinTxt: \"499.000\"\n    effectTxt: \"Thua\"\n    chipChangeTxt: \"-1.000\"", s);
