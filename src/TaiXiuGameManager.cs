@@ -503,7 +503,7 @@ public class TaiXiuGameManager : CasinoGameManager
             else
             {
                 // add chips view other users
-                TaiXiuUIController.Instance.AddChipsFromUser(casinoTurn.pot, toChips, -1, true, casinoTurn.user.id);
+                TaiXiuUIController.Instance.AddChipsFromUser(casinoTurn.pot, toChips, -1, true, casinoTurn.user != null ? casinoTurn.user.id : casinoTurn.userId);
                 TaiXiuUIController.Instance.UpdateRoomBet(casinoTurn.room, null);
             }
         }

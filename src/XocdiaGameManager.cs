@@ -621,7 +621,7 @@ public class XocdiaGameManager : CasinoGameManager {
                 XocdiaUIController.Instance.AddChipsFromUser (casinoTurn.pot, chips, chips [0], true);
                 XocdiaUIController.Instance.UpdateRoomBet (casinoTurn.room, casinoTurn.user);
             } else {
-                XocdiaUIController.Instance.AddChipsFromUser (casinoTurn.pot, chips, -1, true, casinoTurn.user.id);
+                XocdiaUIController.Instance.AddChipsFromUser (casinoTurn.pot, chips, -1, true, casinoTurn.user != null ? casinoTurn.user.id : casinoTurn.userId);
                 XocdiaUIController.Instance.UpdateRoomBet (casinoTurn.room, null);
             }
         }else {
