@@ -519,9 +519,10 @@ public class TaiXiuUIController : MonoBehaviour
                     count++;
                 }
                 count = 0;
+                int[] perColumn = new int[doors[i].chipPerColumns.Length];
                 foreach (var item in doors[i].chipOnColumn)
                 {
-                    Vector3 randomVector = Vector3.up * (Mathf.Min(count, 40) * 0.01f);
+                    Vector3 randomVector = Vector3.up * (Mathf.Min(perColumn[item.chipIndex]++, 40) * 0.01f);
                     item.SetPosition(doors[i].chipsTransform[item.chipIndex].position + randomVector, false, 0f, false, 0f);
                     count++;
                 }

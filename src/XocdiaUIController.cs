@@ -449,8 +449,9 @@ public class XocdiaUIController : MonoBehaviour {
 					index++;
 				}
 				index = 0;
+				int[] perColumn = new int[doors[i].chipPerColumns.Length];
 				foreach (ChipSprite chipSprite in doors[i].chipOnColumn) {
-					Vector3 diff = Vector3.up * Math.Min(index, 40) * 0.01f;
+					Vector3 diff = Vector3.up * Math.Min(perColumn[chipSprite.chipIndex]++, 40) * 0.01f;
 					chipSprite.SetPosition(doors[i].chipsTransform[chipSprite.chipIndex].position + diff);
 					index++;
 				}
