@@ -1883,7 +1883,7 @@ public void showDonateStreamer()
 		string potName = Instance.getPotName(pot);
 
 		List<int> coins = Ultility.ConvertBet2Chip(betValue, Global._G.currentRoom.room.chipType);
-		Instance.AddChips(coins, ownerUser.transform.position, this.doors[pot - 1], true, true, true, Convert.ToInt32((bool)data["id"]));
+		Instance.AddChips(coins, ownerUser.transform.position, this.doors[pot - 1], true, true, true, int.Parse(data["id"].ToString()));
 
 		
 		doors[pot - 1].SetAllBet(sellAmount + doors[pot - 1].GetBetAmount());
