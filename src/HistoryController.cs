@@ -57,7 +57,7 @@ public class HistoryController : MonoBehaviour
 			}
 			// 7 even rounds out of 10 give 70% even and 30% odd. An empty history shows 0% even
 			// and 100% odd.
-			int num4 = (history.Count == 0) ? 0 : (int)Math.Round((double)(num * 100 / history.Count));
+			int num4 = (history.Count == 0) ? 0 : (int)Math.Round((double)num * 100 / history.Count);
 			evenRatio.text = num4 + "%";
 			oddRatio.text = (100 - num4) + "%";
 		}
