@@ -48,11 +48,11 @@ public class TaiXiuBetController : MonoBehaviour
         });
         okBtn.onClick.AddListener(() =>
         {
-            // The form hides before the check, so a stake that is not a multiple of minBet only
-            // shows a toast and nothing is sent.
+            // The form hides before the check, so a zero stake or one that is not a multiple of
+            // minBet only shows a toast and nothing is sent.
             long value = GetValue();
             gameObject.SetActive(false);
-            if (value % Global._G.currentRoom.room.minBet != 0)
+            if (value == 0 || value % Global._G.currentRoom.room.minBet != 0)
             {
                 TaiXiuUIController.Instance.toastMessage.SetText("Cược phải là bội của " + Ultility.FormatNumber(Global._G.currentRoom.room.minBet), 2);
                 return;
