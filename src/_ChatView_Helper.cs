@@ -29,7 +29,7 @@ public class _ChatView_Helper : MonoBehaviour
 
   private void OnDestroy() => Debug.Log((object) "_ChatView_Helper was destroyed");
 
-  private void FixedUpdate()
+  private void Update()
   {
     // Return sends only while the panel is open.
     if (!Input.GetKeyDown(KeyCode.Return) || !this.isShow)
@@ -47,9 +47,15 @@ public class _ChatView_Helper : MonoBehaviour
         string message = strArray[index];
         ChatItem chatItem = UnityEngine.Object.Instantiate<ChatItem>(this.chatItem);
         chatItem.SetContent(message);
-        // A quick phrase is sent straight to the current room, and its callback re-enables the
-        // send button.
-        chatItem.GetComponentInChildren<Button>().onClick.AddListener((UnityEngine.Events.UnityAction) (() => BuildWarpHelper.SendChat(Global._G.currentRoom.room.id, chatItem.GetContent(), 0, string.Empty, (System.Action) (() => this.sendchatButton.enabled = true))));
+        // A quick phrase is sent straight to the current room (with no room, as SendChat does),
+        // and its callback re-enables the send button.
+        chatItem.GetComponentInChildren<Button>().onClick.AddListener((UnityEngine.Events.UnityAction) (() =>
+        {
+          if (Global._G.currentRoom != null && Global._G.currentRoom.room != null && Global._G.currentRoom.room.id > 0)
+            BuildWarpHelper.SendChat(Global._G.currentRoom.room.id, chatItem.GetContent(), 0, string.Empty, (System.Action) (() => this.sendchatButton.enabled = true));
+          else
+            BuildWarpHelper.SendChat(chatItem.GetContent(), (System.Action) (() => this.sendchatButton.enabled = true));
+        }));
         chatItem.transform.SetParent(this.listChat.transform, false);
       }
     }
