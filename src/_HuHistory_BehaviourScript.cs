@@ -73,13 +73,15 @@ public class _HuHistory_BehaviourScript : MonoBehaviour
         // inactive.
         gameObject.SetActive(true);
         // The count is taken before Add, so rows 0, 2, 4 get a transparent background and the
-        // others keep the prefab's, giving stripes.
+        // others the prefab's (a pooled row may come back transparent), giving stripes.
         if (this.objectList.Count % 2 == 0)
         {
           Image component2 = gameObject.GetComponent<Image>();
           if ((UnityEngine.Object) component2 != (UnityEngine.Object) null)
             component2.color = new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0);
         }
+        else if ((UnityEngine.Object) gameObject.GetComponent<Image>() != (UnityEngine.Object) null)
+          gameObject.GetComponent<Image>().color = this.detailView.GetComponent<Image>().color;
         this.objectList.Add(gameObject);
       }
       Vector2 sizeDelta = this.contentListView.GetComponent<RectTransform>().sizeDelta;
