@@ -519,9 +519,10 @@ public class TaiXiuUIController : MonoBehaviour
                     count++;
                 }
                 count = 0;
+                int[] perColumn = new int[doors[i].chipPerColumns.Length];
                 foreach (var item in doors[i].chipOnColumn)
                 {
-                    Vector3 randomVector = Vector3.up * (Mathf.Min(count, 40) * 0.01f);
+                    Vector3 randomVector = Vector3.up * (Mathf.Min(perColumn[item.chipIndex]++, 40) * 0.01f);
                     item.SetPosition(doors[i].chipsTransform[item.chipIndex].position + randomVector, false, 0f, false, 0f);
                     count++;
                 }
@@ -1048,6 +1049,7 @@ public class TaiXiuUIController : MonoBehaviour
                 {
                     sprite.gameObject.Recycle();
                 }
+                doors[pot - 1].Reset();
             }
             catch (Exception ex)
             {
@@ -1612,6 +1614,7 @@ public class TaiXiuUIController : MonoBehaviour
                 {
                     sprite.gameObject.Recycle();
                 }
+                doors[potId - 1].Reset();
             }
             catch (Exception ex)
             {

@@ -449,8 +449,9 @@ public class XocdiaUIController : MonoBehaviour {
 					index++;
 				}
 				index = 0;
+				int[] perColumn = new int[doors[i].chipPerColumns.Length];
 				foreach (ChipSprite chipSprite in doors[i].chipOnColumn) {
-					Vector3 diff = Vector3.up * Math.Min(index, 40) * 0.01f;
+					Vector3 diff = Vector3.up * Math.Min(perColumn[chipSprite.chipIndex]++, 40) * 0.01f;
 					chipSprite.SetPosition(doors[i].chipsTransform[chipSprite.chipIndex].position + diff);
 					index++;
 				}
@@ -956,6 +957,7 @@ public	void ClearBet(UserData data) {
 			foreach (ChipSprite chip in doors[pot - 1].chipOnArea) {
 				chip.gameObject.Recycle();
 			}
+			doors[pot - 1].Reset();
 				}
 				catch (System.Exception e)
 				{
@@ -1727,6 +1729,7 @@ public void showDonateStreamer()
 			foreach (ChipSprite chip in doors[pot - 1].chipOnArea) {
 				chip.gameObject.Recycle();
 			}
+			doors[pot - 1].Reset();
 			}
 			catch (System.Exception e)
 		{
@@ -1880,7 +1883,7 @@ public void showDonateStreamer()
 		string potName = Instance.getPotName(pot);
 
 		List<int> coins = Ultility.ConvertBet2Chip(betValue, Global._G.currentRoom.room.chipType);
-		Instance.AddChips(coins, ownerUser.transform.position, this.doors[pot - 1], true, true, true, Convert.ToInt32((bool)data["id"]));
+		Instance.AddChips(coins, ownerUser.transform.position, this.doors[pot - 1], true, true, true, int.Parse(data["id"].ToString()));
 
 		
 		doors[pot - 1].SetAllBet(sellAmount + doors[pot - 1].GetBetAmount());

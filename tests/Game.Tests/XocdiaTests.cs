@@ -134,6 +134,7 @@ namespace Game.Tests
             Play.Run("click clearBetBtn");
             string s = Play.WaitFor(3, "Hủy cược thành công");
             Assert.Contains("door1 [button] \"cửa Chẵn\"\n    txtAllBet: \"0\"", s);
+            Assert.Empty(Host.Find("door1").GetComponent<Door>().chipOnColumn);   // its chips went back to the pool
             Play.Run("click door3");
             Play.WaitFor(3, "Đang cân cửa. Không được đặt vị!");
             Acc(1001).gold = 500;   // spent elsewhere since the log-in
@@ -154,9 +155,13 @@ namespace Game.Tests
             using var mod = OpenBets();
             Play.Run("click door1");
             Play.WaitFor(3, "txtOwnerBet: \"1.000\"");
+            Play.Run("click door1");
+            Play.WaitFor(3, "txtOwnerBet: \"2.000\"");
             Assert.Equal(0, Peer(p2, 214, 2, 1000));
             Until(() => Linh.state == 4);
             State(mod, 5, 2);
+            // No dealer: the house evens chẵn with lẻ and gives player1 back its excess.
+            Assert.Contains("Bạn bị trả lại 1.000", Play.WaitFor(5, "Bạn bị trả lại 1.000"));
             string s = Play.WaitFor(10, "Thắng", "Thua");
             Assert.Contains("currentUser [button] \"Player One\"\n    coinTxt: \"1.001.000\"\n    effectTxt: \"Thắng\"\n    chipChangeTxt: \"+1.000\"", s);
             Assert.Contains("seat0 [button] \"Player Two\"\n    coinTxt: \"499.000\"\n    effectTxt: \"Thua\"\n    chipChangeTxt: \"-1.000\"", s);
@@ -189,6 +194,8 @@ namespace Game.Tests
             Play.Run("click returnBtn1");
             Play.Run("click UIHelper/Popup/Đuổi");
             Play.WaitFor(3, "Đuổi thành công cửa Chẵn");
+            Assert.Contains("Chủ bàn đuổi cửa Chẵn", Play.WaitFor(3, "Chủ bàn đuổi cửa Chẵn"));
+            Assert.Empty(Host.Find("door1").GetComponent<Door>().chipOnColumn);
             Assert.DoesNotContain(Play.Server.State.TableOf(102).bets, b => b.pot == 1);
             Play.Run("click ownerBetEvenBtn");
             Play.Run("click submitBtn");
