@@ -603,6 +603,12 @@ public class list_game : MonoBehaviour
         TemplateWarpClient._wc.onUserMessageCountDone = null;
         TemplateWarpClient._wc.onActionsInLobbyDone = null;
         TemplateWarpClient._wc.onNewHeadLine = null;
+        TemplateWarpClient._wc.onJoinRoomDone = null;
+        TemplateWarpClient._wc.onJoinRoomTypeDone = null;
+        TemplateWarpClient._wc.onChangeStateDone = null;
+        TemplateWarpClient._wc.onListRoomDone = null;
+        TemplateWarpClient._wc.onGetStreamerDone = null;
+        TemplateWarpClient._wc.onLoadStreamController = null;
         TemplateWarpClient._wc.OnWorldChat -= new TemplateWarpClient.WorldChatDelegate(_wc_OnWorldChat);
         TemplateWarpClient._wc.OnNotifyStreamerOnline -= OnNotifyStreamerOnline;
         TemplateWarpClient._wc.OnNotifyCreateTable -= OnNotifyCreateTable;
@@ -923,6 +929,7 @@ public class list_game : MonoBehaviour
         // stateDictionary must hold every state the server can send. An unknown state takes the
         // default branch but still fails on this lookup.
         stateName.text = StateName.stateDictionary[state];
+        StopCoroutine("Countdown");
         StartCoroutine("Countdown", timeNum);
     }
 

@@ -109,6 +109,37 @@ namespace Game.Tests
             Assert.DoesNotContain(1001, Play.Server.State.TableOf(104).players);
         }
 
+        // A moderator in this lobby (where leaving a table brings it; loaded here at once) deals a round with these
+        // seconds per state and opens its bets.
+        static void ModeratorOpensBets(int[] seconds, params string[] texts)
+        {
+            Play.Start();
+            lock (Play.Server.Lock) { Play.Server.State.roundSeconds["XOCDIA_LIVE"] = seconds; Play.Server.State.Find(2001).gold = 1000000; }
+            Play.Login("modxocdia", "mod12345", "List_game_portable_streamer");
+            Play.Run("load List_game_Portable");
+            Play.WaitFor(10, "[scene List_game_Portable]", "lobbyCell(Clone)");
+            Click(XocdiaCell, "LINH(1998)");
+            Click(Linh, "btnCallDealState");
+            Click("btnCallDealState", "btnOpenBet");
+            Click("btnOpenBet", texts);
+        }
+
+        // Each state's countdown replaces the last; the round's pushes that come while the moderator sits at a table
+        // stay away from the lobby it left.
+        [Fact]
+        public void G4_ModeratorCountsEachStateOnceAndLeavesForATable()
+        {
+            ModeratorOpensBets(new[] { 30, 1, 1, 1, 1, 1, 1 }, "stateName: \"Mở bát\"");
+            Assert.DoesNotContain("stateDuration: \"2", Play.WaitFor(2.5, "stateDuration: \"2"));   // the deal's 30 s no longer counts
+            Assert.Empty(Host.Errors);
+            ModeratorOpensBets(new[] { 1, 600, 1, 1, 1, 1, 1 }, "stateName: \"Đặt cược\"");
+            Click("goldBetGroup/betCellVip(Clone)#1", "[scene Game_Xocdia_V2]", "Đặt cược!");
+            lock (Play.Server.Lock) Play.Server.State.roundSeconds["XOCDIA_LIVE"][1] = 0;
+            Play.WaitFor(10, "Chờ em Xóc mở bát!");
+            Click("backBtn", "[scene List_game_Portable]", "tableName: \"Bàn 1\"");
+            Assert.Empty(Host.Errors);
+        }
+
         [Fact]
         public void G5_LockedTableAsksForItsPassword()
         {
