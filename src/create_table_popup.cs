@@ -190,7 +190,8 @@ public class create_table_popup : MonoBehaviour
 
     void onGetConfigCreateTableDone(int resultCode, RootConFigCreateTable _data)
     {
-        if (resultCode == 0)
+        // The top-up's config replies come through the same callback; only type 4 is this popup's.
+        if (resultCode == 0 && _data.type == 4)
         {
             // SetTaxRate sets getConfigCreateTable once a config is held, so only the first
             // successful reply sets up the sliders. Replies to later retries are ignored.

@@ -158,7 +158,11 @@ namespace Game.Tests
         public void G6_CreateTableEntersIt()
         {
             Tables();
+            // The top-up's config replies come through the popup's config callback too, ahead of its own.
+            Click("btnTopup", "BEM NAP10 >> 8798");
+            Play.Run("click btnCloseTopup");
             Click("btnCreateTable", "buyIn [slider 1000000 (200000..1000000)]");
+            Assert.Empty(Host.Errors);
             Play.Run("toggle tgThuong");
             Assert.Contains("tgVip [toggle off]", Play.Screen());
             Play.Run("toggle tgVip");
