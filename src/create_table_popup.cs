@@ -100,7 +100,7 @@ public class create_table_popup : MonoBehaviour
     {
         // numberIgnore is -4, so values are rounded to the nearest 10,000, halves upward: 123,456
         // becomes 120,000 and 125,000 becomes 130,000.
-        long newvalue = (int)(Math.Round(value / Math.Pow(10, -numberIgnore), MidpointRounding.AwayFromZero) * Math.Pow(10, -numberIgnore));
+        long newvalue = (long)(Math.Round(value / Math.Pow(10, -numberIgnore), MidpointRounding.AwayFromZero) * Math.Pow(10, -numberIgnore));
         SetTaxRate(newvalue);
         tmpMinBet = newvalue;
         // If the rounded bet exceeds the balance in the selected currency, one minBet step is
@@ -128,7 +128,7 @@ public class create_table_popup : MonoBehaviour
     }
     void OnMaxBetSliderChange(float value)
     {
-        long newvalue = (int)(Math.Round(value / Math.Pow(10, -numberIgnore), MidpointRounding.AwayFromZero) * Math.Pow(10, -numberIgnore));
+        long newvalue = (long)(Math.Round(value / Math.Pow(10, -numberIgnore), MidpointRounding.AwayFromZero) * Math.Pow(10, -numberIgnore));
         tmpMaxBet = newvalue;
         if (Global._G.currChipType == 1)
         {
@@ -222,6 +222,8 @@ public class create_table_popup : MonoBehaviour
 
     void SetDefaultValueSlider(bool isVip)
     {
+        // A toggle tapped before the config reply changes nothing; the reply sets the sliders.
+        if (cfCreateTable == null) return;
         maxNumberOfSlot.minValue = 2;
         maxNumberOfSlot.maxValue = cfCreateTable.maxPlayers;
         maxNumberValue.text = cfCreateTable.maxPlayers.ToString();
@@ -235,7 +237,7 @@ public class create_table_popup : MonoBehaviour
             {
                 // The balance is floored to a multiple of minBet. Koin 123,456 with minBet 1,000
                 // gives 123,000.
-                long maxBuyIn = ((int)Global._G.user.koin / cfCreateTable.minBet) * cfCreateTable.minBet;
+                long maxBuyIn = (Global._G.user.koin / cfCreateTable.minBet) * cfCreateTable.minBet;
                 minBet.minValue = cfCreateTable.minBet;
                 // The cap leaves room for a max bet of minBet × minDistanceBetTime within the
                 // balance.
@@ -268,7 +270,7 @@ public class create_table_popup : MonoBehaviour
         {
             if(moneyE <= Global._G.user.gold)
             {
-                long maxBuyIn = ((int)Global._G.user.gold / cfCreateTable.minBet) * cfCreateTable.minBet;
+                long maxBuyIn = (Global._G.user.gold / cfCreateTable.minBet) * cfCreateTable.minBet;
                 minBet.minValue = cfCreateTable.minBet;
                 minBet.maxValue = Global._G.user.gold / cfCreateTable.minDistanceBetTime;
                 buyIn.minValue = moneyE;
@@ -368,7 +370,7 @@ public class create_table_popup : MonoBehaviour
     }
     public void onBuyInSliderValueChange(float value)
     {
-        long newValue = (int)(Math.Round(value / Math.Pow(10, -numberIgnore), MidpointRounding.AwayFromZero) * Math.Pow(10, -numberIgnore));
+        long newValue = (long)(Math.Round(value / Math.Pow(10, -numberIgnore), MidpointRounding.AwayFromZero) * Math.Pow(10, -numberIgnore));
         tmpBuyIn = newValue;
         buyInValue.text = newValue.FormatNumber();
         if (tmpBuyIn < maxBet.value)
