@@ -2704,7 +2704,7 @@ public class list_game_streamer : MonoBehaviour
             }
 
             RectTransform slotContentTemp = slotContent.GetComponent(typeof(RectTransform)) as RectTransform;
-            slotContentTemp.sizeDelta = new Vector2(slotContentTemp.sizeDelta.x / data.Count, slotContentTemp.sizeDelta.y);
+            slotContentTemp.sizeDelta = new Vector2(slotContentTemp.sizeDelta.x / listSlot.Length, slotContentTemp.sizeDelta.y);
             listSlot = null;
             listSlotId = null;
         }
