@@ -61,6 +61,8 @@ public class RootUserInfo {
     public int level;
     public int allExp;
     public string mobile;
+    public string email;
+    public string address;
     public bool isFriend;
     /// <summary>
     /// faceBookId is an int here but a string in TopUser.
@@ -126,6 +128,8 @@ public class UserData {
     public string faceBookId;
     public string mobile;
     public string passport;
+    public string email;
+    public string address;
     public int gender;
     public long gold;
     public long koin;

@@ -124,8 +124,9 @@ public class update : MonoBehaviour
         {
             updateinfoRequest param = new updateinfoRequest();
             param.name = textAccount.text;
-            param.email = "player@mail.example";
-            param.address = "Unknown";
+            // The form edits neither email nor address: the user's own, read by usercp, go back.
+            param.email = Global._G.user.email;
+            param.address = Global._G.user.address;
             // int.Parse throws on non-digit text or on values above 2147483647, which ends OnSend
             // before any request. A leading zero is not kept, so "0123" is sent as 123.
             param.mobile = int.Parse(textMobile.text);

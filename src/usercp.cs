@@ -104,10 +104,12 @@ public class usercp : MonoBehaviour
             Global._G.user.gold = data.user.gold;
             Global._G.user.koin = data.user.koin;
             Global._G.user.avatar = data.user.avatar;
-            // Passport and mobile are read from the top level of the reply; the other fields come
-            // from data.user.
+            // Passport, mobile, email and address are read from the top level of the reply; the
+            // other fields come from data.user.
             Global._G.user.passport = data.passport;
             Global._G.user.mobile = data.mobile;
+            Global._G.user.email = data.email;
+            Global._G.user.address = data.address;
             Global._G.user.gender = data.user.gender;
 
             displayName.text = Global._G.user.displayName;

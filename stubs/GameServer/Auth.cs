@@ -73,6 +73,8 @@ namespace GameServer
             if (acc == null) { s.Respond(type, (int)WarpResponseResultCode.BAD_REQUEST); return; }
             var info = new RootUserInfo { user = ToUser(acc), mobile = acc.mobile, passport = acc.passport.ToString() };
             FillUserInfo(s.User, acc, info);
+            // Email and address go to their owner alone: the update form sends them back unchanged.
+            if (acc == s.User) { info.email = acc.email; info.address = acc.address; }
             s.Respond(type, 0, JsonUtility.ToJson(info));
         }
 

@@ -9,9 +9,10 @@ namespace Game.Tests
     {
         static GameServer.Account Player1 { get { return Play.Server.State.Find("player1"); } }
 
-        static string Profile()
+        static string Profile(System.Action seed = null)
         {
             Play.Start();
+            seed?.Invoke();
             Play.Login("player1", "abc12345");
             Play.WaitFor(10, "lobbyCell(Clone)");
             Play.Run("load usercp");
@@ -52,7 +53,8 @@ namespace Game.Tests
         [Fact]
         public void UpdateInfoChecksFieldsThenSavesAndRefreshes()
         {
-            Profile();
+            // The email and address the form doesn't edit are kept.
+            Profile(() => { lock (Play.Server.Lock) { Player1.email = "one@mail.example"; Player1.address = "Hà Nội"; } });
             Click("tabInfo/btnUpdate", "textAccount [input: \"Player One\"]");
             Play.Run("type textAccount ");
             Click("updateGroup/btnUpdate", "Bạn cần nhập đầy đủ thông tin");
@@ -64,6 +66,7 @@ namespace Game.Tests
             string screen = Click("updateGroup/btnUpdate", "Thay đổi thông tin cá nhân thành công", "displayName: \"Người Chơi Một\"");
             Assert.DoesNotContain("textAccount", screen);
             Assert.Equal(("Người Chơi Một", 123456789, 1), (Player1.displayName, Player1.passport, Player1.gender));
+            Assert.Equal(("one@mail.example", "Hà Nội"), (Player1.email, Player1.address));
         }
 
         // The server's answers in turn, then the new password logs in after signing out from the lobby.
