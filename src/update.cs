@@ -127,9 +127,9 @@ public class update : MonoBehaviour
             // The form edits neither email nor address: the user's own, read by usercp, go back.
             param.email = Global._G.user.email;
             param.address = Global._G.user.address;
-            // int.Parse throws on non-digit text or on values above 2147483647, which ends OnSend
-            // before any request. A leading zero is not kept, so "0123" is sent as 123.
-            param.mobile = int.Parse(textMobile.text);
+            // The mobile goes as typed. The passport's int.Parse throws on non-digit text or values
+            // above 2147483647, ending OnSend before any request, and drops a leading zero.
+            param.mobile = textMobile.text;
             param.passport = int.Parse(textPassport.text);
             Toggle[] listRadio = gender.GetComponentsInChildren<Toggle>();
             // The first toggle on gives 1, anything else gives 2.

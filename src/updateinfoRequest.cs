@@ -6,7 +6,7 @@ public class updateinfoRequest
     public string name;
     public string email;
     public string address;
-    public int mobile;
+    public string mobile;
     public int passport;
     public int gender;
 }

@@ -40,7 +40,7 @@ namespace GameServer
                 if (name.Length < 4 || name.Length > 25) { s.Respond(t, (int)WarpResponseResultCode.INVALID_USERNAME); return; }
                 var a = s.User;
                 a.displayName = name;
-                a.mobile = ((long?)b["mobile"] ?? 0).ToString();
+                a.mobile = (string)b["mobile"] ?? "";
                 a.passport = (int?)b["passport"] ?? 0;
                 a.gender = (int?)b["gender"] ?? a.gender;
                 a.email = (string)b["email"] ?? a.email;

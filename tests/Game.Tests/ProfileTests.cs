@@ -53,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void UpdateInfoChecksFieldsThenSavesAndRefreshes()
         {
-            // The email and address the form doesn't edit are kept.
+            // The email and address the form doesn't edit are kept; the mobile is stored as typed.
             Profile(() => { lock (Play.Server.Lock) { Player1.email = "one@mail.example"; Player1.address = "Hà Nội"; } });
             Click("tabInfo/btnUpdate", "textAccount [input: \"Player One\"]");
             Play.Run("type textAccount ");
@@ -62,11 +62,12 @@ namespace Game.Tests
             Click("updateGroup/btnUpdate", "Tên hiển thị phải từ 4 đến 25 ký tự");
             Play.Run("type textAccount Người Chơi Một");
             Play.Run("type textPassport 123456789");
+            Play.Run("type textMobile +84 912 345 678");
             Play.Run("toggle male");
             string screen = Click("updateGroup/btnUpdate", "Thay đổi thông tin cá nhân thành công", "displayName: \"Người Chơi Một\"");
             Assert.DoesNotContain("textAccount", screen);
             Assert.Equal(("Người Chơi Một", 123456789, 1), (Player1.displayName, Player1.passport, Player1.gender));
-            Assert.Equal(("one@mail.example", "Hà Nội"), (Player1.email, Player1.address));
+            Assert.Equal(("+84 912 345 678", "one@mail.example", "Hà Nội"), (Player1.mobile, Player1.email, Player1.address));
         }
 
         // The server's answers in turn, then the new password logs in after signing out from the lobby.
