@@ -62,7 +62,7 @@ public class changepass : MonoBehaviour
 
     void removeListener()
     {
-        TemplateWarpClient._wc.onUpdateUserInfoDone = null;
+        TemplateWarpClient._wc.onChangePasswordDone = null;
     }
 
     void onChangePasswordDone(int resultCode)

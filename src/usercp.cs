@@ -235,6 +235,7 @@ public class usercp : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         SceneManager.LoadScene(Global._G.list_game);
+        removeListener();
     }
 
     void TabHandle(string _tabname)
