@@ -124,11 +124,12 @@ public class update : MonoBehaviour
         {
             updateinfoRequest param = new updateinfoRequest();
             param.name = textAccount.text;
-            param.email = "player@mail.example";
-            param.address = "Unknown";
-            // int.Parse throws on non-digit text or on values above 2147483647, which ends OnSend
-            // before any request. A leading zero is not kept, so "0123" is sent as 123.
-            param.mobile = int.Parse(textMobile.text);
+            // The form edits neither email nor address: the user's own, read by usercp, go back.
+            param.email = Global._G.user.email;
+            param.address = Global._G.user.address;
+            // The mobile goes as typed. The passport's int.Parse throws on non-digit text or values
+            // above 2147483647, ending OnSend before any request, and drops a leading zero.
+            param.mobile = textMobile.text;
             param.passport = int.Parse(textPassport.text);
             Toggle[] listRadio = gender.GetComponentsInChildren<Toggle>();
             // The first toggle on gives 1, anything else gives 2.
