@@ -930,7 +930,7 @@ public class TemplateWarpClient : MonoBehaviour
             if (notifyType == (int)STREAMER_REQUEST.CHANGE_URL_VIDEO)
             {
                 var responseBodyJson = ZenMessagePack.DeserializeObject(payLoadBytes);
-                if (responseBodyJson != null)
+                if (responseBodyJson != null && onLoadStreamController != null)
                     onLoadStreamController(responseBodyJson);
             }
 
