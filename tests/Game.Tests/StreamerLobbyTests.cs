@@ -83,10 +83,13 @@ namespace Game.Tests
             Play.Run("click btnSendXocDiaResult");
             Play.WaitFor(3, "Bạn chắc chắn chọn 3 đỏ không?");
             Assert.Equal(4, Play.Server.State.StreamerOf(1).state);
+            // The result's state is held until it is seen (the client reads the socket once a second), then let go.
+            lock (Play.Server.Lock) Play.Server.State.roundSeconds["XOCDIA_LIVE"][5] = 600;
             Play.Run("click Có");
             Assert.Contains("stateName: \"Gửi kết quả\"", Play.WaitFor(5, "Gửi kết quả"));
             Assert.Equal(new[] { 1, 1, 1, 0 }, StateSeen(player, 5)["vi"]["face"].Select(x => (int)x));
             Assert.Equal(new[] { 1, 1, 1, 0 }, Play.Server.State.StreamerOf(1).history.Last());
+            lock (Play.Server.Lock) Play.Server.State.roundSeconds["XOCDIA_LIVE"][5] = 0;
             Play.WaitFor(10, "Chờ ván mới");
             Play.Run("click stopSession");
             Assert.Contains("stateName: \"Dừng phiên\"", Play.WaitFor(5, "Dừng phiên"));
@@ -105,6 +108,7 @@ namespace Game.Tests
             Play.WaitFor(10, "Q1_1");
             foreach (var b in new[] { "Q1_2", "Q2_5", "Q3_6", "btnSendTaiXiuResult" }) Play.Run("click " + b);
             Play.WaitFor(3, "Bạn chắc chắn chọn 2-5-6 không?");
+            lock (Play.Server.Lock) Play.Server.State.roundSeconds["TAIXIU_LIVE"][4] = 600;   // held until it is seen
             Play.Run("click Có");
             Assert.Contains("stateName: \"Mở bát\"", Play.WaitFor(5, "Mở bát"));
             var room = StateSeen(player, 4);
