@@ -41,7 +41,7 @@ public class TemplateWarpClient : MonoBehaviour
     /// These numbers are compared against WarpConnectionState casts elsewhere and must stay in line
     /// with that enum.
     /// </summary>
-    public int connectionState = 2; //0: connected, 1: connecting, 2: disconnected, 4: recovering
+    public int connectionState = (int)WarpConnectionState.DISCONNECTED; //0: connected, 1: connecting, 2: disconnected, 4: recovering
     [HideInInspector]
     public int countPendingKeepAlives = 0;
     private int countPendingRecovery = 0;
@@ -184,7 +184,7 @@ public class TemplateWarpClient : MonoBehaviour
         }
         UIHelper.Log(status + " Lost Connection", true);
         WarpChannel.Channel.socket_disconnect();
-        connectionState = 2;
+        connectionState = (int)WarpConnectionState.DISCONNECTED;
         // A zero session id goes into the next request frames until a successful CONNECT stores a
         // new one.
         WarpConfig.session_id = 0;
@@ -217,7 +217,7 @@ public class TemplateWarpClient : MonoBehaviour
     public void serverCloseSocket()
     {
         Debug.Log(" **************** SERVER CLOSED SOCKET *****************");
-        connectionState = 2;
+        connectionState = (int)WarpConnectionState.DISCONNECTED;
         countPendingKeepAlives = 0;
         timeToRecovery = Time.time;
         isRecovery = true;

@@ -66,7 +66,7 @@ public static class TemplateWarpRequestBuilder
 	{
 		// Sets connectionState to 1 and restarts timeToConnecting from 0, so each login attempt
 		// starts its connection timing fresh.
-		TemplateWarpClient._wc.connectionState = 1;
+		TemplateWarpClient._wc.connectionState = WARPConnectionState.CONNECTING;
 		TemplateWarpClient._wc.timeToConnecting = 0;
 		lData.loginType = loginType;
 		lData.client_version = Global._G.clientVersion;
@@ -96,7 +96,7 @@ public static class TemplateWarpRequestBuilder
 		TemplateWarpClient._wc.countPendingKeepAlives = 0;
 		WarpChannel.Channel.isConnected = false;
 		TemplateWarpClient._wc.getKickedOut = false;
-		TemplateWarpClient._wc.connectionState = 2;
+		TemplateWarpClient._wc.connectionState = WARPConnectionState.DISCONNECTED;
 		WarpChannel.Channel.socket_close();
 	}
 
