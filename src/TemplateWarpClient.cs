@@ -825,7 +825,7 @@ public class TemplateWarpClient : MonoBehaviour
     IEnumerator ResponseData(BinaryReader reader)
     {
         byte calltype = reader.ReadByte();
-        if (calltype == 1) // response
+        if (calltype == (int)WarpMessageTypeCode.RESPONSE) // response
         {
             byte requestType = reader.ReadByte();
             byte resultCode = reader.ReadByte();
@@ -854,7 +854,7 @@ public class TemplateWarpClient : MonoBehaviour
                 }
             }
         }
-        else if (calltype == 2) // notify
+        else if (calltype == (int)WarpMessageTypeCode.UPDATE) // notify
         {
             byte notifyType = reader.ReadByte();
             UIHelper.Log("--WarpMessageTypeCode.UPDATE: " + calltype + " requestType: " + notifyType);
@@ -2616,7 +2616,7 @@ public class TemplateWarpClient : MonoBehaviour
                     // 202 is slot start, 221 is jackpot history, and 222 is user history. The
                     // payload is decoded twice: once untyped to read "type", then again typed for
                     // the history results.
-                    else if ((int)responseBody["type"].n == 202)
+                    else if ((int)responseBody["type"].n == (int)GameRequestTypesCode_SLOT.START_MATCH)
                     {
                         StopTimeOut(GameRequestTypesCode_SLOT.START_MATCH);
                         UIHelper.Log("------------GameRequestTypesCode_SLOT.START_MATCH---------------");
@@ -2625,7 +2625,7 @@ public class TemplateWarpClient : MonoBehaviour
                             OnSlotStart(responseBody);
                         }
                     }
-                    else if ((int)responseBody["type"].n == 221)
+                    else if ((int)responseBody["type"].n == (int)GameRequestTypesCode_SLOT.GET_JACKPOT_HISTORY)
                     {
                         StopTimeOut(GameRequestTypesCode_SLOT.GET_JACKPOT_HISTORY);
                         UIHelper.Log("------------GameRequestTypesCode_SLOT.GET_JACKPOT_HISTORY---------------");
@@ -2635,7 +2635,7 @@ public class TemplateWarpClient : MonoBehaviour
                             OnSlotHuHistory(data);
                         }
                     }
-                    else if ((int)responseBody["type"].n == 222)
+                    else if ((int)responseBody["type"].n == (int)GameRequestTypesCode_SLOT.GET_USER_HISTORY)
                     {
                         StopTimeOut(GameRequestTypesCode_SLOT.GET_USER_HISTORY);
                         UIHelper.Log("------------GameRequestTypesCode_SLOT.GET_USER_HISTORY---------------");
@@ -2653,7 +2653,7 @@ public class TemplateWarpClient : MonoBehaviour
                     // request code.
                     JSONObject responseBody = ZenMessagePack.DeserializeObject(payLoad);
                     // get list
-                    if ((int)responseBody["type"].n == 220)
+                    if ((int)responseBody["type"].n == (int)WarpRequestTypeCode.GET_PLAYERS_IN_ROOM)
                     {
                         UpdatePeerData data = ZenMessagePack.DeserializeObject<UpdatePeerData>(payLoad, 3);
 
@@ -2665,7 +2665,7 @@ public class TemplateWarpClient : MonoBehaviour
                         }
                     }
                     //  hỏi chủ bàn có còn người chơi xọc đĩa?
-                    else if ((int)responseBody["type"].n == 1)
+                    else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.UPDATE_SHOULD_PLAY)
                     {
                         StopTimeOut(WarpPeerTypeCode.UPDATE_SHOULD_PLAY);
                         var result = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, 3);
@@ -2675,7 +2675,7 @@ public class TemplateWarpClient : MonoBehaviour
                         }
                     }
                     // chủ bàn xọc đĩa trả cược
-                    else if ((int)responseBody["type"].n == 232)
+                    else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.OWNER_RETURN_POT)
                     {
                         StopTimeOut(WarpPeerTypeCode.OWNER_RETURN_POT);
                         if (OnReturnBet != null)
@@ -2684,7 +2684,7 @@ public class TemplateWarpClient : MonoBehaviour
                         }
                     }
                     // chủ bàn xọc đĩa cược tiền
-                    else if ((int)responseBody["type"].n == 233)
+                    else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.OWNER_BET_POT)
                     {
                         StopTimeOut(WarpPeerTypeCode.OWNER_BET_POT);
                         if (OnOwnerBetPot != null)
@@ -2693,7 +2693,7 @@ public class TemplateWarpClient : MonoBehaviour
                         }
                     }
                     // chủ bàn xọc đĩa cầm tiền
-                    else if ((int)responseBody["type"].n == 227)
+                    else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.OWNER_SELL_POT)
                     {
                         StopTimeOut(WarpPeerTypeCode.OWNER_SELL_POT);
                         if (OnOwnerSellPot != null)
@@ -2701,7 +2701,7 @@ public class TemplateWarpClient : MonoBehaviour
                             OnOwnerSellPot(resultCode, responseBody);
                         }
                     }
-                    else if ((int)responseBody["type"].n == 228)
+                    else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.USER_BUY_POT)
                     {
                         StopTimeOut(WarpPeerTypeCode.USER_BUY_POT);
                         if (OnBuyPotDone != null)
@@ -2709,7 +2709,7 @@ public class TemplateWarpClient : MonoBehaviour
                             OnBuyPotDone(resultCode, responseBody);
                         }
                     }
-                    else if ((int)responseBody["type"].n == 231)
+                    else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.USER_EAT_BET)
                     {
                         StopTimeOut(WarpPeerTypeCode.USER_EAT_BET);
                         if (OnEatPotDone != null)
@@ -2717,7 +2717,7 @@ public class TemplateWarpClient : MonoBehaviour
                             OnEatPotDone(resultCode, responseBody);
                         }
                     }
-                    else if ((int)responseBody["type"].n == 2)
+                    else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.UPDATE_BUY_IN)
                     {
                         StopTimeOut(WarpPeerTypeCode.UPDATE_BUY_IN);
                         if (OnUpdateBuyInDone != null)
@@ -2936,7 +2936,7 @@ public class TemplateWarpClient : MonoBehaviour
                 Mini_RootData data;
                 data = new Mini_RootData()
                 {
-                    type = 24,
+                    type = (int)MINIGAME.UNSUBSCRIBE_ROOM,
 
                 };
                 if (OnMinigameResponse != null)
