@@ -492,12 +492,12 @@ public class TemplateWarpClient : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             UnityEngine.Debug.Log("Error " + www.error);
-            status = 100;
+            status = ErrorCode.CONNECT_FAIL;
         }
         else
         {
             dataJSON = new JSONObject(www.text);
-            status = 0;
+            status = ErrorCode.SUCCESS;
             var d = dataJSON["data"].ToString();
             // ToString on a JSON string value keeps its quotes, so they are trimmed off.
             apiToken = d.Trim('"');
@@ -523,7 +523,7 @@ public class TemplateWarpClient : MonoBehaviour
         {
             // 100 is a local code for a transport failure. It is separate from the statuses parsed
             // from the server's JSON.
-            status = 100;
+            status = ErrorCode.CONNECT_FAIL;
         }
         else
         {
@@ -561,13 +561,13 @@ public class TemplateWarpClient : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            status = 100;
+            status = ErrorCode.CONNECT_FAIL;
             dataJSON = null;
         }
         else
         {
             dataJSON = new JSONObject(www.text);
-            status = 0;
+            status = ErrorCode.SUCCESS;
 
         }
         if (onGetVersionConfigureDone != null)
@@ -598,13 +598,13 @@ public class TemplateWarpClient : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            status = 100;
+            status = ErrorCode.CONNECT_FAIL;
             dataJSON = null;
         }
         else
         {
             dataJSON = new JSONObject(www.text);
-            status = 0;
+            status = ErrorCode.SUCCESS;
             // The 4x4 texture is only a container. LoadImageIntoTexture replaces its size and
             // contents with the downloaded image.
             Texture2D tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
@@ -657,7 +657,7 @@ public class TemplateWarpClient : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            status = 100;
+            status = ErrorCode.CONNECT_FAIL;
             dataJSON = null;
         }
         else
@@ -690,7 +690,7 @@ public class TemplateWarpClient : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            status = 100;
+            status = ErrorCode.CONNECT_FAIL;
             dataJSON = null;
         }
         else
@@ -720,14 +720,14 @@ public class TemplateWarpClient : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            status = 100;
+            status = ErrorCode.CONNECT_FAIL;
             dataJSON = null;
         }
         else
         {
             dataJSON = new JSONObject(www.text);
 
-            status = 0;
+            status = ErrorCode.SUCCESS;
 
 
             // Stores the country code without its JSON quotes.

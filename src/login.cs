@@ -506,7 +506,7 @@ public class login : MonoBehaviour {
 		}else if(resultCode == ErrorCode.PASSWORD_CONTAINS_USERNAME){
 			notifyMessage = "Mật khẩu không được có chứa nội dung của tên đăng nhập";
 		}
-		else if(resultCode == -1){
+		else if(resultCode == (int)WarpResponseResultCode.CAPTCHA_INVALID){
 			GetCapcha();
 			notifyMessage = "Captcha không đúng vui lòng nhập lại Captcha";
 		}
@@ -532,7 +532,7 @@ public class login : MonoBehaviour {
 		if (status == ErrorCode.SUCCESS) {
 			alert = "Gửi yêu cầu thành công, mật khẩu sẽ được gửi về sdt của bạn sau giây lát";
 		}
-		else if(status ==100){
+		else if(status == ErrorCode.CONNECT_FAIL){
 			alert = "Kết nối thất bại, vui lòng thử lại";
 		}
 		else if(status == ErrorCode.USER_NOT_EXIST){
