@@ -56,7 +56,7 @@ public class login : MonoBehaviour {
 	public InputField textRegRepassword;
 	#endregion
 	#region VAR
-	int loginType = 1;
+	int loginType = GameConstants.LOGIN_USERNAME;
 	private string LastResponse;
 
 	private InputField currentSelect;
@@ -391,7 +391,7 @@ public class login : MonoBehaviour {
 			Global._G.user = rootUser.desc;
 			Global._G.hasSecondPassword = rootUser.hasSecondPassword;
 
-			if (loginType == 1) {
+			if (loginType == GameConstants.LOGIN_USERNAME) {
 				AppsFlyer.trackLogin ("USER_PASS");
 			} else {
 				AppsFlyer.trackLogin ("FACEBOOK");
@@ -520,7 +520,7 @@ public class login : MonoBehaviour {
 					data1.password = Global._G.user.password;
 					AppsFlyer.trackRegister ("USER_PASS");
 					TemplateWarpRequestBuilder.login(data1, GameConstants.LOGIN_USERNAME);
-					loginType = 1;
+					loginType = GameConstants.LOGIN_USERNAME;
 				});
 		}else{
 			UIHelper.ShowPopup ("Đăng ký thất bại", notifyMessage);
@@ -858,18 +858,18 @@ public class login : MonoBehaviour {
 				}
 				if (pair [0] == "un") {
 					int ltype = PlayerPrefs.GetInt ("loginType", 0);
-					if (ltype == 1) {
+					if (ltype == GameConstants.LOGIN_USERNAME) {
 						PlayerPrefs.SetString ("username", pair [1]);
-					} else if (ltype == 2) {
+					} else if (ltype == GameConstants.LOGIN_FACEBOOK) {
 						PlayerPrefs.SetString ("userFBId", pair [1]);
 					}
 					PlayerPrefs.Save ();
 				}
 				if (pair [0] == "pw") {
 					int ltype = PlayerPrefs.GetInt ("loginType", 0);
-					if (ltype == 1) {
+					if (ltype == GameConstants.LOGIN_USERNAME) {
 						PlayerPrefs.SetString ("password", pair [1]);
-					} else if (ltype == 2) {
+					} else if (ltype == GameConstants.LOGIN_FACEBOOK) {
 						PlayerPrefs.SetString ("fbAccessToken", pair [1]);
 					}
 					PlayerPrefs.Save ();
