@@ -907,14 +907,14 @@ public class TemplateWarpClient : MonoBehaviour
             tcpLastSendTime = Time.time;
             if (notifyType == (int)MoneyUpdateType.UPDATE_MONEY)
             {
-                var dataObject = ZenMessagePack.DeserializeObject<UpdatedMoneyData>(payLoadBytes, 3);
+                var dataObject = ZenMessagePack.DeserializeObject<UpdatedMoneyData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 onUpdatedMoneyDone(dataObject);
             }
             else if (notifyType == (int)SlotNotifyGameString.SLOT_UPDATE_JACKPOT)
             {
                 if (onActionsInLobbyDone != null)
                 {
-                    SlotJacpot actions = ZenMessagePack.DeserializeObject<SlotJacpot>(payLoadBytes, 3);
+                    SlotJacpot actions = ZenMessagePack.DeserializeObject<SlotJacpot>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     onActionsInLobbyDone(actions);
                 }
             }
@@ -923,7 +923,7 @@ public class TemplateWarpClient : MonoBehaviour
             // matched above.
             if (notifyType == (int)NOTIFICATION.GENERAL_MESSAGE_NOTIFICATION)
             {
-                var dataObject = ZenMessagePack.DeserializeObject<GeneralMessage>(payLoadBytes, 3);
+                var dataObject = ZenMessagePack.DeserializeObject<GeneralMessage>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 onGeneralMessageNotificationDone(dataObject);
             }
 
@@ -938,7 +938,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 if (onTaiXiuNotifyDone != null)
                 {
-                    var dataObject = ZenMessagePack.DeserializeObject<TaiXiuData>(payLoadBytes, 3);
+                    var dataObject = ZenMessagePack.DeserializeObject<TaiXiuData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     onTaiXiuNotifyDone(dataObject);
                 }
             }
@@ -946,7 +946,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 if (onNewHeadLine != null)
                 {
-                    var dataObject = ZenMessagePack.DeserializeObject<SystemMessage>(payLoadBytes, 3);
+                    var dataObject = ZenMessagePack.DeserializeObject<SystemMessage>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     onNewHeadLine(dataObject);
                 }
             }
@@ -976,7 +976,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------JOIN_ROOM---------------");
                 if (OnJoinRoom != null)
                 {
-                    Room data = ZenMessagePack.DeserializeObject<Room>(payLoadBytes, 3);
+                    Room data = ZenMessagePack.DeserializeObject<Room>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnJoinRoom(data);
                 }
             }
@@ -985,7 +985,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------LEAVE_ROOM---------------");
                 if (OnLeaveRoom != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     // Notifications of someone leaving pass result code 0. The direct LEAVE_ROOM
                     // response passes the real code.
                     OnLeaveRoom(data.userId, 0);
@@ -996,7 +996,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------USER_UNSUBSCRIBE_ROOM---------------");
                 if (OnLeaveRoom != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnLeaveRoom(data.userId, 0);
                 }
             }
@@ -1005,7 +1005,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("----------------KICK_USER----------------------");
                 if (OnKickUser != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnKickUser(data.userId, data.reason);
                 }
             }
@@ -1015,7 +1015,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------SET_READY---------------");
                 if (OnReady != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnReady(data);
                 }
             }
@@ -1025,7 +1025,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------SET_UNREADY---------------");
                 if (OnUnready != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnUnready(data);
                 }
             }
@@ -1034,7 +1034,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------PASS_OWNER---------------");
                 if (OnPassOwner != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnPassOwner(data);
                 }
             }
@@ -1052,7 +1052,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------CHIP_CHANGE---------------");
                 if (OnChipChanged != null)
                 {
-                    var data = ZenMessagePack.DeserializeObject<Room>(payLoadBytes, 3);
+                    var data = ZenMessagePack.DeserializeObject<Room>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     // An empty or missing user list is logged and not forwarded.
                     if (data.users != null && data.users.Any())
                     {
@@ -1079,7 +1079,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------SET_TURN---------------");
                 if (OnSetTurn != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnSetTurn(data);
                 }
             }
@@ -1089,7 +1089,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------PASS_TURN---------------");
                 if (OnPassTurn != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnPassTurn(data);
                 }
             }
@@ -1100,7 +1100,7 @@ public class TemplateWarpClient : MonoBehaviour
 
                 if (OnSubmitTurn != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnSubmitTurn(data);
                 }
             }
@@ -1109,7 +1109,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------WHITE_WIN---------------");
                 if (OnWhiteWin != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnWhiteWin(data);
                 }
             }
@@ -1117,7 +1117,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 if (OnChat != null)
                 {
-                    RootChatData data = ZenMessagePack.DeserializeObject<RootChatData>(payLoadBytes, 3);
+                    RootChatData data = ZenMessagePack.DeserializeObject<RootChatData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnChat(data);
                 }
             }
@@ -1125,7 +1125,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 if (OnWorldChat != null)
                 {
-                    RootWorldChat data = ZenMessagePack.DeserializeObject<RootWorldChat>(payLoadBytes, 3);
+                    RootWorldChat data = ZenMessagePack.DeserializeObject<RootWorldChat>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnWorldChat(data);
                 }
             }
@@ -1133,7 +1133,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 if (OnHeadline != null)
                 {
-                    RootChatData data = ZenMessagePack.DeserializeObject<RootChatData>(payLoadBytes, 3);
+                    RootChatData data = ZenMessagePack.DeserializeObject<RootChatData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnHeadline(data);
                 }
             }
@@ -1142,7 +1142,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------DUT_3_BICH---------------");
                 if (OnDut3Bich != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnDut3Bich(data.userId);
                 }
             }
@@ -1151,7 +1151,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------THOI_3_BICH---------------");
                 if (OnThoi3Bich != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnThoi3Bich(data.loserId, data.winnerId);
                 }
             }
@@ -1161,7 +1161,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------REQUEST_TURN---------------");
                 if (OnRequestTurn != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnRequestTurn(data);
                 }
             }
@@ -1171,7 +1171,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------CANCEL_TURN---------------");
                 if (OnCancelTurn != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnCancelTurn(data);
                 }
             }
@@ -1180,7 +1180,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------RED_ALERT---------------");
                 if (OnRedAlert != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnRedAlert(data);
                 }
             }
@@ -1194,7 +1194,7 @@ public class TemplateWarpClient : MonoBehaviour
                 {
                     StopTimeOut(GameRequestTypesCode_MAUBINH.SUBMIT_SUITE);
                     UIHelper.Log("----------------USER_SUBMIT_SUITE----------------------");
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     if (OnUserSubmitSuite != null)
                     {
                         OnUserSubmitSuite(data);
@@ -1248,7 +1248,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 StopTimeOut(GameRequestTypesCode_MAUBINH.CANCEL_SUBMIT_SUITE);
                 UIHelper.Log("----------------NOTIFY_CANCEL_SUBMIT_SUITE----------------------");
-                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (OnUserCancelSubmitSuite != null)
                 {
                     OnUserCancelSubmitSuite(data);
@@ -1257,7 +1257,7 @@ public class TemplateWarpClient : MonoBehaviour
             else if (notifyType == (int)GameRequestTypeCode.NOTIFY_COMPARE_CHI)
             {
                 UIHelper.Log("----------------NOTIFY_COMPARE_CHI----------------------");
-                MAUBINH_Chi data = ZenMessagePack.DeserializeObject<MAUBINH_Chi>(payLoadBytes, 3);
+                MAUBINH_Chi data = ZenMessagePack.DeserializeObject<MAUBINH_Chi>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (OnCompareChi != null)
                 {
                     OnCompareChi(data);
@@ -1269,7 +1269,7 @@ public class TemplateWarpClient : MonoBehaviour
                 StopTimeOut(GameRequestTypesCode_PHOM.GET_CARD);
                 if (OnUserGetCard != null)
                 {
-                    PHOM_TurnData data = ZenMessagePack.DeserializeObject<PHOM_TurnData>(payLoadBytes, 3);
+                    PHOM_TurnData data = ZenMessagePack.DeserializeObject<PHOM_TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnUserGetCard(data);
                 }
             }
@@ -1279,7 +1279,7 @@ public class TemplateWarpClient : MonoBehaviour
                 StopTimeOut(GameRequestTypesCode_PHOM.TAKE_CARD);
                 if (OnUserTakeCard != null)
                 {
-                    PHOM_TurnData data = ZenMessagePack.DeserializeObject<PHOM_TurnData>(payLoadBytes, 3);
+                    PHOM_TurnData data = ZenMessagePack.DeserializeObject<PHOM_TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnUserTakeCard(data);
                 }
             }
@@ -1289,7 +1289,7 @@ public class TemplateWarpClient : MonoBehaviour
                 StopTimeOut(GameRequestTypesCode_PHOM.ATTACH_CARD_TO_SUITE);
                 if (OnAttachCardToSuite != null)
                 {
-                    PHOM_TurnData data = ZenMessagePack.DeserializeObject<PHOM_TurnData>(payLoadBytes, 3);
+                    PHOM_TurnData data = ZenMessagePack.DeserializeObject<PHOM_TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnAttachCardToSuite(data);
                 }
             }
@@ -1298,7 +1298,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------CARDS_CHANGE---------------");
                 if (OnCardsChanged != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnCardsChanged(data);
                 }
             }
@@ -1307,7 +1307,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------SET_SUBMIT_SUITE---------------");
                 if (OnSetSubmitSuite != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnSetSubmitSuite(data);
                 }
             }
@@ -1316,7 +1316,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------SET_KEY_TURN---------------");
                 if (OnSetKeyTurn != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnSetKeyTurn(data);
                 }
             }
@@ -1325,7 +1325,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------CANCEL_KEY_TURN---------------");
                 if (OnCancelKeyTurn != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnCancelKeyTurn(data);
                 }
             }
@@ -1334,7 +1334,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------U_K---------------");
                 if (OnUK != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnUK(data);
                 }
             }
@@ -1343,7 +1343,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------SHOW_HAND---------------");
                 if (OnShowHand != null)
                 {
-                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                    TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnShowHand(data);
                 }
             }
@@ -1356,12 +1356,12 @@ public class TemplateWarpClient : MonoBehaviour
                 if (OnSetBet != null)
                 {
                     StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
-                    CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+                    CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnSetBet(data);
                 }
                 else if (OnNotifySetBet != null)
                 {
-                    CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+                    CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     StopTimeOut(GameRequestTypesCode_BACAY.USER_SET_BET);
                     OnNotifySetBet(data);
                 }
@@ -1372,7 +1372,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------NOTIFY_USER_CLEAR_BET---------------");
                 if (OnClearBet != null)
                 {
-                    CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+                    CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnClearBet(data);
                 }
             }
@@ -1384,7 +1384,7 @@ public class TemplateWarpClient : MonoBehaviour
                 {
                     // The raw payload is forwarded with payload type 3 for the subscriber to
                     // decode.
-                    OnRoomStateChanged(payLoadBytes, 3);
+                    OnRoomStateChanged(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
 
             }
@@ -1452,7 +1452,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------NOTIFY_OWNER_SHOULD_PLAY---------------");
                 if (OnNotifyOwnerShouldPlay != null)
                 {
-                    var data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+                    var data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnNotifyOwnerShouldPlay(data);
                 }
             }
@@ -1461,7 +1461,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UIHelper.Log("------------NOTIFY_MINI_ROOM_CHANGED---------------");
                 if (OnMiniRoomChanged != null)
                 {
-                    var data = ZenMessagePack.DeserializeObject<Mini_RootData>(payLoadBytes, 3);
+                    var data = ZenMessagePack.DeserializeObject<Mini_RootData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                     OnMiniRoomChanged(data);
                 }
             }
@@ -1469,7 +1469,7 @@ public class TemplateWarpClient : MonoBehaviour
             else if (notifyType == (int)GameRequestTypeCode.NOTIFY_ON_CHICKEN_BET)
             {
                 UIHelper.Log("----------------NOTIFY_ON_CHICKEN_BET----------------------");
-                CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+                CasinoTurnData data = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (OnNotifyChickenBet != null)
                 {
                     OnNotifyChickenBet(data);
@@ -1481,7 +1481,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 UIHelper.Log("----------------USER_RAISE----------------------");
                 StopTimeOut(GameRequestTypesCode_LIENG.USER_RAISE);
-                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (OnUserRaise != null)
                 {
                     OnUserRaise(data);
@@ -1491,7 +1491,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 UIHelper.Log("----------------USER_CALL----------------------");
                 StopTimeOut(GameRequestTypesCode_LIENG.USER_CALL);
-                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (OnUserCall != null)
                 {
                     OnUserCall(data);
@@ -1501,7 +1501,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 UIHelper.Log("----------------USER_FOLD----------------------");
                 StopTimeOut(GameRequestTypesCode_LIENG.USER_FOLD);
-                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (OnUserFold != null)
                 {
                     OnUserFold(data);
@@ -1510,7 +1510,7 @@ public class TemplateWarpClient : MonoBehaviour
             else if (notifyType == (int)GameRequestTypeCode.CALCULATE_POT)
             {
                 UIHelper.Log("----------------CALCULATE_POT----------------------");
-                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, 3);
+                TurnData data = ZenMessagePack.DeserializeObject<TurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (OnCalculatePot != null)
                 {
                     OnCalculatePot(data);
@@ -1547,7 +1547,7 @@ public class TemplateWarpClient : MonoBehaviour
             RootUserData data;
             if (status == (int)WarpResponseResultCode.SUCCESS)
             {
-                data = ZenMessagePack.DeserializeObject<RootUserData>(payLoad, 3);
+                data = ZenMessagePack.DeserializeObject<RootUserData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 // This session id goes into the header of every later request frame.
                 WarpConfig.session_id = data.sessionid;
                 if (isRecovery)
@@ -1593,7 +1593,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootUserInfo>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootUserInfo>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1744,7 +1744,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootConfig>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootConfig>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1759,7 +1759,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootConFigCreateTable>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootConFigCreateTable>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1801,7 +1801,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootRoom dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootRoom>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootRoom>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1838,7 +1838,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootLobby dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootLobby>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootLobby>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1857,7 +1857,7 @@ public class TemplateWarpClient : MonoBehaviour
                 Room dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<Room>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<Room>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1902,7 +1902,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootRoomSlot dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootRoomSlot>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootRoomSlot>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1947,7 +1947,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootAchievement>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootAchievement>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -1977,7 +1977,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootFriend>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootFriend>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2006,7 +2006,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootMessage>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootMessage>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2056,7 +2056,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootMessage>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootMessage>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2085,7 +2085,7 @@ public class TemplateWarpClient : MonoBehaviour
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
 
-                    dataObject = ZenMessagePack.DeserializeObject<RootSystemMessage>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootSystemMessage>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2132,7 +2132,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootTopup dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootTopup>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootTopup>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2153,7 +2153,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootTopUser dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootTopUser>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootTopUser>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2171,7 +2171,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootCashoutHistory dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootCashoutHistory>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootCashoutHistory>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2190,7 +2190,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootStat dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootStat>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootStat>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2209,7 +2209,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootAchievement dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootAchievement>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootAchievement>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2227,7 +2227,7 @@ public class TemplateWarpClient : MonoBehaviour
                 Reward dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<Reward>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<Reward>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2245,7 +2245,7 @@ public class TemplateWarpClient : MonoBehaviour
                 Reward dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<Reward>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<Reward>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2263,7 +2263,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UserMessageCount dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<UserMessageCount>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<UserMessageCount>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2300,7 +2300,7 @@ public class TemplateWarpClient : MonoBehaviour
                 PromotionConfig dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<PromotionConfig>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<PromotionConfig>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2347,7 +2347,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootTopUser dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootTopUser>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootTopUser>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2366,7 +2366,7 @@ public class TemplateWarpClient : MonoBehaviour
                 UserData dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<UserData>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<UserData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2384,7 +2384,7 @@ public class TemplateWarpClient : MonoBehaviour
                 CashoutData dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<CashoutData>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<CashoutData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2402,7 +2402,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootTopUser dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootTopUser>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootTopUser>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2421,7 +2421,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootCashout dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootCashout>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootCashout>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2440,7 +2440,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootGame dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootGame>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootGame>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2473,7 +2473,7 @@ public class TemplateWarpClient : MonoBehaviour
             if (onTaiXiuRequestDone != null)
             {
                 status = resultCode;
-                var dataObject = ZenMessagePack.DeserializeObject<TaiXiuData>(payLoad, 3);
+                var dataObject = ZenMessagePack.DeserializeObject<TaiXiuData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 // The raw payload is passed along with the decoded TaiXiuData.
                 onTaiXiuRequestDone(status, dataObject, payLoad);
             }
@@ -2484,7 +2484,7 @@ public class TemplateWarpClient : MonoBehaviour
             if (onTransferGoldDone != null)
             {
                 status = resultCode;
-                var dataObject = ZenMessagePack.DeserializeObject<UserData>(payLoad, 3);
+                var dataObject = ZenMessagePack.DeserializeObject<UserData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 onTransferGoldDone(status, dataObject);
             }
         }
@@ -2507,7 +2507,7 @@ public class TemplateWarpClient : MonoBehaviour
                 RootCardProvider dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<RootCardProvider>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<RootCardProvider>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2547,7 +2547,7 @@ public class TemplateWarpClient : MonoBehaviour
                 Room dataObject;
                 if (status == (int)WarpResponseResultCode.SUCCESS)
                 {
-                    dataObject = ZenMessagePack.DeserializeObject<Room>(payLoad, 3);
+                    dataObject = ZenMessagePack.DeserializeObject<Room>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 }
                 else
                 {
@@ -2629,7 +2629,7 @@ public class TemplateWarpClient : MonoBehaviour
                     {
                         StopTimeOut(GameRequestTypesCode_SLOT.GET_JACKPOT_HISTORY);
                         UIHelper.Log("------------GameRequestTypesCode_SLOT.GET_JACKPOT_HISTORY---------------");
-                        var data = ZenMessagePack.DeserializeObject<SLOT_ResultData>(payLoad, 3);
+                        var data = ZenMessagePack.DeserializeObject<SLOT_ResultData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                         if (OnSlotHuHistory != null)
                         {
                             OnSlotHuHistory(data);
@@ -2639,7 +2639,7 @@ public class TemplateWarpClient : MonoBehaviour
                     {
                         StopTimeOut(GameRequestTypesCode_SLOT.GET_USER_HISTORY);
                         UIHelper.Log("------------GameRequestTypesCode_SLOT.GET_USER_HISTORY---------------");
-                        var data = ZenMessagePack.DeserializeObject<SLOT_ResultData>(payLoad, 3);
+                        var data = ZenMessagePack.DeserializeObject<SLOT_ResultData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                         if (OnSlotUserHistory != null)
                         {
                             OnSlotUserHistory(data);
@@ -2655,7 +2655,7 @@ public class TemplateWarpClient : MonoBehaviour
                     // get list
                     if ((int)responseBody["type"].n == (int)WarpRequestTypeCode.GET_PLAYERS_IN_ROOM)
                     {
-                        UpdatePeerData data = ZenMessagePack.DeserializeObject<UpdatePeerData>(payLoad, 3);
+                        UpdatePeerData data = ZenMessagePack.DeserializeObject<UpdatePeerData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
 
                         StopTimeOut(WarpRequestTypeCode.GET_PLAYERS_IN_ROOM);
                         UIHelper.Log("------------GET_PLAYERS_IN_ROOM---------------");
@@ -2668,7 +2668,7 @@ public class TemplateWarpClient : MonoBehaviour
                     else if ((int)responseBody["type"].n == (int)WarpPeerTypeCode.UPDATE_SHOULD_PLAY)
                     {
                         StopTimeOut(WarpPeerTypeCode.UPDATE_SHOULD_PLAY);
-                        var result = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, 3);
+                        var result = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                         if (OnShouldPlay != null)
                         {
                             OnShouldPlay(resultCode, result);
@@ -2768,7 +2768,7 @@ public class TemplateWarpClient : MonoBehaviour
             else if (resultCode == (int)WarpResponseResultCode.CASINO_CANNOT_SET_BET_ON_SAME_CAT)
             {
                 StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
-                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, 3);
+                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (data.type == (int)GameResponseResultsCode.CASINO_CANNOT_SET_BET_AS_ROOM_STARTED)
                 {
                     UIHelper.Toast("Bạn không thể đặt quá 3 cửa");
@@ -2778,7 +2778,7 @@ public class TemplateWarpClient : MonoBehaviour
             else if (resultCode == (int)WarpResponseResultCode.BAD_REQUEST)
             {
                 UIHelper.Log("------------BAD_REQUEST---------------");
-                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, 3);
+                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 // loi BAD_REQUEST
                 if (data.type == (int)GameResponseResultsCode.CANNOT_SET_CHICKEN_BET)
                 {
@@ -2845,7 +2845,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
                 UIHelper.Log("------------ROOM_STARTED---------------");
-                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, 3);
+                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 // loi BAD_REQUEST
                 if (data.type == (int)GameResponseResultsCode.CASINO_CANNOT_SET_BET_AS_ROOM_STARTED)
                 {
@@ -2858,7 +2858,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
                 UIHelper.Log("------------INVALID_CHIP_MAX_BET---------------");
-                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, 3);
+                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (data.type == (int)GameResponseResultsCode.CASINO_CANNOT_SET_BET_AS_ROOM_STARTED)
                 {
                     StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
@@ -2875,7 +2875,7 @@ public class TemplateWarpClient : MonoBehaviour
             {
                 StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
                 UIHelper.Log("------------INVALID_CHIP_MIN_BET | INVALID_CHIP---------------");
-                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, 3);
+                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 if (data.type == (int)GameResponseResultsCode.CASINO_CANNOT_SET_BET_AS_ROOM_STARTED)
                 {
                     StopTimeOut(GameNotifyTypesCode_XOCDIA.NOTIFY_USER_SET_BET);
@@ -2898,7 +2898,7 @@ public class TemplateWarpClient : MonoBehaviour
             // cai khong du tien
             else if (resultCode == (int)WarpResponseResultCode.OWNER_NOT_ENOUGH_CHIP)
             {
-                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, 3);
+                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 UIHelper.Log("------------OWNER_NOT_ENOUGH_CHIP---------------");
                 if (data.type == (int)GameResponseResultsCode.CANNOT_SET_BET_AS_BANKER_NOT_ENOUGH_CHIP)
                 {
@@ -2914,7 +2914,7 @@ public class TemplateWarpClient : MonoBehaviour
         {
             if (resultCode==(int)WarpResponseResultCode.SUCCESS)
             {
-                var data = ZenMessagePack.DeserializeObject<Mini_RootData>(payLoad, 3);
+                var data = ZenMessagePack.DeserializeObject<Mini_RootData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 // The timeout key comes from the type in the payload, not the request type. It
                 // must match the MINIGAME value the sender used as its key.
                 StopTimeOut((MINIGAME)data.type);
@@ -2925,7 +2925,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
             else if (resultCode == (int)WarpResponseResultCode.INVALID_CHIP_MIN_BET)
             {
-                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, 3);
+                BadData data = ZenMessagePack.DeserializeObject<BadData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
                 Text text = UIHelper.Toast("Không đủ tiền");
                 // The toast is moved under the current canvas.
                 text.gameObject.transform.SetParent(UIHelper.instance.currentCanvas.transform);
@@ -3006,7 +3006,7 @@ public class TemplateWarpClient : MonoBehaviour
         int reserved = 0;
         if (stream != null)
         {
-            SendRequest(0, requestTypeCode, requestid, WarpConfig.session_id, reserved, 3, stream);
+            SendRequest((int)WarpMessageTypeCode.REQUEST, requestTypeCode, requestid, WarpConfig.session_id, reserved, (int)WarpContentTypeCode.MESSAGE_PACK, stream);
         }
         else
         {
@@ -3014,7 +3014,7 @@ public class TemplateWarpClient : MonoBehaviour
             // never empty.
             ZenDictionary data = new ZenDictionary();
             data.Add("z", string.Empty);
-            SendRequest(0, requestTypeCode, requestid, WarpConfig.session_id, reserved, 3, data.ToStream());
+            SendRequest((int)WarpMessageTypeCode.REQUEST, requestTypeCode, requestid, WarpConfig.session_id, reserved, (int)WarpContentTypeCode.MESSAGE_PACK, data.ToStream());
         }
     }
     #region Time Out

@@ -14,12 +14,12 @@ public static class ZenMessagePack
     /// </summary>
     public static T DeserializeObject<T>(byte[] payLoadBytes, int payloadType)
     {
-        if (payloadType == 2)
+        if (payloadType == (int)WarpContentTypeCode.JSON)
         {
             string decodedStr = Encoding.UTF8.GetString(payLoadBytes, 0, payLoadBytes.Length);
             return UnityEngine.JsonUtility.FromJson<T>(decodedStr);
         }
-        else if (payloadType == 3)
+        else if (payloadType == (int)WarpContentTypeCode.MESSAGE_PACK)
         {
             // Only the MessagePack path catches errors. A failure there is logged and returns
             // default(T), while bad JSON on type 2 throws to the caller.
