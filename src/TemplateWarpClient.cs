@@ -235,8 +235,7 @@ public class TemplateWarpClient : MonoBehaviour
     {
         string goldName = "";
         string message = "";
-        string amount = "";
-        amount = Ultility.CoinToStringNoMark(data.change);
+        string amount = Ultility.CoinToStringNoMark(data.change);
         // chipType 0 updates koin, and any other value updates gold.
         if (data.chipType == 0)
         {
@@ -552,7 +551,7 @@ public class TemplateWarpClient : MonoBehaviour
 
         var url = HttpURL.VERSION_CONFIGURE;
         WWWForm form = new WWWForm();
-        form.AddField("os_type", _osType.ToString());
+        form.AddField("os_type", _osType);
         form.AddField("version", _version);
         form.AddField("providerCode", _providerCode);
         WWW www = new WWW(url, form);
@@ -775,8 +774,6 @@ public class TemplateWarpClient : MonoBehaviour
                 // together.
                 currentData = currentData.Concat(data).ToArray();
             }
-            string debugText = "";
-            debugText = "----------data:" + data.Length + "    currentData:" + (currentData != null ? currentData.Length : 0);
         }
         if (currentData != null && currentData.Length > 0)
         {
@@ -2933,8 +2930,7 @@ public class TemplateWarpClient : MonoBehaviour
             }
             else if (resultCode == (int)WarpResponseResultCode.BAD_REQUEST)
             {
-                Mini_RootData data;
-                data = new Mini_RootData()
+                Mini_RootData data = new Mini_RootData()
                 {
                     type = (int)MINIGAME.UNSUBSCRIBE_ROOM,
 
