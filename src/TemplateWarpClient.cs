@@ -497,9 +497,9 @@ public class TemplateWarpClient : MonoBehaviour
         {
             dataJSON = new JSONObject(www.text);
             status = ErrorCode.SUCCESS;
-            var d = dataJSON["data"].ToString();
+            var token = dataJSON["data"].ToString();
             // ToString on a JSON string value keeps its quotes, so they are trimmed off.
-            apiToken = d.Trim('"');
+            apiToken = token.Trim('"');
         }
         _callbackfunction(status);
     }
@@ -527,8 +527,8 @@ public class TemplateWarpClient : MonoBehaviour
         else
         {
             dataJSON = new JSONObject(www.text);
-            var s = dataJSON["status"].ToString();
-            status = int.Parse(s);
+            var statusText = dataJSON["status"].ToString();
+            status = int.Parse(statusText);
 
 
         }
@@ -663,8 +663,8 @@ public class TemplateWarpClient : MonoBehaviour
         {
             Debug.Log("REGISTER: " + www.text);
             dataJSON = new JSONObject(www.text);
-            var stt = dataJSON["status"].ToString();
-            status = int.Parse(stt);
+            var statusText = dataJSON["status"].ToString();
+            status = int.Parse(statusText);
 
 
         }
@@ -696,8 +696,8 @@ public class TemplateWarpClient : MonoBehaviour
         {
             Debug.Log("REGISTER: " + www.text);
             dataJSON = new JSONObject(www.text);
-            var stt = dataJSON["status"].ToString();
-            status = int.Parse(stt);
+            var statusText = dataJSON["status"].ToString();
+            status = int.Parse(statusText);
 
 
         }
@@ -833,11 +833,11 @@ public class TemplateWarpClient : MonoBehaviour
             // 2C 01 00 00, which reads as 300.
             byte[] buffLength = reader.ReadBytes(4).Reverse().ToArray();
             int length = BitConverter.ToInt32(buffLength, 0);
-            int fileLength = (int)reader.BaseStream.Length;
+            int bufferLength = (int)reader.BaseStream.Length;
             // Dispatch only happens once the whole frame is buffered. With a 300-byte payload, at
             // least 309 bytes must be present after the frames already consumed. Otherwise nothing
             // more is consumed and the bytes wait for the next chunk from the socket.
-            if (readedCount + length + 9 <= fileLength)
+            if (readedCount + length + 9 <= bufferLength)
             {
                 UIHelper.Log("--WarpMessageTypeCode.RESPONSE: " + calltype + " requestType: " + requestType);
                 byte[] payLoad = reader.ReadBytes(length);
@@ -845,7 +845,7 @@ public class TemplateWarpClient : MonoBehaviour
                 // Counts the bytes consumed in this pass. The Skip below uses it to drop exactly
                 // the frames already dispatched from currentData.
                 readedCount += length + 9;
-                if (fileLength - readedCount > 9)
+                if (bufferLength - readedCount > 9)
                 {
                     StartCoroutine(ResponseData(reader));
                 }
@@ -859,15 +859,15 @@ public class TemplateWarpClient : MonoBehaviour
             byte payloadType = reader.ReadByte();
             byte[] buffLength = reader.ReadBytes(4).Reverse().ToArray();
             int length = BitConverter.ToInt32(buffLength, 0);
-            int fileLength = (int)reader.BaseStream.Length;
+            int bufferLength = (int)reader.BaseStream.Length;
             // Notification frames have an 8-byte header, so a 300-byte payload needs 308 bytes
             // buffered after the frames already consumed.
-            if (readedCount + length + 8 <= fileLength)
+            if (readedCount + length + 8 <= bufferLength)
             {
                 byte[] payLoad = reader.ReadBytes(length);
                 OnNotify(notifyType, payLoad);
                 readedCount += length + 8;
-                if (fileLength - readedCount > 8)
+                if (bufferLength - readedCount > 8)
                 {
                     StartCoroutine(ResponseData(reader));
                 }
@@ -1209,23 +1209,23 @@ public class TemplateWarpClient : MonoBehaviour
                         {
                             try
                             {
-                                PHOM_TurnData items = new PHOM_TurnData();
-                                items.userId = (int)responseBody["userId"].n;
+                                PHOM_TurnData turnData = new PHOM_TurnData();
+                                turnData.userId = (int)responseBody["userId"].n;
                                 // suites is a list of suites, and each suite is a list of cards.
                                 // Each card is turned back into JSON text and parsed with
                                 // JsonUtility.
-                                items.suites = responseBody["suites"].list.Select(x =>
+                                turnData.suites = responseBody["suites"].list.Select(suite =>
                                 {
 
-                                    List<CardData> snf = new List<CardData>();
-                                    for (int i = 0; i < x.list.Count; i++)
+                                    List<CardData> cards = new List<CardData>();
+                                    for (int i = 0; i < suite.list.Count; i++)
                                     {
-                                        snf.Add(JsonUtility.FromJson<CardData>(x[i].Print(false)));
+                                        cards.Add(JsonUtility.FromJson<CardData>(suite[i].Print(false)));
                                     }
-                                    return snf;
+                                    return cards;
                                 }).ToList();
 
-                                OnPHOMUserSubmitSuite(items);
+                                OnPHOMUserSubmitSuite(turnData);
                             }catch(Exception e)
                             {
                                 UIHelper.Log("PHOM_USER_SUBMIT_SUITE data in parsing: " + e.Message,true);
@@ -2969,15 +2969,15 @@ public class TemplateWarpClient : MonoBehaviour
                 bw.Write((byte)calltype);
                 bw.Write((byte)requestType);
                 // Only the low 32 bits of the long session id fit in the 4-byte field.
-                var bsIndex = BitConverter.GetBytes((int)sessionId).Reverse().ToArray();
-                bw.Write(bsIndex);
-                var bytes = BitConverter.GetBytes(requestId).Reverse().ToArray();
-                bw.Write(bytes);
+                var sessionIdBytes = BitConverter.GetBytes((int)sessionId).Reverse().ToArray();
+                bw.Write(sessionIdBytes);
+                var requestIdBytes = BitConverter.GetBytes(requestId).Reverse().ToArray();
+                bw.Write(requestIdBytes);
                 bw.Write((byte)reserved);
                 bw.Write((byte)payloadType);
                 // The length counts payload bytes only, not the 16-byte header.
-                var byteId = BitConverter.GetBytes(binaryData.Length).Reverse().ToArray();
-                bw.Write(byteId);
+                var lengthBytes = BitConverter.GetBytes(binaryData.Length).Reverse().ToArray();
+                bw.Write(lengthBytes);
                 bw.Write(binaryData);
                 Byte[] sendBytes = ((MemoryStream)bw.BaseStream).ToArray();
                 WarpChannel.Channel.socket_send(sendBytes);
@@ -3041,16 +3041,16 @@ public class TemplateWarpClient : MonoBehaviour
     {
         try
         {
-            string sbb = string.Empty;
+            string line = string.Empty;
             if (resultCode >= 0)
             {
-                sbb = string.Format("OnRequest resultCode:{0} type:{1}", resultCode, type);
+                line = string.Format("OnRequest resultCode:{0} type:{1}", resultCode, type);
             }
             else
             {
-                sbb = string.Format("OnNotify type:{0}", type);
+                line = string.Format("OnNotify type:{0}", type);
             }
-            UIHelper.Log("---------------" + sbb);
+            UIHelper.Log("---------------" + line);
         }
         catch (Exception ex)
         {
