@@ -12,8 +12,7 @@ public static class LongConverter
     {
         if (value > 99999999999)
         {
-            long val = value / 1000000;
-            return val.ToString("N0", new System.Globalization.CultureInfo("vi-VN")) + "M";
+            return (value / 1000000).ToString("N0", new System.Globalization.CultureInfo("vi-VN")) + "M";
 
         }
         else if (value > 99999999)

@@ -28,8 +28,7 @@ public static class ZenMessagePack
                 var deserializedMessage = Unpacking.UnpackObject(new MemoryStream(payLoadBytes));
                 UIHelper.Log("--Payload: " + deserializedMessage.ToString(), false);
                 string jsonStr = deserializedMessage.ToString();
-                T message = UnityEngine.JsonUtility.FromJson<T>(jsonStr);
-                return message;
+                return UnityEngine.JsonUtility.FromJson<T>(jsonStr);
             }
             catch (Exception e)
             {
@@ -50,8 +49,7 @@ public static class ZenMessagePack
             var deserializedMessage = Unpacking.UnpackObject(new MemoryStream(payLoadBytes));
             UIHelper.Log("--Payload: " + deserializedMessage.ToString(), false);
             string jsonStr = deserializedMessage.ToString();
-            JSONObject message = new JSONObject(jsonStr);
-            return message;
+            return new JSONObject(jsonStr);
         }
         catch (Exception e)
         {
@@ -62,10 +60,7 @@ public static class ZenMessagePack
 
     public static MemoryStream SerializeObject<T>(T obj)
     {
-        string jsonString = string.Empty;
-        jsonString = UnityEngine.JsonUtility.ToJson(obj);
-        MemoryStream mems = SerializeObject(jsonString);
-        return mems;
+        return SerializeObject(UnityEngine.JsonUtility.ToJson(obj));
     }
 
     /// <summary>
