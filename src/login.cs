@@ -187,14 +187,14 @@ public class login : MonoBehaviour {
 							count++;
 						}
 
-						bool run = false;
+						bool isUnderReview = false;
 						for (int i = 0; i < count; i++) {
 							if (Global._G.clientVersion == under_review_versions [i].ToString ().Trim (charsToTrim)) {
-								run = true;
+								isUnderReview = true;
 							}
 						}
 
-						if (run) {
+						if (isUnderReview) {
 							Global._G.underReview = true;
 						}
 
@@ -202,9 +202,9 @@ public class login : MonoBehaviour {
 
 					if (supported_versions) {
 						Global._G.forceDownload = false;
-						string temp = supported_versions.ToString ().Trim (charsToTrim);
+						string supportedText = supported_versions.ToString ().Trim (charsToTrim);
 						Version currentVersion = new Version (Global._G.clientVersion);
-						Version supported_version = new Version (temp);
+						Version supported_version = new Version (supportedText);
 						Version latest_version = new Version (Global._G.latest_version);
 
 						if (currentVersion < supported_version) {
@@ -215,14 +215,14 @@ public class login : MonoBehaviour {
 							//No force update
 							string title = "CẬP NHẬT";
 							string content = "Đã có phiên bản mới của " + Global._G.gameName + "!";
-							string textNo = "Đồng ý";
-							string textYes = "Hủy";
+							string textYes = "Đồng ý";
+							string textNo = "Hủy";
 
 							Action aYes = delegate {
 								Application.OpenURL (Global._G.downloadURL);
 							};
 
-							UIHelper.ShowPopup (title, content, textNo, aYes, textYes);
+							UIHelper.ShowPopup (title, content, textYes, aYes, textNo);
 						}
 					}
 
@@ -309,17 +309,17 @@ public class login : MonoBehaviour {
 	void UpdateNewVersion(){
 		string title = "CẬP NHẬT";
 		string content = "Đã có phiên bản mới của " + Global._G.gameName + ", bạn cần phải cập nhật phiên bản mới nhất để có thể tiếp tục chơi!";
-		string textNo = "Đồng ý";
-		string textYes = "";
+		string textYes = "Đồng ý";
+		string textNo = "";
 			Action aYes = delegate {
 				Application.OpenURL(Global._G.downloadURL);
 			};
-			UIHelper.ShowPopup (title, content, textNo, aYes, textYes);
+			UIHelper.ShowPopup (title, content, textYes, aYes, textNo);
 	}
 
 	void AutoLogin(){
-		bool IsSave = PlayerPrefs.GetInt("saveLogin", 1) == 1 ? true : false;
-		saveLogin.isOn = IsSave;
+		bool isSave = PlayerPrefs.GetInt("saveLogin", 1) == 1 ? true : false;
+		saveLogin.isOn = isSave;
 		loginType = PlayerPrefs.GetInt("loginType", 0);
 
 		if (loginType != 0 && Global._G.firstLogin) {
@@ -515,11 +515,11 @@ public class login : MonoBehaviour {
 		}
 		if (resultCode == ErrorCode.SUCCESS) {
 				UIHelper.ShowPopup ("Đăng ký", notifyMessage, "Đồng ý", delegate {
-					loginRequest data1 = new loginRequest();
-					data1.username = Global._G.user.userName;
-					data1.password = Global._G.user.password;
+					loginRequest loginData = new loginRequest();
+					loginData.username = Global._G.user.userName;
+					loginData.password = Global._G.user.password;
 					AppsFlyer.trackRegister ("USER_PASS");
-					TemplateWarpRequestBuilder.login(data1, GameConstants.LOGIN_USERNAME);
+					TemplateWarpRequestBuilder.login(loginData, GameConstants.LOGIN_USERNAME);
 					loginType = GameConstants.LOGIN_USERNAME;
 				});
 		}else{
@@ -842,8 +842,8 @@ public class login : MonoBehaviour {
 	private void getProviderCode(){
 		string url = "";
 		if (!string.IsNullOrEmpty(url)) {
-			string[] temp = url.Split ('&');
-			foreach( string tempPair in temp )
+			string[] pairs = url.Split ('&');
+			foreach( string tempPair in pairs )
 			{
 				string [] pair = tempPair.Split ('=');
 				if (pair [0] == "pc") {
