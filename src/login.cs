@@ -93,8 +93,7 @@ public class login : MonoBehaviour {
 
 	public void onGetCapchaDone(int resultCode, JSONObject rootUser){
 		ImgCapcha.enabled = false;
-		RawImage tempimgCapcha = ImgCapcha.GetComponent<RawImage> ();
-		tempimgCapcha.enabled = true;
+		ImgCapcha.GetComponent<RawImage> ().enabled = true;
 		ImgCapcha.enabled = true;
 		ImgCapcha.material.mainTexture =Global._G.textureCapcha;
 	}
