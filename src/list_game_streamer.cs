@@ -1358,36 +1358,36 @@ public class list_game_streamer : MonoBehaviour
         {
             // ToString on a JSON string value keeps its surrounding double quotes, which are
             // stripped here and on every string field below.
-            char[] c = new char[] { '\"' };
-            JSONObject j = data["streamers"];
-            ListStreamer l = new ListStreamer();
+            char[] quotes = new char[] { '\"' };
+            JSONObject streamers = data["streamers"];
+            ListStreamer streamerList = new ListStreamer();
 
-            for (int i = 0; i < j.Count; i++)
+            for (int i = 0; i < streamers.Count; i++)
             {
                 StreamerData streamer = new StreamerData();
-                JSONObject js = j[i];
-                streamer.id = int.Parse(js["id"].ToString());
-                streamer.maxBlind = int.Parse(js["maxBlind"].ToString());
-                streamer.maxLevel = int.Parse(js["maxLevel"].ToString());
-                streamer.maxPlayer = int.Parse(js["maxPlayer"].ToString());
-                streamer.minBlind = int.Parse(js["minBlind"].ToString());
-                streamer.minLevel = int.Parse(js["minLevel"].ToString());
-                streamer.modId = int.Parse(js["modId"].ToString());
-                streamer.name = js["name"].ToString().Trim(c);
+                JSONObject streamerJson = streamers[i];
+                streamer.id = int.Parse(streamerJson["id"].ToString());
+                streamer.maxBlind = int.Parse(streamerJson["maxBlind"].ToString());
+                streamer.maxLevel = int.Parse(streamerJson["maxLevel"].ToString());
+                streamer.maxPlayer = int.Parse(streamerJson["maxPlayer"].ToString());
+                streamer.minBlind = int.Parse(streamerJson["minBlind"].ToString());
+                streamer.minLevel = int.Parse(streamerJson["minLevel"].ToString());
+                streamer.modId = int.Parse(streamerJson["modId"].ToString());
+                streamer.name = streamerJson["name"].ToString().Trim(quotes);
 
-                JSONObject cf = js["config"];
+                JSONObject rawConfig = streamerJson["config"];
                 // "config" arrives as a JSON text inside a string. The outer quotes and every
                 // backslash are removed, and the text is parsed again as an object.
-                JSONObject cfgs = new JSONObject(cf.ToString().Trim(c).Replace("\\", string.Empty));
-                JSONObject av = cfgs["avatar"];
-                JSONObject video_hls = cfgs["video_url_hls"];
-                JSONObject video_rtmp = cfgs["video_url_rtmp"];
+                JSONObject config = new JSONObject(rawConfig.ToString().Trim(quotes).Replace("\\", string.Empty));
+                JSONObject avatar = config["avatar"];
+                JSONObject video_hls = config["video_url_hls"];
+                JSONObject video_rtmp = config["video_url_rtmp"];
 
                 // A missing url or avatar key is stored as string.Empty rather than null. The
                 // avatar check in InitStreamer and the Path check in FixedUpdate rely on that.
                 if (video_hls != null)
                 {
-                    string vh = video_hls.ToString().Trim(c);
+                    string vh = video_hls.ToString().Trim(quotes);
 
                     streamer.hls_url = vh;
                 }
@@ -1396,7 +1396,7 @@ public class list_game_streamer : MonoBehaviour
 
                 if (video_rtmp != null)
                 {
-                    string vr = video_rtmp.ToString().Trim(c);
+                    string vr = video_rtmp.ToString().Trim(quotes);
 
                     streamer.rtmp_url = vr;
                 }
@@ -1406,19 +1406,19 @@ public class list_game_streamer : MonoBehaviour
                 Debug.Log("hls====" + streamer.hls_url);
                 Debug.Log("rtmp====" + streamer.rtmp_url);
 
-                if (av != null)
+                if (avatar != null)
                 {
-                    string avData = av.ToString().Trim(c);
+                    string avData = avatar.ToString().Trim(quotes);
                     streamer.avatar = avData;
                 }
                 else
                     streamer.avatar = string.Empty;
 
-                l.streamers.Add(streamer);
+                streamerList.streamers.Add(streamer);
             }
 
-            Global._G.listStreamer = l;
-            InitStreamer(l);
+            Global._G.listStreamer = streamerList;
+            InitStreamer(streamerList);
         }
     }
 
@@ -1712,21 +1712,21 @@ public class list_game_streamer : MonoBehaviour
     void onLoadStreamController(JSONObject data)
     {
 
-        char[] c = new char[] { '\"' };
-        JSONObject rt = data["roomType"];
+        char[] quotes = new char[] { '\"' };
+        JSONObject roomType = data["roomType"];
         // The state may arrive quoted, so quotes are trimmed before parsing. The countdown value
         // is parsed without trimming and must be a bare number.
-        int state = int.Parse(rt["state"].ToString().Trim(c));
+        int state = int.Parse(roomType["state"].ToString().Trim(quotes));
         Global._G.currStreamer.currentState = state;
-        int timeCountDown = int.Parse(rt["timeCountDown"].ToString());
+        int timeCountDown = int.Parse(roomType["timeCountDown"].ToString());
         // The config sits one level deeper, under roomType.roomType. It is decoded the same way as
         // in onSubStreamerDone.
-        JSONObject cf = rt["roomType"]["config"];
-        JSONObject cfgs = new JSONObject(cf.ToString().Trim(c).Replace("\\", string.Empty));
-        if (cfgs["video_url_rtmp"] != null)
+        JSONObject rawConfig = roomType["roomType"]["config"];
+        JSONObject config = new JSONObject(rawConfig.ToString().Trim(quotes).Replace("\\", string.Empty));
+        if (config["video_url_rtmp"] != null)
         {
             // A missing url key keeps the url the host had before.
-            Global._G.currStreamer.rtmp_url = cfgs["video_url_rtmp"].ToString().Trim(c);
+            Global._G.currStreamer.rtmp_url = config["video_url_rtmp"].ToString().Trim(quotes);
         }
         showLinkStream.text = Global._G.currStreamer.rtmp_url;
 
