@@ -1387,18 +1387,14 @@ public class list_game_streamer : MonoBehaviour
                 // avatar check in InitStreamer and the Path check in FixedUpdate rely on that.
                 if (video_hls != null)
                 {
-                    string vh = video_hls.ToString().Trim(quotes);
-
-                    streamer.hls_url = vh;
+                    streamer.hls_url = video_hls.ToString().Trim(quotes);
                 }
                 else
                     streamer.hls_url = string.Empty;
 
                 if (video_rtmp != null)
                 {
-                    string vr = video_rtmp.ToString().Trim(quotes);
-
-                    streamer.rtmp_url = vr;
+                    streamer.rtmp_url = video_rtmp.ToString().Trim(quotes);
                 }
                 else
                     streamer.rtmp_url = string.Empty;
@@ -1408,8 +1404,7 @@ public class list_game_streamer : MonoBehaviour
 
                 if (avatar != null)
                 {
-                    string avData = avatar.ToString().Trim(quotes);
-                    streamer.avatar = avData;
+                    streamer.avatar = avatar.ToString().Trim(quotes);
                 }
                 else
                     streamer.avatar = string.Empty;
