@@ -1325,9 +1325,9 @@ public class list_game_streamer : MonoBehaviour
                 // integer. betAmt is declared inside the loop, so each cell's listener keeps its
                 // own amount.
                 int betAmt = int.Parse(room["bet"].ToString());
-                Button b = Instantiate(betCell);
-                Text[] bT = b.GetComponentsInChildren<Text>();
-                bT[0].text = Ultility.FormatNumber(betAmt);
+                Button cell = Instantiate(betCell);
+                Text[] texts = cell.GetComponentsInChildren<Text>();
+                texts[0].text = Ultility.FormatNumber(betAmt);
 
                 // A table is joinable only when its bet is strictly below the balance of the
                 // current chip type. Example: with 5,000 gold, a 5,000 table gets no click
@@ -1335,14 +1335,14 @@ public class list_game_streamer : MonoBehaviour
                 if (betAmt < (Global._G.currChipType != 0 ? Global._G.user.gold : Global._G.user.koin))
                 {
                     // Active
-                    Color c = b.GetComponent<Image>().color;
+                    Color c = cell.GetComponent<Image>().color;
                     c.g = 193.0f;
                     c.b = 193.0f;
-                    b.GetComponent<Image>().color = c;
-                    b.onClick.AddListener(() => { OnRoomTouch(betAmt, Global._G.currChipType); });
+                    cell.GetComponent<Image>().color = c;
+                    cell.onClick.AddListener(() => { OnRoomTouch(betAmt, Global._G.currChipType); });
                 }
 
-                b.transform.SetParent(groupToAdd.transform, false);
+                cell.transform.SetParent(groupToAdd.transform, false);
             }
 
         }
@@ -1425,32 +1425,32 @@ public class list_game_streamer : MonoBehaviour
     {
         foreach (var st in data.streamers)
         {
-            Button b = Instantiate(streamerCell);
-            b.onClick.AddListener
+            Button cell = Instantiate(streamerCell);
+            cell.onClick.AddListener
             (
                 () =>
                 {
                     // The foreach variable is captured per iteration, so each cell joins its own
                     // host. currStreamer is set before the request, because onJoinRoomTypeDone and
                     // OnRoomTouch read it.
-                    joinRoomTypeRequest roomT = new joinRoomTypeRequest();
-                    roomT.streamer_id = st.id;
+                    joinRoomTypeRequest request = new joinRoomTypeRequest();
+                    request.streamer_id = st.id;
                     Global._G.currStreamer = st;
                     streamBackgroundVideo.SetActive(false);
                     showLinkStream.text = Global._G.currStreamer.rtmp_url;
-                    TemplateWarpRequestBuilder.joinRoomType(roomT);
+                    TemplateWarpRequestBuilder.joinRoomType(request);
                 }
             );
-            b.transform.SetParent(streamerContent.transform, false);
+            cell.transform.SetParent(streamerContent.transform, false);
 
-            Image bI = b.GetComponentsInChildren<Image>()[0];
-            string av = st.avatar;
+            Image avatarImage = cell.GetComponentsInChildren<Image>()[0];
+            string avatarUrl = st.avatar;
             // Avatars are downloaded only when the config had one, so an empty url is never
             // requested.
-            if (av != string.Empty)
-                ZenDownloadHelper.GetImageFromUrl(bI, av);
-            Text[] bT = b.GetComponentsInChildren<Text>();
-            bT[0].text = st.name;
+            if (avatarUrl != string.Empty)
+                ZenDownloadHelper.GetImageFromUrl(avatarImage, avatarUrl);
+            Text[] texts = cell.GetComponentsInChildren<Text>();
+            texts[0].text = st.name;
         }
         // Moves the list's x position back to 100 so a rebuilt list starts at the beginning.
         var pos = streamerContent.GetComponentInChildren<RectTransform>().position;
@@ -1860,9 +1860,9 @@ public class list_game_streamer : MonoBehaviour
             {
                 streamerGroup.SetActive(true);
                 gameName.text = GameName.gameDictionary[Global._G.lobbyName];
-                var t = new getStreamerRequest();
-                t.zone_id = Global._G.lobbyId;
-                TemplateWarpRequestBuilder.getStreamerByGame(t);
+                var message = new getStreamerRequest();
+                message.zone_id = Global._G.lobbyId;
+                TemplateWarpRequestBuilder.getStreamerByGame(message);
             }
             else
             {
@@ -1947,7 +1947,7 @@ public class list_game_streamer : MonoBehaviour
                 }
             }
 
-            string gotoChosser = Global._G.lobbyName + "_Scene";
+            string sceneName = Global._G.lobbyName + "_Scene";
             // Only "XOCDIA_LIVE" has a game scene. Other lobbies get a toast, but goChosser is
             // still set below.
             if (Global._G.lobbyName == "XOCDIA_LIVE")
@@ -1959,7 +1959,7 @@ public class list_game_streamer : MonoBehaviour
                 UIHelper.Toast("Game do not support !!!");
             }
 
-            UIHelper.Log("DONE GO INGAME " + gotoChosser, false);
+            UIHelper.Log("DONE GO INGAME " + sceneName, false);
             Global._G.goChosser = true;
         }
         else if (resultCode == 15)
@@ -2243,11 +2243,11 @@ public class list_game_streamer : MonoBehaviour
     /// </summary>
     void OnRoomTouch(int _roomId, int _roomType)
     { //room ~ bet
-        var room = new joinRoomRequest();
-        room.streamer_id = Global._G.currStreamer.id;
-        room.room_id = _roomId;
-        room.type = _roomType;
-        TemplateWarpRequestBuilder.joinRoom(room);
+        var request = new joinRoomRequest();
+        request.streamer_id = Global._G.currStreamer.id;
+        request.room_id = _roomId;
+        request.type = _roomType;
+        TemplateWarpRequestBuilder.joinRoom(request);
     }
 
     /// <summary>
@@ -2255,10 +2255,10 @@ public class list_game_streamer : MonoBehaviour
     /// </summary>
     void OnQuickPlay()
     {
-        var room = new joinRoomRequest();
-        room.streamer_id = Global._G.currStreamer.id;
-        room.type = Global._G.currChipType;
-        TemplateWarpRequestBuilder.joinRoom(room);
+        var request = new joinRoomRequest();
+        request.streamer_id = Global._G.currStreamer.id;
+        request.type = Global._G.currChipType;
+        TemplateWarpRequestBuilder.joinRoom(request);
     }
 
     /// <summary>
@@ -2274,11 +2274,11 @@ public class list_game_streamer : MonoBehaviour
         TemplateWarpRequestBuilder.getListRoom(message);
 
         // Index 1 is the second Image in each tab, skipping the button's own background.
-        Image img1 = btnGoldBet.GetComponentsInChildren<Image>()[1];
-        Image img2 = btnChipBet.GetComponentsInChildren<Image>()[1];
+        Image goldImg = btnGoldBet.GetComponentsInChildren<Image>()[1];
+        Image chipImg = btnChipBet.GetComponentsInChildren<Image>()[1];
 
-        Color c1 = img1.color;
-        Color c2 = img2.color;
+        Color goldColor = goldImg.color;
+        Color chipColor = chipImg.color;
 
         if (_group == 1)
         {
@@ -2294,8 +2294,8 @@ public class list_game_streamer : MonoBehaviour
             btnGoldBet.transform.SetAsLastSibling();
 
             // The chosen tab gets alpha 0 on that image, and the other tab gets it back.
-            c1.a = 0f;
-            c2.a = 255f;
+            goldColor.a = 0f;
+            chipColor.a = 255f;
         }
         else
         {
@@ -2308,12 +2308,12 @@ public class list_game_streamer : MonoBehaviour
             }
             btnChipBet.transform.SetAsLastSibling();
 
-            c1.a = 255f;
-            c2.a = 0f;
+            goldColor.a = 255f;
+            chipColor.a = 0f;
         }
 
-        img1.color = c1;
-        img2.color = c2;
+        goldImg.color = goldColor;
+        chipImg.color = chipColor;
     }
 
     void OnCashout()
@@ -2711,18 +2711,18 @@ public class list_game_streamer : MonoBehaviour
         listSlot = new Button[count];
         listSlotId = new int[count];
 
-        RectTransform slotContentTemp2 = slotContent.GetComponent(typeof(RectTransform)) as RectTransform;
+        RectTransform slotContentRect = slotContent.GetComponent(typeof(RectTransform)) as RectTransform;
         // Widens the content by the number of rooms. Example: width 300 with 4 rooms becomes 1200.
-        slotContentTemp2.sizeDelta = new Vector2(slotContentTemp2.sizeDelta.x * data.Count, slotContentTemp2.sizeDelta.y);
+        slotContentRect.sizeDelta = new Vector2(slotContentRect.sizeDelta.x * data.Count, slotContentRect.sizeDelta.y);
 
         foreach (RoomSlot _room in data)
         {
             listSlot[index] = Instantiate(slotCell);
             listSlotId[index] = _room.id;
-            Text sctTxt = listSlot[index].GetComponentInChildren<Text>();
+            Text fundsText = listSlot[index].GetComponentInChildren<Text>();
             // roomValue is copied per iteration, so each slot joins with its own bet.
             int roomValue = _room.bet;
-            sctTxt.text = Ultility.CoinToStringNoMark(_room.funds);
+            fundsText.text = Ultility.CoinToStringNoMark(_room.funds);
 
             listSlot[index].transform.SetParent(slotContent.transform, false);
             listSlot[index].image.sprite = ImageSheet.instance.slotDics["icon_slot_" + _room.id];
@@ -2795,9 +2795,9 @@ public class list_game_streamer : MonoBehaviour
             message.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.getRooms(message);
 
-            var message2 = new lobbyRequest();
-            message2.lobbyId = Global._G.lobbyId;
-            TemplateWarpRequestBuilder.subscribeLobby(message2);
+            var subscribeMessage = new lobbyRequest();
+            subscribeMessage.lobbyId = Global._G.lobbyId;
+            TemplateWarpRequestBuilder.subscribeLobby(subscribeMessage);
         }
         else
         {
