@@ -389,7 +389,7 @@ public class list_game_streamer : MonoBehaviour
                 // State -2 is sent to end the host session. The deal button is hidden at once,
                 // without waiting for the server reply.
                 var message = new changeStateRequest();
-                message.stateId = -2;
+                message.stateId = (int)CASINOGameState.STREAMER_STOP;
 
                 message.red = 0;
                 TemplateWarpRequestBuilder.changeState(message);
@@ -407,7 +407,7 @@ public class list_game_streamer : MonoBehaviour
                 // State 0 is sent. The button hides itself so the same phase change is not sent
                 // twice.
                 var message = new changeStateRequest();
-                message.stateId = 0;
+                message.stateId = (int)CASINOGameState.DEAL;
 
                 message.red = 0;
                 TemplateWarpRequestBuilder.changeState(message);
@@ -424,7 +424,7 @@ public class list_game_streamer : MonoBehaviour
 
                 // State 1 is sent, and this button also hides itself after one press.
                 var message = new changeStateRequest();
-                message.stateId = 1;
+                message.stateId = (int)CASINOGameState.BET;
 
                 message.red = 0;
                 TemplateWarpRequestBuilder.changeState(message);
@@ -1081,7 +1081,7 @@ public class list_game_streamer : MonoBehaviour
     private void onSendXocDiaResult()
     {
         var message = new changeStateRequest();
-        message.stateId = 5;
+        message.stateId = (int)CASINOGameState.END;
         if (cb3Up.isOn)
         {
             message.red = 3;
@@ -1121,7 +1121,7 @@ public class list_game_streamer : MonoBehaviour
     {
         var message = new changeStateRequest();
 
-        message.stateId = 4;
+        message.stateId = (int)TaiXiuGameState.END;
         message.red = 0;
         message.value = new int[] { taixiuline1, taixiuline2, taixiuline3 };
         TemplateWarpRequestBuilder.changeState(message);
@@ -1293,7 +1293,7 @@ public class list_game_streamer : MonoBehaviour
             message.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.subscribeLobby(message);
         }
-        else if (resultCode == 4)
+        else if (resultCode == (int)WarpResponseResultCode.BAD_REQUEST)
         {
             // Can't join lobby
             UIHelper.Toast("Có lỗi xảy ra! Vui lòng thử lại!");
@@ -1468,7 +1468,7 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)CASINOGameState.STOP:
                 {
                     btnCallDealState.gameObject.SetActive(true);
                     if (time == 0)
@@ -1477,7 +1477,7 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 0:
+            case (int)CASINOGameState.DEAL:
                 {
                     if (time == 0)
                     {
@@ -1487,11 +1487,11 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 1:
-            case 2:
-            case 3:
+            case (int)CASINOGameState.BET:
+            case (int)CASINOGameState.CELL_POT:
+            case (int)CASINOGameState.BUY_POT:
                 break;
-            case 4:
+            case (int)CASINOGameState.OPENING_RESULT:
                 {
                     if (time == 0)
                     {
@@ -1503,8 +1503,8 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 5:
-            case 6:
+            case (int)CASINOGameState.END:
+            case (int)CASINOGameState.CALCULATE:
                 break;
             default:
                 {
@@ -1523,53 +1523,53 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)CASINOGameState.STOP:
                 {
                     xocDiaResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 0:
+            case (int)CASINOGameState.DEAL:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     xocDiaResultForm.SetActive(false);
                 }
                 break;
-            case 1:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    xocDiaResultForm.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 2:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                    xocDiaResultForm.SetActive(false);
-                }
-                break;
-            case 3:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                    xocDiaResultForm.SetActive(false);
-                }
-                break;
-            case 4:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 5:
+            case (int)CASINOGameState.BET:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     xocDiaResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 6:
+            case (int)CASINOGameState.CELL_POT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                    xocDiaResultForm.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.BUY_POT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                    xocDiaResultForm.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.OPENING_RESULT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.END:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    xocDiaResultForm.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.CALCULATE:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     xocDiaResultForm.SetActive(false);
@@ -1593,7 +1593,7 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)TaiXiuGameState.STOP:
                 {
                     btnCallDealState.gameObject.SetActive(true);
                     if (time == 0)
@@ -1602,7 +1602,7 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 0:
+            case (int)TaiXiuGameState.DEAL:
                 {
                     if (time == 0)
                     {
@@ -1612,10 +1612,10 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 1:
-            case 2:
+            case (int)TaiXiuGameState.BET:
+            case (int)TaiXiuGameState.SELL_POT:
                 break;
-            case 3:
+            case (int)TaiXiuGameState.OPENING_RESULT:
                 {
                     if (time == 0)
                     {
@@ -1624,8 +1624,8 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 4:
-            case 5:
+            case (int)TaiXiuGameState.END:
+            case (int)TaiXiuGameState.CALCULATE:
                 break;
 
             default:
@@ -1644,46 +1644,46 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)TaiXiuGameState.STOP:
                 {
                     taiXiuResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 0:
+            case (int)TaiXiuGameState.DEAL:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     taiXiuResultForm.SetActive(false);
                 }
                 break;
-            case 1:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    taiXiuResultForm.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 2:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                    taiXiuResultForm.SetActive(false);
-                }
-                break;
-            case 3:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 4:
+            case (int)TaiXiuGameState.BET:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     taiXiuResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 5:
+            case (int)TaiXiuGameState.SELL_POT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                    taiXiuResultForm.SetActive(false);
+                }
+                break;
+            case (int)TaiXiuGameState.OPENING_RESULT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)TaiXiuGameState.END:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    taiXiuResultForm.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)TaiXiuGameState.CALCULATE:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     taiXiuResultForm.SetActive(false);
@@ -1962,7 +1962,7 @@ public class list_game_streamer : MonoBehaviour
             UIHelper.Log("DONE GO INGAME " + sceneName, false);
             Global._G.goChosser = true;
         }
-        else if (resultCode == 15)
+        else if (resultCode == (int)WarpResponseResultCode.INVALID_CHIP)
         {
             // Khong du tien khi join
             UIHelper.Toast("Tiền của bạn không đủ để tham gia bàn chơi này !!!");
