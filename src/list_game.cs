@@ -880,7 +880,7 @@ public class list_game : MonoBehaviour
         // state may come as a quoted string, so quotes are trimmed before parsing. timeCountDown
         // is parsed as it is.
         int state = Int32.Parse(roomType["state"].ToString().Trim(MyChar));
-        int timeNum = Int32.Parse(roomType["timeCountDown"].ToString());
+        int timeCountDown = Int32.Parse(roomType["timeCountDown"].ToString());
         switch (state)
         {
             // Only states -1 and unknown show the deal button, only 0 shows the open-bet button,
@@ -930,7 +930,7 @@ public class list_game : MonoBehaviour
         // default branch but still fails on this lookup.
         stateName.text = StateName.stateDictionary[state];
         StopCoroutine("Countdown");
-        StartCoroutine("Countdown", timeNum);
+        StartCoroutine("Countdown", timeCountDown);
     }
 
     IEnumerator Countdown(int time)
@@ -939,7 +939,7 @@ public class list_game : MonoBehaviour
         {
             // Shows the value before it is decremented, so the colour follows the next value.
             // Example: start 5 shows "5" green, "4" and "3" yellow, "2", "1" and "0" red. That is
-            // timeNum+1 ticks of one second each.
+            // timeCountDown+1 ticks of one second each.
             stateDuration.text = (time--).ToString();
             if (time < 2)
             {
@@ -1090,7 +1090,7 @@ public class list_game : MonoBehaviour
             // Set to true after OnGotoScene has set it to false. LoadScene only finishes on the
             // next frame, so this value stays, and when the lobby scene is loaded again Start sees
             // it and calls goRoom to reopen the room view.
-            string _scenceName = (Global._G.lobbyName + "_Scene");
+            string sceneName = (Global._G.lobbyName + "_Scene");
 
             if (Global._G.lobbyName == "XOCDIA_LIVE")
             {
@@ -1105,7 +1105,7 @@ public class list_game : MonoBehaviour
                 UIHelper.Toast("Game do not support !!!", -130);
             }
 
-            UIHelper.Log("DONE GO INGAME " + _scenceName);
+            UIHelper.Log("DONE GO INGAME " + sceneName);
 
             Global._G.goChosser = true;
         }
@@ -1640,7 +1640,7 @@ public class list_game : MonoBehaviour
         // before XOCDIA_LIVE (17). Lobbies left at level 0 are not shown.
         filterData = filterData.OrderByDescending(x => x.level).ThenBy(x => x.win).ToList();
         int index = filterData.Count;
-        int i2 = 0;
+        int cellIndex = 0;
         if (listLobby != null && listLobby.Length > 0)
         {
             foreach (Transform child in lobbyContent.transform)
@@ -1654,17 +1654,17 @@ public class list_game : MonoBehaviour
             Lobby _tempLobby = lobby;
             // Each cell captures its own copy of the lobby and the filtered list for its click
             // handler.
-            listLobby[i2] = Instantiate(lobbyCell) as Button;
-            listLobby[i2].onClick.AddListener(() =>
+            listLobby[cellIndex] = Instantiate(lobbyCell) as Button;
+            listLobby[cellIndex].onClick.AddListener(() =>
             {
                 initializeZone(_tempLobby, filterData);
             });
             UIHelper.Log("InitZone " + lobby.id + " " + lobby.name + " " + lobby.level + " " + lobby.win);
-            listLobby[i2].transform.SetParent(lobbyContent.transform, false);
+            listLobby[cellIndex].transform.SetParent(lobbyContent.transform, false);
             // The sprite sheet must hold "icon_lobby_<id>" for every shown lobby, or the lookup
             // throws.
-            listLobby[i2].image.sprite = ImageSheet.instance.gameicon["icon_lobby_" + lobby.id.ToString()];
-            i2++;
+            listLobby[cellIndex].image.sprite = ImageSheet.instance.gameicon["icon_lobby_" + lobby.id.ToString()];
+            cellIndex++;
         }
         // Streamer cells from a previous visit are removed together with the zone rebuild.
         foreach (Transform child in streamerContent.transform)
@@ -1764,9 +1764,9 @@ public class list_game : MonoBehaviour
         if (Global._G.lobbyName == "SLOT")
         {
             roomGroupIn.SetActive(false);
-            lobbyRequest request1 = new lobbyRequest();
-            request1.lobbyId = Global._G.lobbyId;
-            TemplateWarpRequestBuilder.getRooms(request1);
+            lobbyRequest roomsRequest = new lobbyRequest();
+            roomsRequest.lobbyId = Global._G.lobbyId;
+            TemplateWarpRequestBuilder.getRooms(roomsRequest);
             lobbyRequest request = new lobbyRequest();
             request.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.subscribeLobby(request);
