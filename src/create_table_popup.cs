@@ -308,15 +308,15 @@ public class create_table_popup : MonoBehaviour
         {
             if (currentMoney <= cfCreateTable.taxRateMinBet[0])
             {
-                value = (float)cfCreateTable.taxRateValue[0];
+                value = cfCreateTable.taxRateValue[0];
             }
             else if (currentMoney > cfCreateTable.taxRateMinBet[0] && currentMoney <= cfCreateTable.taxRateMinBet[1])
             {
-                value = (float)cfCreateTable.taxRateValue[1];
+                value = cfCreateTable.taxRateValue[1];
             }
             else if (currentMoney > cfCreateTable.taxRateMinBet[1])
             {
-                value = (float)cfCreateTable.taxRateValue[2];
+                value = cfCreateTable.taxRateValue[2];
             }
             // This flag gates onGetConfigCreateTableDone.
             getConfigCreateTable = true;

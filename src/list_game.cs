@@ -709,7 +709,7 @@ public class list_game : MonoBehaviour
             {
                 JSONObject room = rooms[i];
                 int bet = Int32.Parse(room["bet"].ToString());
-                Button tempBtn = Instantiate(betCellVip) as Button;
+                Button tempBtn = Instantiate(betCellVip);
                 tempBtn.transform.localScale = Vector3.one;
                 int roomType = Int32.Parse(room["chipType"].ToString());
                 // Text indices follow the child order in the betCellVip prefab. Changing that
@@ -821,7 +821,7 @@ public class list_game : MonoBehaviour
         {
             if (st.isOnline == true)
             {
-                Button tempBtn = Instantiate(streamerCell) as Button;
+                Button tempBtn = Instantiate(streamerCell);
                 tempBtn.onClick.AddListener(() =>
                 {
                     joinRoomTypeRequest rq = new joinRoomTypeRequest();
@@ -844,7 +844,7 @@ public class list_game : MonoBehaviour
         {
             if (st.isOnline == false)
             {
-                Button tempBtn = Instantiate(streamerCell) as Button;
+                Button tempBtn = Instantiate(streamerCell);
                 tempBtn.onClick.AddListener(() =>
                 {
                     joinRoomTypeRequest rq = new joinRoomTypeRequest();
@@ -1654,7 +1654,7 @@ public class list_game : MonoBehaviour
             Lobby _tempLobby = lobby;
             // Each cell captures its own copy of the lobby and the filtered list for its click
             // handler.
-            listLobby[cellIndex] = Instantiate(lobbyCell) as Button;
+            listLobby[cellIndex] = Instantiate(lobbyCell);
             listLobby[cellIndex].onClick.AddListener(() =>
             {
                 initializeZone(_tempLobby, filterData);
@@ -1698,7 +1698,7 @@ public class list_game : MonoBehaviour
         for (int i = 0; i < 2; i++)
         {
             Lobby _tempLobby = lst[i];
-            listLobby[i] = Instantiate(lobbyCell) as Button;
+            listLobby[i] = Instantiate(lobbyCell);
             listLobby[i].onClick.AddListener(() =>
             {
                 OnLobbyTouch(_tempLobby);
