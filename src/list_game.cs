@@ -783,22 +783,19 @@ public class list_game : MonoBehaviour
 
                 if (hls_url != null)
                 {
-                    string hls_url_str = hls_url.ToString().Trim(MyChar);
-                    st.hls_url = hls_url_str;
+                    st.hls_url = hls_url.ToString().Trim(MyChar);
                 }
                 else
                     st.hls_url = string.Empty;
                 if (rtmp_url != null)
                 {
-                    string rtmp_url_str = rtmp_url.ToString().Trim(MyChar);
-                    st.rtmp_url = rtmp_url_str;
+                    st.rtmp_url = rtmp_url.ToString().Trim(MyChar);
                 }
                 else
                     st.rtmp_url = string.Empty;
                 if (avatar != null)
                 {
-                    string imgUrl = avatar.ToString().Trim(MyChar);
-                    st.avatar = imgUrl;
+                    st.avatar = avatar.ToString().Trim(MyChar);
                 }
                 else
                     st.avatar = string.Empty;
@@ -832,8 +829,7 @@ public class list_game : MonoBehaviour
 
                 tempBtn.transform.SetParent(streamerContent.transform, false);
 
-                string img = st.avatar;
-                tempBtn.GetComponent<StreamerCell>().SetAvatar(img);
+                tempBtn.GetComponent<StreamerCell>().SetAvatar(st.avatar);
                 tempBtn.GetComponent<StreamerCell>().SetName(st.name, st.yearOfBirth);
                 tempBtn.GetComponent<StreamerCell>().SetStaggering(st.staggering);
                 tempBtn.GetComponent<StreamerCell>().SetOnline(st.isOnline);
@@ -855,8 +851,7 @@ public class list_game : MonoBehaviour
 
                 tempBtn.transform.SetParent(streamerContent.transform, false);
 
-                string img = st.avatar;
-                tempBtn.GetComponent<StreamerCell>().SetAvatar(img);
+                tempBtn.GetComponent<StreamerCell>().SetAvatar(st.avatar);
                 tempBtn.GetComponent<StreamerCell>().SetName(st.name, st.yearOfBirth);
                 tempBtn.GetComponent<StreamerCell>().SetStaggering(st.staggering);
                 tempBtn.GetComponent<StreamerCell>().SetOnline(st.isOnline);
@@ -1639,7 +1634,6 @@ public class list_game : MonoBehaviour
         // Highest level first, then fewest wins. With the levels set above, TAIXIU_LIVE (18) comes
         // before XOCDIA_LIVE (17). Lobbies left at level 0 are not shown.
         filterData = filterData.OrderByDescending(x => x.level).ThenBy(x => x.win).ToList();
-        int index = filterData.Count;
         int cellIndex = 0;
         if (listLobby != null && listLobby.Length > 0)
         {
@@ -1648,7 +1642,7 @@ public class list_game : MonoBehaviour
                 Destroy(child.gameObject);
             }
         }
-        listLobby = new Button[index];
+        listLobby = new Button[filterData.Count];
         foreach (Lobby lobby in filterData)
         {
             Lobby _tempLobby = lobby;

@@ -2580,7 +2580,6 @@ public class list_game_streamer : MonoBehaviour
         // Sorted by level, highest first, with ties broken by fewest wins. Example: "TAIXIU_LIVE"
         // at 18 comes before "XOCDIA_LIVE" at 17.
         filterData = filterData.OrderByDescending(x => x.level).ThenBy(x => x.win).ToList();
-        int _count = filterData.Count;
         int index = 0;
 
         // Clear data hold
@@ -2593,7 +2592,7 @@ public class list_game_streamer : MonoBehaviour
             }
         }
 
-        listLobby = new Button[_count];
+        listLobby = new Button[filterData.Count];
         foreach (Lobby _lobby in filterData)
         {
             Lobby _tempLobby = _lobby;
