@@ -184,14 +184,14 @@ public class create_table_popup : MonoBehaviour
     void GetConfigCreateTable()
     {
         var request = new configRequest();
-        request.type = 4;
+        request.type = (int)ConfigType.CREATE_ROOM_RULE;
         TemplateWarpRequestBuilder.getConfig(request);
     }
 
     void onGetConfigCreateTableDone(int resultCode, RootConFigCreateTable _data)
     {
         // The top-up's config replies come through the same callback; only type 4 is this popup's.
-        if (resultCode == 0 && _data.type == 4)
+        if (resultCode == 0 && _data.type == (int)ConfigType.CREATE_ROOM_RULE)
         {
             // SetTaxRate sets getConfigCreateTable once a config is held, so only the first
             // successful reply sets up the sliders. Replies to later retries are ignored.

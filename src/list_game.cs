@@ -219,14 +219,14 @@ public class list_game : MonoBehaviour
             // Moderator control asking for state 0. red carries a value only in onSendXocDiaResult
             // and is sent as 0 here.
             changeStateRequest r = new changeStateRequest();
-            r.stateId = 0;
+            r.stateId = (int)CASINOGameState.DEAL;
             r.red = 0;
             TemplateWarpRequestBuilder.changeState(r);
         });
         btnOpenBet.onClick.AddListener(() =>
         {
             changeStateRequest r = new changeStateRequest();
-            r.stateId = 1;
+            r.stateId = (int)CASINOGameState.BET;
             r.red = 0;
             TemplateWarpRequestBuilder.changeState(r);
         });
@@ -319,14 +319,14 @@ public class list_game : MonoBehaviour
             if (PlayerPrefs.GetInt("display", 1) == 1)
             {
                 configRequest requestInfo = new configRequest();
-                requestInfo.type = 1;
+                requestInfo.type = (int)GLOBAL_DEFINE.typeHeadline.IMPORTANT_MESSAGE;
                 TemplateWarpRequestBuilder.getSystemMessage(requestInfo);
                 Global._G.currentSystemMessage = 1;
             }
             else
             {
                 configRequest requestInfo = new configRequest();
-                requestInfo.type = 3;
+                requestInfo.type = (int)GLOBAL_DEFINE.typeHeadline.HEADLINE_MESSAGE;
                 TemplateWarpRequestBuilder.getSystemMessage(requestInfo);
                 Global._G.currentSystemMessage = 3;
             }
@@ -688,7 +688,7 @@ public class list_game : MonoBehaviour
             request.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.subscribeLobby(request);
         }
-        else if (resultCode == 4)
+        else if (resultCode == (int)WarpResponseResultCode.BAD_REQUEST)
         {
             // Result 4 hides both lobby and room groups after the error toast.
             UIHelper.Toast("Có lỗi xảy ra! Vui lòng thử lại!", -130);
@@ -1104,17 +1104,17 @@ public class list_game : MonoBehaviour
 
             Global._G.goChosser = true;
         }
-        else if (resultCode == 15 || resultCode == 70)
+        else if (resultCode == (int)WarpResponseResultCode.INVALID_CHIP || resultCode == (int)WarpResponseResultCode.JOIN_ROOM_NOT_ENOUGH_MONEY)
         {
             // 15 and 70 both mean the player lacks the money for this table. 73 is a wrong
             // password and 71 is a full table.
             UIHelper.Toast("Tiền của bạn không đủ để tham gia bàn chơi này !!!", -130);
         }
-        else if (resultCode == 73)
+        else if (resultCode == (int)WarpResponseResultCode.INVALID_TABLE_PASSWORD)
         {
             UIHelper.Toast("Mật khẩu không chính xác, vui lòng kiểm tra lại", -130);
         }
-        else if (resultCode == 71)
+        else if (resultCode == (int)WarpResponseResultCode.TABLE_IS_FULL)
         {
             UIHelper.Toast("Bàn đã đầy vui lòng chọn bàn khác", -130);
         }
@@ -1161,7 +1161,7 @@ public class list_game : MonoBehaviour
                 // The type 3 request goes out before the review and region check, so headlines are
                 // still fetched when the popup is not shown.
                 configRequest requestInfo = new configRequest();
-                requestInfo.type = 3;
+                requestInfo.type = (int)GLOBAL_DEFINE.typeHeadline.HEADLINE_MESSAGE;
                 TemplateWarpRequestBuilder.getSystemMessage(requestInfo);
                 Global._G.currentSystemMessage = 3;
                 if (Global._G.underReview || Global._G.location != "VN")
