@@ -15,12 +15,12 @@ public class AddLinkController : MonoBehaviour {
 
     public void Awake()
     {
-		List<string>tempList = new List<string> {"hls", "rtmp"};
+		List<string>linkTypes = new List<string> {"hls", "rtmp"};
 
 		// Awake rebuilds the options so that index 0 is "hls" and index 1 is "rtmp". The send
 		// handler reads the type by that index.
 		linkTypeOptions.options.Clear();
-        foreach (var item in tempList){
+        foreach (var item in linkTypes){
             linkTypeOptions.options.Add(new Dropdown.OptionData(item));
         }
 

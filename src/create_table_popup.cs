@@ -230,10 +230,10 @@ public class create_table_popup : MonoBehaviour
         maxNumberOfSlot.value = cfCreateTable.maxPlayers;
         SetTaxRate(cfCreateTable.minBet);
         // Minimum buy-in. With minBet 1,000 and a multiple of 20 it is 20,000.
-        long moneyE = cfCreateTable.minBet * cfCreateTable.minMultipleMinBetBuyIn;
+        long minBuyIn = cfCreateTable.minBet * cfCreateTable.minMultipleMinBetBuyIn;
         if (!isVip)
         {
-            if (moneyE <= Global._G.user.koin)
+            if (minBuyIn <= Global._G.user.koin)
             {
                 // The balance is floored to a multiple of minBet. Koin 123,456 with minBet 1,000
                 // gives 123,000.
@@ -242,7 +242,7 @@ public class create_table_popup : MonoBehaviour
                 // The cap leaves room for a max bet of minBet × minDistanceBetTime within the
                 // balance.
                 minBet.maxValue = Global._G.user.koin / cfCreateTable.minDistanceBetTime;
-                buyIn.minValue = moneyE;
+                buyIn.minValue = minBuyIn;
                 buyIn.maxValue = maxBuyIn;
                 buyIn.value = maxBuyIn;
                 maxBet.minValue = cfCreateTable.minBet * cfCreateTable.minDistanceBetTime;
@@ -268,12 +268,12 @@ public class create_table_popup : MonoBehaviour
         }
         else
         {
-            if(moneyE <= Global._G.user.gold)
+            if(minBuyIn <= Global._G.user.gold)
             {
                 long maxBuyIn = (Global._G.user.gold / cfCreateTable.minBet) * cfCreateTable.minBet;
                 minBet.minValue = cfCreateTable.minBet;
                 minBet.maxValue = Global._G.user.gold / cfCreateTable.minDistanceBetTime;
-                buyIn.minValue = moneyE;
+                buyIn.minValue = minBuyIn;
                 buyIn.maxValue = maxBuyIn;
                 buyIn.value = maxBuyIn;
                 maxBet.minValue = cfCreateTable.minBet * cfCreateTable.minDistanceBetTime;
