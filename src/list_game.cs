@@ -704,7 +704,7 @@ public class list_game : MonoBehaviour
             // JSONObject.ToString keeps the quotes around string values, so names are trimmed of
             // '"'.
             JSONObject rooms = listRoom["rooms"];
-            char[] MyChar = { '"' };
+            char[] quotes = { '"' };
             for (int i = 0; i < rooms.Count; i++)
             {
                 JSONObject room = rooms[i];
@@ -716,7 +716,7 @@ public class list_game : MonoBehaviour
                 // prefab changes which field each value lands in.
                 Text[] texts = tempBtn.GetComponentsInChildren<Text>();
                 if (room["ownerUser"]["buyinGold"] != null) texts[0].text = Ultility.FormatNumber(Convert.ToInt64(room["ownerUser"]["buyinGold"].ToString()));
-                texts[1].text = room["name"].ToString().Trim(MyChar);
+                texts[1].text = room["name"].ToString().Trim(quotes);
                 texts[2].text = Ultility.FormatNumber(Int32.Parse(room["minBet"].ToString()));
                 texts[4].text = Ultility.FormatNumber(Int32.Parse(room["maxBet"].ToString()));
                 texts[6].text = room["curr_num_of_player"].ToString() + '/' + room["max_player"].ToString();
@@ -750,7 +750,7 @@ public class list_game : MonoBehaviour
     {
         if (result == 0)
         {
-            char[] MyChar = { '"' };
+            char[] quotes = { '"' };
             List<int> listIsOnline = new List<int>();
             for (int i = 0; i < data["onlineStreamers"].Count; i++)
             {
@@ -759,7 +759,7 @@ public class list_game : MonoBehaviour
                 listIsOnline.Add(Int32.Parse(data["onlineStreamers"][i].ToString()));
             }
             JSONObject streamers = data["streamers"];
-            ListStreamer lstSt = new ListStreamer();
+            ListStreamer streamerList = new ListStreamer();
             for (int i = 0; i < streamers.Count; i++)
             {
                 StreamerData st = new StreamerData();
@@ -771,42 +771,42 @@ public class list_game : MonoBehaviour
                 st.minBlind = Int32.Parse(streamer["minBlind"].ToString());
                 st.minLevel = Int32.Parse(streamer["minLevel"].ToString());
                 st.modId = Int32.Parse(streamer["modId"].ToString());
-                st.name = streamer["name"].ToString().Trim(MyChar);
-                JSONObject streamerConfig = streamer["config"];
+                st.name = streamer["name"].ToString().Trim(quotes);
+                JSONObject rawConfig = streamer["config"];
                 // The "config" field comes as a JSON-encoded string. The outer quotes are trimmed
                 // and the backslash escapes removed before it is parsed again as an object.
                 // Missing keys fall back to empty strings below.
-                JSONObject streamerConfigTemp = new JSONObject(streamerConfig.ToString().Trim(MyChar).Replace(@"\", string.Empty));
-                JSONObject avatar = streamerConfigTemp["avatar"];
-                JSONObject hls_url = streamerConfigTemp["video_url_hls"];
-                JSONObject rtmp_url = streamerConfigTemp["video_url_rtmp"];
+                JSONObject config = new JSONObject(rawConfig.ToString().Trim(quotes).Replace(@"\", string.Empty));
+                JSONObject avatar = config["avatar"];
+                JSONObject hls_url = config["video_url_hls"];
+                JSONObject rtmp_url = config["video_url_rtmp"];
 
                 if (hls_url != null)
                 {
-                    st.hls_url = hls_url.ToString().Trim(MyChar);
+                    st.hls_url = hls_url.ToString().Trim(quotes);
                 }
                 else
                     st.hls_url = string.Empty;
                 if (rtmp_url != null)
                 {
-                    st.rtmp_url = rtmp_url.ToString().Trim(MyChar);
+                    st.rtmp_url = rtmp_url.ToString().Trim(quotes);
                 }
                 else
                     st.rtmp_url = string.Empty;
                 if (avatar != null)
                 {
-                    st.avatar = avatar.ToString().Trim(MyChar);
+                    st.avatar = avatar.ToString().Trim(quotes);
                 }
                 else
                     st.avatar = string.Empty;
-                if (streamerConfigTemp["birthyear"] != null) st.yearOfBirth = Int32.Parse(streamerConfigTemp["birthyear"].ToString().Trim(MyChar));
-                if (streamerConfigTemp["onlineTime"] != null) st.timeOnline = streamerConfigTemp["onlineTime"].ToString().Trim(MyChar);
-                if (streamerConfigTemp["menh"] != null) st.staggering = streamerConfigTemp["menh"].ToString().Trim(MyChar);
+                if (config["birthyear"] != null) st.yearOfBirth = Int32.Parse(config["birthyear"].ToString().Trim(quotes));
+                if (config["onlineTime"] != null) st.timeOnline = config["onlineTime"].ToString().Trim(quotes);
+                if (config["menh"] != null) st.staggering = config["menh"].ToString().Trim(quotes);
                 st.isOnline = listIsOnline.Contains(st.id);
-                lstSt.streamers.Add(st);
+                streamerList.streamers.Add(st);
             }
-            Global._G.listStreamer = lstSt;
-            InitStreamer(lstSt);
+            Global._G.listStreamer = streamerList;
+            InitStreamer(streamerList);
         }
     }
 
@@ -870,11 +870,11 @@ public class list_game : MonoBehaviour
 
     void onLoadStreamController(JSONObject data)
     {
-        char[] MyChar = { '"' };
+        char[] quotes = { '"' };
         JSONObject roomType = data["roomType"];
         // state may come as a quoted string, so quotes are trimmed before parsing. timeCountDown
         // is parsed as it is.
-        int state = Int32.Parse(roomType["state"].ToString().Trim(MyChar));
+        int state = Int32.Parse(roomType["state"].ToString().Trim(quotes));
         int timeCountDown = Int32.Parse(roomType["timeCountDown"].ToString());
         switch (state)
         {

@@ -1057,16 +1057,16 @@ public class list_game_streamer : MonoBehaviour
     {
         Debug.Log("line=" + line +" idx=" +index);
 
-        var qArr = new List<Button>();
+        var lineButtons = new List<Button>();
         if (line == 1)
-            qArr = Q1;
+            lineButtons = Q1;
         else if (line == 2)
-            qArr = Q2;
-        else qArr = Q3;
+            lineButtons = Q2;
+        else lineButtons = Q3;
 
-        foreach (var item in qArr)
+        foreach (var item in lineButtons)
         {
-            if (qArr.IndexOf(item) == index)
+            if (lineButtons.IndexOf(item) == index)
                 item.image.sprite = bgCircle[1];
             else
                 item.image.sprite = bgCircle[0];
