@@ -184,14 +184,14 @@ public class create_table_popup : MonoBehaviour
     void GetConfigCreateTable()
     {
         var request = new configRequest();
-        request.type = 4;
+        request.type = (int)ConfigType.CREATE_ROOM_RULE;
         TemplateWarpRequestBuilder.getConfig(request);
     }
 
     void onGetConfigCreateTableDone(int resultCode, RootConFigCreateTable _data)
     {
         // The top-up's config replies come through the same callback; only type 4 is this popup's.
-        if (resultCode == 0 && _data.type == 4)
+        if (resultCode == 0 && _data.type == (int)ConfigType.CREATE_ROOM_RULE)
         {
             // SetTaxRate sets getConfigCreateTable once a config is held, so only the first
             // successful reply sets up the sliders. Replies to later retries are ignored.
@@ -230,10 +230,10 @@ public class create_table_popup : MonoBehaviour
         maxNumberOfSlot.value = cfCreateTable.maxPlayers;
         SetTaxRate(cfCreateTable.minBet);
         // Minimum buy-in. With minBet 1,000 and a multiple of 20 it is 20,000.
-        long moneyE = cfCreateTable.minBet * cfCreateTable.minMultipleMinBetBuyIn;
+        long minBuyIn = cfCreateTable.minBet * cfCreateTable.minMultipleMinBetBuyIn;
         if (!isVip)
         {
-            if (moneyE <= Global._G.user.koin)
+            if (minBuyIn <= Global._G.user.koin)
             {
                 // The balance is floored to a multiple of minBet. Koin 123,456 with minBet 1,000
                 // gives 123,000.
@@ -242,7 +242,7 @@ public class create_table_popup : MonoBehaviour
                 // The cap leaves room for a max bet of minBet × minDistanceBetTime within the
                 // balance.
                 minBet.maxValue = Global._G.user.koin / cfCreateTable.minDistanceBetTime;
-                buyIn.minValue = moneyE;
+                buyIn.minValue = minBuyIn;
                 buyIn.maxValue = maxBuyIn;
                 buyIn.value = maxBuyIn;
                 maxBet.minValue = cfCreateTable.minBet * cfCreateTable.minDistanceBetTime;
@@ -268,12 +268,12 @@ public class create_table_popup : MonoBehaviour
         }
         else
         {
-            if(moneyE <= Global._G.user.gold)
+            if(minBuyIn <= Global._G.user.gold)
             {
                 long maxBuyIn = (Global._G.user.gold / cfCreateTable.minBet) * cfCreateTable.minBet;
                 minBet.minValue = cfCreateTable.minBet;
                 minBet.maxValue = Global._G.user.gold / cfCreateTable.minDistanceBetTime;
-                buyIn.minValue = moneyE;
+                buyIn.minValue = minBuyIn;
                 buyIn.maxValue = maxBuyIn;
                 buyIn.value = maxBuyIn;
                 maxBet.minValue = cfCreateTable.minBet * cfCreateTable.minDistanceBetTime;
@@ -308,15 +308,15 @@ public class create_table_popup : MonoBehaviour
         {
             if (currentMoney <= cfCreateTable.taxRateMinBet[0])
             {
-                value = (float)cfCreateTable.taxRateValue[0];
+                value = cfCreateTable.taxRateValue[0];
             }
             else if (currentMoney > cfCreateTable.taxRateMinBet[0] && currentMoney <= cfCreateTable.taxRateMinBet[1])
             {
-                value = (float)cfCreateTable.taxRateValue[1];
+                value = cfCreateTable.taxRateValue[1];
             }
             else if (currentMoney > cfCreateTable.taxRateMinBet[1])
             {
-                value = (float)cfCreateTable.taxRateValue[2];
+                value = cfCreateTable.taxRateValue[2];
             }
             // This flag gates onGetConfigCreateTableDone.
             getConfigCreateTable = true;

@@ -219,14 +219,14 @@ public class list_game : MonoBehaviour
             // Moderator control asking for state 0. red carries a value only in onSendXocDiaResult
             // and is sent as 0 here.
             changeStateRequest r = new changeStateRequest();
-            r.stateId = 0;
+            r.stateId = (int)CASINOGameState.DEAL;
             r.red = 0;
             TemplateWarpRequestBuilder.changeState(r);
         });
         btnOpenBet.onClick.AddListener(() =>
         {
             changeStateRequest r = new changeStateRequest();
-            r.stateId = 1;
+            r.stateId = (int)CASINOGameState.BET;
             r.red = 0;
             TemplateWarpRequestBuilder.changeState(r);
         });
@@ -319,14 +319,14 @@ public class list_game : MonoBehaviour
             if (PlayerPrefs.GetInt("display", 1) == 1)
             {
                 configRequest requestInfo = new configRequest();
-                requestInfo.type = 1;
+                requestInfo.type = (int)GLOBAL_DEFINE.typeHeadline.IMPORTANT_MESSAGE;
                 TemplateWarpRequestBuilder.getSystemMessage(requestInfo);
                 Global._G.currentSystemMessage = 1;
             }
             else
             {
                 configRequest requestInfo = new configRequest();
-                requestInfo.type = 3;
+                requestInfo.type = (int)GLOBAL_DEFINE.typeHeadline.HEADLINE_MESSAGE;
                 TemplateWarpRequestBuilder.getSystemMessage(requestInfo);
                 Global._G.currentSystemMessage = 3;
             }
@@ -688,7 +688,7 @@ public class list_game : MonoBehaviour
             request.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.subscribeLobby(request);
         }
-        else if (resultCode == 4)
+        else if (resultCode == (int)WarpResponseResultCode.BAD_REQUEST)
         {
             // Result 4 hides both lobby and room groups after the error toast.
             UIHelper.Toast("Có lỗi xảy ra! Vui lòng thử lại!", -130);
@@ -704,19 +704,19 @@ public class list_game : MonoBehaviour
             // JSONObject.ToString keeps the quotes around string values, so names are trimmed of
             // '"'.
             JSONObject rooms = listRoom["rooms"];
-            char[] MyChar = { '"' };
+            char[] quotes = { '"' };
             for (int i = 0; i < rooms.Count; i++)
             {
                 JSONObject room = rooms[i];
                 int bet = Int32.Parse(room["bet"].ToString());
-                Button tempBtn = Instantiate(betCellVip) as Button;
+                Button tempBtn = Instantiate(betCellVip);
                 tempBtn.transform.localScale = Vector3.one;
                 int roomType = Int32.Parse(room["chipType"].ToString());
                 // Text indices follow the child order in the betCellVip prefab. Changing that
                 // prefab changes which field each value lands in.
                 Text[] texts = tempBtn.GetComponentsInChildren<Text>();
                 if (room["ownerUser"]["buyinGold"] != null) texts[0].text = Ultility.FormatNumber(Convert.ToInt64(room["ownerUser"]["buyinGold"].ToString()));
-                texts[1].text = room["name"].ToString().Trim(MyChar);
+                texts[1].text = room["name"].ToString().Trim(quotes);
                 texts[2].text = Ultility.FormatNumber(Int32.Parse(room["minBet"].ToString()));
                 texts[4].text = Ultility.FormatNumber(Int32.Parse(room["maxBet"].ToString()));
                 texts[6].text = room["curr_num_of_player"].ToString() + '/' + room["max_player"].ToString();
@@ -750,7 +750,7 @@ public class list_game : MonoBehaviour
     {
         if (result == 0)
         {
-            char[] MyChar = { '"' };
+            char[] quotes = { '"' };
             List<int> listIsOnline = new List<int>();
             for (int i = 0; i < data["onlineStreamers"].Count; i++)
             {
@@ -759,7 +759,7 @@ public class list_game : MonoBehaviour
                 listIsOnline.Add(Int32.Parse(data["onlineStreamers"][i].ToString()));
             }
             JSONObject streamers = data["streamers"];
-            ListStreamer lstSt = new ListStreamer();
+            ListStreamer streamerList = new ListStreamer();
             for (int i = 0; i < streamers.Count; i++)
             {
                 StreamerData st = new StreamerData();
@@ -771,45 +771,42 @@ public class list_game : MonoBehaviour
                 st.minBlind = Int32.Parse(streamer["minBlind"].ToString());
                 st.minLevel = Int32.Parse(streamer["minLevel"].ToString());
                 st.modId = Int32.Parse(streamer["modId"].ToString());
-                st.name = streamer["name"].ToString().Trim(MyChar);
-                JSONObject streamerConfig = streamer["config"];
+                st.name = streamer["name"].ToString().Trim(quotes);
+                JSONObject rawConfig = streamer["config"];
                 // The "config" field comes as a JSON-encoded string. The outer quotes are trimmed
                 // and the backslash escapes removed before it is parsed again as an object.
                 // Missing keys fall back to empty strings below.
-                JSONObject streamerConfigTemp = new JSONObject(streamerConfig.ToString().Trim(MyChar).Replace(@"\", string.Empty));
-                JSONObject avatar = streamerConfigTemp["avatar"];
-                JSONObject hls_url = streamerConfigTemp["video_url_hls"];
-                JSONObject rtmp_url = streamerConfigTemp["video_url_rtmp"];
+                JSONObject config = new JSONObject(rawConfig.ToString().Trim(quotes).Replace(@"\", string.Empty));
+                JSONObject avatar = config["avatar"];
+                JSONObject hls_url = config["video_url_hls"];
+                JSONObject rtmp_url = config["video_url_rtmp"];
 
                 if (hls_url != null)
                 {
-                    string hls_url_str = hls_url.ToString().Trim(MyChar);
-                    st.hls_url = hls_url_str;
+                    st.hls_url = hls_url.ToString().Trim(quotes);
                 }
                 else
                     st.hls_url = string.Empty;
                 if (rtmp_url != null)
                 {
-                    string rtmp_url_str = rtmp_url.ToString().Trim(MyChar);
-                    st.rtmp_url = rtmp_url_str;
+                    st.rtmp_url = rtmp_url.ToString().Trim(quotes);
                 }
                 else
                     st.rtmp_url = string.Empty;
                 if (avatar != null)
                 {
-                    string imgUrl = avatar.ToString().Trim(MyChar);
-                    st.avatar = imgUrl;
+                    st.avatar = avatar.ToString().Trim(quotes);
                 }
                 else
                     st.avatar = string.Empty;
-                if (streamerConfigTemp["birthyear"] != null) st.yearOfBirth = Int32.Parse(streamerConfigTemp["birthyear"].ToString().Trim(MyChar));
-                if (streamerConfigTemp["onlineTime"] != null) st.timeOnline = streamerConfigTemp["onlineTime"].ToString().Trim(MyChar);
-                if (streamerConfigTemp["menh"] != null) st.staggering = streamerConfigTemp["menh"].ToString().Trim(MyChar);
+                if (config["birthyear"] != null) st.yearOfBirth = Int32.Parse(config["birthyear"].ToString().Trim(quotes));
+                if (config["onlineTime"] != null) st.timeOnline = config["onlineTime"].ToString().Trim(quotes);
+                if (config["menh"] != null) st.staggering = config["menh"].ToString().Trim(quotes);
                 st.isOnline = listIsOnline.Contains(st.id);
-                lstSt.streamers.Add(st);
+                streamerList.streamers.Add(st);
             }
-            Global._G.listStreamer = lstSt;
-            InitStreamer(lstSt);
+            Global._G.listStreamer = streamerList;
+            InitStreamer(streamerList);
         }
     }
 
@@ -821,7 +818,7 @@ public class list_game : MonoBehaviour
         {
             if (st.isOnline == true)
             {
-                Button tempBtn = Instantiate(streamerCell) as Button;
+                Button tempBtn = Instantiate(streamerCell);
                 tempBtn.onClick.AddListener(() =>
                 {
                     joinRoomTypeRequest rq = new joinRoomTypeRequest();
@@ -832,8 +829,7 @@ public class list_game : MonoBehaviour
 
                 tempBtn.transform.SetParent(streamerContent.transform, false);
 
-                string img = st.avatar;
-                tempBtn.GetComponent<StreamerCell>().SetAvatar(img);
+                tempBtn.GetComponent<StreamerCell>().SetAvatar(st.avatar);
                 tempBtn.GetComponent<StreamerCell>().SetName(st.name, st.yearOfBirth);
                 tempBtn.GetComponent<StreamerCell>().SetStaggering(st.staggering);
                 tempBtn.GetComponent<StreamerCell>().SetOnline(st.isOnline);
@@ -844,7 +840,7 @@ public class list_game : MonoBehaviour
         {
             if (st.isOnline == false)
             {
-                Button tempBtn = Instantiate(streamerCell) as Button;
+                Button tempBtn = Instantiate(streamerCell);
                 tempBtn.onClick.AddListener(() =>
                 {
                     joinRoomTypeRequest rq = new joinRoomTypeRequest();
@@ -855,8 +851,7 @@ public class list_game : MonoBehaviour
 
                 tempBtn.transform.SetParent(streamerContent.transform, false);
 
-                string img = st.avatar;
-                tempBtn.GetComponent<StreamerCell>().SetAvatar(img);
+                tempBtn.GetComponent<StreamerCell>().SetAvatar(st.avatar);
                 tempBtn.GetComponent<StreamerCell>().SetName(st.name, st.yearOfBirth);
                 tempBtn.GetComponent<StreamerCell>().SetStaggering(st.staggering);
                 tempBtn.GetComponent<StreamerCell>().SetOnline(st.isOnline);
@@ -875,12 +870,12 @@ public class list_game : MonoBehaviour
 
     void onLoadStreamController(JSONObject data)
     {
-        char[] MyChar = { '"' };
+        char[] quotes = { '"' };
         JSONObject roomType = data["roomType"];
         // state may come as a quoted string, so quotes are trimmed before parsing. timeCountDown
         // is parsed as it is.
-        int state = Int32.Parse(roomType["state"].ToString().Trim(MyChar));
-        int timeNum = Int32.Parse(roomType["timeCountDown"].ToString());
+        int state = Int32.Parse(roomType["state"].ToString().Trim(quotes));
+        int timeCountDown = Int32.Parse(roomType["timeCountDown"].ToString());
         switch (state)
         {
             // Only states -1 and unknown show the deal button, only 0 shows the open-bet button,
@@ -930,7 +925,7 @@ public class list_game : MonoBehaviour
         // default branch but still fails on this lookup.
         stateName.text = StateName.stateDictionary[state];
         StopCoroutine("Countdown");
-        StartCoroutine("Countdown", timeNum);
+        StartCoroutine("Countdown", timeCountDown);
     }
 
     IEnumerator Countdown(int time)
@@ -939,7 +934,7 @@ public class list_game : MonoBehaviour
         {
             // Shows the value before it is decremented, so the colour follows the next value.
             // Example: start 5 shows "5" green, "4" and "3" yellow, "2", "1" and "0" red. That is
-            // timeNum+1 ticks of one second each.
+            // timeCountDown+1 ticks of one second each.
             stateDuration.text = (time--).ToString();
             if (time < 2)
             {
@@ -1090,7 +1085,7 @@ public class list_game : MonoBehaviour
             // Set to true after OnGotoScene has set it to false. LoadScene only finishes on the
             // next frame, so this value stays, and when the lobby scene is loaded again Start sees
             // it and calls goRoom to reopen the room view.
-            string _scenceName = (Global._G.lobbyName + "_Scene");
+            string sceneName = (Global._G.lobbyName + "_Scene");
 
             if (Global._G.lobbyName == "XOCDIA_LIVE")
             {
@@ -1105,21 +1100,21 @@ public class list_game : MonoBehaviour
                 UIHelper.Toast("Game do not support !!!", -130);
             }
 
-            UIHelper.Log("DONE GO INGAME " + _scenceName);
+            UIHelper.Log("DONE GO INGAME " + sceneName);
 
             Global._G.goChosser = true;
         }
-        else if (resultCode == 15 || resultCode == 70)
+        else if (resultCode == (int)WarpResponseResultCode.INVALID_CHIP || resultCode == (int)WarpResponseResultCode.JOIN_ROOM_NOT_ENOUGH_MONEY)
         {
             // 15 and 70 both mean the player lacks the money for this table. 73 is a wrong
             // password and 71 is a full table.
             UIHelper.Toast("Tiền của bạn không đủ để tham gia bàn chơi này !!!", -130);
         }
-        else if (resultCode == 73)
+        else if (resultCode == (int)WarpResponseResultCode.INVALID_TABLE_PASSWORD)
         {
             UIHelper.Toast("Mật khẩu không chính xác, vui lòng kiểm tra lại", -130);
         }
-        else if (resultCode == 71)
+        else if (resultCode == (int)WarpResponseResultCode.TABLE_IS_FULL)
         {
             UIHelper.Toast("Bàn đã đầy vui lòng chọn bàn khác", -130);
         }
@@ -1166,7 +1161,7 @@ public class list_game : MonoBehaviour
                 // The type 3 request goes out before the review and region check, so headlines are
                 // still fetched when the popup is not shown.
                 configRequest requestInfo = new configRequest();
-                requestInfo.type = 3;
+                requestInfo.type = (int)GLOBAL_DEFINE.typeHeadline.HEADLINE_MESSAGE;
                 TemplateWarpRequestBuilder.getSystemMessage(requestInfo);
                 Global._G.currentSystemMessage = 3;
                 if (Global._G.underReview || Global._G.location != "VN")
@@ -1639,8 +1634,7 @@ public class list_game : MonoBehaviour
         // Highest level first, then fewest wins. With the levels set above, TAIXIU_LIVE (18) comes
         // before XOCDIA_LIVE (17). Lobbies left at level 0 are not shown.
         filterData = filterData.OrderByDescending(x => x.level).ThenBy(x => x.win).ToList();
-        int index = filterData.Count;
-        int i2 = 0;
+        int cellIndex = 0;
         if (listLobby != null && listLobby.Length > 0)
         {
             foreach (Transform child in lobbyContent.transform)
@@ -1648,23 +1642,23 @@ public class list_game : MonoBehaviour
                 Destroy(child.gameObject);
             }
         }
-        listLobby = new Button[index];
+        listLobby = new Button[filterData.Count];
         foreach (Lobby lobby in filterData)
         {
             Lobby _tempLobby = lobby;
             // Each cell captures its own copy of the lobby and the filtered list for its click
             // handler.
-            listLobby[i2] = Instantiate(lobbyCell) as Button;
-            listLobby[i2].onClick.AddListener(() =>
+            listLobby[cellIndex] = Instantiate(lobbyCell);
+            listLobby[cellIndex].onClick.AddListener(() =>
             {
                 initializeZone(_tempLobby, filterData);
             });
             UIHelper.Log("InitZone " + lobby.id + " " + lobby.name + " " + lobby.level + " " + lobby.win);
-            listLobby[i2].transform.SetParent(lobbyContent.transform, false);
+            listLobby[cellIndex].transform.SetParent(lobbyContent.transform, false);
             // The sprite sheet must hold "icon_lobby_<id>" for every shown lobby, or the lookup
             // throws.
-            listLobby[i2].image.sprite = ImageSheet.instance.gameicon["icon_lobby_" + lobby.id.ToString()];
-            i2++;
+            listLobby[cellIndex].image.sprite = ImageSheet.instance.gameicon["icon_lobby_" + lobby.id.ToString()];
+            cellIndex++;
         }
         // Streamer cells from a previous visit are removed together with the zone rebuild.
         foreach (Transform child in streamerContent.transform)
@@ -1698,7 +1692,7 @@ public class list_game : MonoBehaviour
         for (int i = 0; i < 2; i++)
         {
             Lobby _tempLobby = lst[i];
-            listLobby[i] = Instantiate(lobbyCell) as Button;
+            listLobby[i] = Instantiate(lobbyCell);
             listLobby[i].onClick.AddListener(() =>
             {
                 OnLobbyTouch(_tempLobby);
@@ -1764,9 +1758,9 @@ public class list_game : MonoBehaviour
         if (Global._G.lobbyName == "SLOT")
         {
             roomGroupIn.SetActive(false);
-            lobbyRequest request1 = new lobbyRequest();
-            request1.lobbyId = Global._G.lobbyId;
-            TemplateWarpRequestBuilder.getRooms(request1);
+            lobbyRequest roomsRequest = new lobbyRequest();
+            roomsRequest.lobbyId = Global._G.lobbyId;
+            TemplateWarpRequestBuilder.getRooms(roomsRequest);
             lobbyRequest request = new lobbyRequest();
             request.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.subscribeLobby(request);

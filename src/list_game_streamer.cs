@@ -389,7 +389,7 @@ public class list_game_streamer : MonoBehaviour
                 // State -2 is sent to end the host session. The deal button is hidden at once,
                 // without waiting for the server reply.
                 var message = new changeStateRequest();
-                message.stateId = -2;
+                message.stateId = (int)CASINOGameState.STREAMER_STOP;
 
                 message.red = 0;
                 TemplateWarpRequestBuilder.changeState(message);
@@ -407,7 +407,7 @@ public class list_game_streamer : MonoBehaviour
                 // State 0 is sent. The button hides itself so the same phase change is not sent
                 // twice.
                 var message = new changeStateRequest();
-                message.stateId = 0;
+                message.stateId = (int)CASINOGameState.DEAL;
 
                 message.red = 0;
                 TemplateWarpRequestBuilder.changeState(message);
@@ -424,7 +424,7 @@ public class list_game_streamer : MonoBehaviour
 
                 // State 1 is sent, and this button also hides itself after one press.
                 var message = new changeStateRequest();
-                message.stateId = 1;
+                message.stateId = (int)CASINOGameState.BET;
 
                 message.red = 0;
                 TemplateWarpRequestBuilder.changeState(message);
@@ -1057,16 +1057,16 @@ public class list_game_streamer : MonoBehaviour
     {
         Debug.Log("line=" + line +" idx=" +index);
 
-        var qArr = new List<Button>();
+        var lineButtons = new List<Button>();
         if (line == 1)
-            qArr = Q1;
+            lineButtons = Q1;
         else if (line == 2)
-            qArr = Q2;
-        else qArr = Q3;
+            lineButtons = Q2;
+        else lineButtons = Q3;
 
-        foreach (var item in qArr)
+        foreach (var item in lineButtons)
         {
-            if (qArr.IndexOf(item) == index)
+            if (lineButtons.IndexOf(item) == index)
                 item.image.sprite = bgCircle[1];
             else
                 item.image.sprite = bgCircle[0];
@@ -1081,7 +1081,7 @@ public class list_game_streamer : MonoBehaviour
     private void onSendXocDiaResult()
     {
         var message = new changeStateRequest();
-        message.stateId = 5;
+        message.stateId = (int)CASINOGameState.END;
         if (cb3Up.isOn)
         {
             message.red = 3;
@@ -1121,7 +1121,7 @@ public class list_game_streamer : MonoBehaviour
     {
         var message = new changeStateRequest();
 
-        message.stateId = 4;
+        message.stateId = (int)TaiXiuGameState.END;
         message.red = 0;
         message.value = new int[] { taixiuline1, taixiuline2, taixiuline3 };
         TemplateWarpRequestBuilder.changeState(message);
@@ -1293,7 +1293,7 @@ public class list_game_streamer : MonoBehaviour
             message.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.subscribeLobby(message);
         }
-        else if (resultCode == 4)
+        else if (resultCode == (int)WarpResponseResultCode.BAD_REQUEST)
         {
             // Can't join lobby
             UIHelper.Toast("Có lỗi xảy ra! Vui lòng thử lại!");
@@ -1325,9 +1325,9 @@ public class list_game_streamer : MonoBehaviour
                 // integer. betAmt is declared inside the loop, so each cell's listener keeps its
                 // own amount.
                 int betAmt = int.Parse(room["bet"].ToString());
-                Button b = Instantiate(betCell);
-                Text[] bT = b.GetComponentsInChildren<Text>();
-                bT[0].text = Ultility.FormatNumber(betAmt);
+                Button cell = Instantiate(betCell);
+                Text[] texts = cell.GetComponentsInChildren<Text>();
+                texts[0].text = Ultility.FormatNumber(betAmt);
 
                 // A table is joinable only when its bet is strictly below the balance of the
                 // current chip type. Example: with 5,000 gold, a 5,000 table gets no click
@@ -1335,14 +1335,14 @@ public class list_game_streamer : MonoBehaviour
                 if (betAmt < (Global._G.currChipType != 0 ? Global._G.user.gold : Global._G.user.koin))
                 {
                     // Active
-                    Color c = b.GetComponent<Image>().color;
+                    Color c = cell.GetComponent<Image>().color;
                     c.g = 193.0f;
                     c.b = 193.0f;
-                    b.GetComponent<Image>().color = c;
-                    b.onClick.AddListener(() => { OnRoomTouch(betAmt, Global._G.currChipType); });
+                    cell.GetComponent<Image>().color = c;
+                    cell.onClick.AddListener(() => { OnRoomTouch(betAmt, Global._G.currChipType); });
                 }
 
-                b.transform.SetParent(groupToAdd.transform, false);
+                cell.transform.SetParent(groupToAdd.transform, false);
             }
 
         }
@@ -1358,47 +1358,43 @@ public class list_game_streamer : MonoBehaviour
         {
             // ToString on a JSON string value keeps its surrounding double quotes, which are
             // stripped here and on every string field below.
-            char[] c = new char[] { '\"' };
-            JSONObject j = data["streamers"];
-            ListStreamer l = new ListStreamer();
+            char[] quotes = new char[] { '\"' };
+            JSONObject streamers = data["streamers"];
+            ListStreamer streamerList = new ListStreamer();
 
-            for (int i = 0; i < j.Count; i++)
+            for (int i = 0; i < streamers.Count; i++)
             {
                 StreamerData streamer = new StreamerData();
-                JSONObject js = j[i];
-                streamer.id = int.Parse(js["id"].ToString());
-                streamer.maxBlind = int.Parse(js["maxBlind"].ToString());
-                streamer.maxLevel = int.Parse(js["maxLevel"].ToString());
-                streamer.maxPlayer = int.Parse(js["maxPlayer"].ToString());
-                streamer.minBlind = int.Parse(js["minBlind"].ToString());
-                streamer.minLevel = int.Parse(js["minLevel"].ToString());
-                streamer.modId = int.Parse(js["modId"].ToString());
-                streamer.name = js["name"].ToString().Trim(c);
+                JSONObject streamerJson = streamers[i];
+                streamer.id = int.Parse(streamerJson["id"].ToString());
+                streamer.maxBlind = int.Parse(streamerJson["maxBlind"].ToString());
+                streamer.maxLevel = int.Parse(streamerJson["maxLevel"].ToString());
+                streamer.maxPlayer = int.Parse(streamerJson["maxPlayer"].ToString());
+                streamer.minBlind = int.Parse(streamerJson["minBlind"].ToString());
+                streamer.minLevel = int.Parse(streamerJson["minLevel"].ToString());
+                streamer.modId = int.Parse(streamerJson["modId"].ToString());
+                streamer.name = streamerJson["name"].ToString().Trim(quotes);
 
-                JSONObject cf = js["config"];
+                JSONObject rawConfig = streamerJson["config"];
                 // "config" arrives as a JSON text inside a string. The outer quotes and every
                 // backslash are removed, and the text is parsed again as an object.
-                JSONObject cfgs = new JSONObject(cf.ToString().Trim(c).Replace("\\", string.Empty));
-                JSONObject av = cfgs["avatar"];
-                JSONObject video_hls = cfgs["video_url_hls"];
-                JSONObject video_rtmp = cfgs["video_url_rtmp"];
+                JSONObject config = new JSONObject(rawConfig.ToString().Trim(quotes).Replace("\\", string.Empty));
+                JSONObject avatar = config["avatar"];
+                JSONObject video_hls = config["video_url_hls"];
+                JSONObject video_rtmp = config["video_url_rtmp"];
 
                 // A missing url or avatar key is stored as string.Empty rather than null. The
                 // avatar check in InitStreamer and the Path check in FixedUpdate rely on that.
                 if (video_hls != null)
                 {
-                    string vh = video_hls.ToString().Trim(c);
-
-                    streamer.hls_url = vh;
+                    streamer.hls_url = video_hls.ToString().Trim(quotes);
                 }
                 else
                     streamer.hls_url = string.Empty;
 
                 if (video_rtmp != null)
                 {
-                    string vr = video_rtmp.ToString().Trim(c);
-
-                    streamer.rtmp_url = vr;
+                    streamer.rtmp_url = video_rtmp.ToString().Trim(quotes);
                 }
                 else
                     streamer.rtmp_url = string.Empty;
@@ -1406,19 +1402,18 @@ public class list_game_streamer : MonoBehaviour
                 Debug.Log("hls====" + streamer.hls_url);
                 Debug.Log("rtmp====" + streamer.rtmp_url);
 
-                if (av != null)
+                if (avatar != null)
                 {
-                    string avData = av.ToString().Trim(c);
-                    streamer.avatar = avData;
+                    streamer.avatar = avatar.ToString().Trim(quotes);
                 }
                 else
                     streamer.avatar = string.Empty;
 
-                l.streamers.Add(streamer);
+                streamerList.streamers.Add(streamer);
             }
 
-            Global._G.listStreamer = l;
-            InitStreamer(l);
+            Global._G.listStreamer = streamerList;
+            InitStreamer(streamerList);
         }
     }
 
@@ -1430,32 +1425,32 @@ public class list_game_streamer : MonoBehaviour
     {
         foreach (var st in data.streamers)
         {
-            Button b = Instantiate(streamerCell);
-            b.onClick.AddListener
+            Button cell = Instantiate(streamerCell);
+            cell.onClick.AddListener
             (
                 () =>
                 {
                     // The foreach variable is captured per iteration, so each cell joins its own
                     // host. currStreamer is set before the request, because onJoinRoomTypeDone and
                     // OnRoomTouch read it.
-                    joinRoomTypeRequest roomT = new joinRoomTypeRequest();
-                    roomT.streamer_id = st.id;
+                    joinRoomTypeRequest request = new joinRoomTypeRequest();
+                    request.streamer_id = st.id;
                     Global._G.currStreamer = st;
                     streamBackgroundVideo.SetActive(false);
                     showLinkStream.text = Global._G.currStreamer.rtmp_url;
-                    TemplateWarpRequestBuilder.joinRoomType(roomT);
+                    TemplateWarpRequestBuilder.joinRoomType(request);
                 }
             );
-            b.transform.SetParent(streamerContent.transform, false);
+            cell.transform.SetParent(streamerContent.transform, false);
 
-            Image bI = b.GetComponentsInChildren<Image>()[0];
-            string av = st.avatar;
+            Image avatarImage = cell.GetComponentsInChildren<Image>()[0];
+            string avatarUrl = st.avatar;
             // Avatars are downloaded only when the config had one, so an empty url is never
             // requested.
-            if (av != string.Empty)
-                ZenDownloadHelper.GetImageFromUrl(bI, av);
-            Text[] bT = b.GetComponentsInChildren<Text>();
-            bT[0].text = st.name;
+            if (avatarUrl != string.Empty)
+                ZenDownloadHelper.GetImageFromUrl(avatarImage, avatarUrl);
+            Text[] texts = cell.GetComponentsInChildren<Text>();
+            texts[0].text = st.name;
         }
         // Moves the list's x position back to 100 so a rebuilt list starts at the beginning.
         var pos = streamerContent.GetComponentInChildren<RectTransform>().position;
@@ -1473,7 +1468,7 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)CASINOGameState.STOP:
                 {
                     btnCallDealState.gameObject.SetActive(true);
                     if (time == 0)
@@ -1482,7 +1477,7 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 0:
+            case (int)CASINOGameState.DEAL:
                 {
                     if (time == 0)
                     {
@@ -1492,11 +1487,11 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 1:
-            case 2:
-            case 3:
+            case (int)CASINOGameState.BET:
+            case (int)CASINOGameState.CELL_POT:
+            case (int)CASINOGameState.BUY_POT:
                 break;
-            case 4:
+            case (int)CASINOGameState.OPENING_RESULT:
                 {
                     if (time == 0)
                     {
@@ -1508,8 +1503,8 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 5:
-            case 6:
+            case (int)CASINOGameState.END:
+            case (int)CASINOGameState.CALCULATE:
                 break;
             default:
                 {
@@ -1528,53 +1523,53 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)CASINOGameState.STOP:
                 {
                     xocDiaResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 0:
+            case (int)CASINOGameState.DEAL:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     xocDiaResultForm.SetActive(false);
                 }
                 break;
-            case 1:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    xocDiaResultForm.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 2:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                    xocDiaResultForm.SetActive(false);
-                }
-                break;
-            case 3:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                    xocDiaResultForm.SetActive(false);
-                }
-                break;
-            case 4:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 5:
+            case (int)CASINOGameState.BET:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     xocDiaResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 6:
+            case (int)CASINOGameState.CELL_POT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                    xocDiaResultForm.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.BUY_POT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                    xocDiaResultForm.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.OPENING_RESULT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.END:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    xocDiaResultForm.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)CASINOGameState.CALCULATE:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     xocDiaResultForm.SetActive(false);
@@ -1598,7 +1593,7 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)TaiXiuGameState.STOP:
                 {
                     btnCallDealState.gameObject.SetActive(true);
                     if (time == 0)
@@ -1607,7 +1602,7 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 0:
+            case (int)TaiXiuGameState.DEAL:
                 {
                     if (time == 0)
                     {
@@ -1617,10 +1612,10 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 1:
-            case 2:
+            case (int)TaiXiuGameState.BET:
+            case (int)TaiXiuGameState.SELL_POT:
                 break;
-            case 3:
+            case (int)TaiXiuGameState.OPENING_RESULT:
                 {
                     if (time == 0)
                     {
@@ -1629,8 +1624,8 @@ public class list_game_streamer : MonoBehaviour
                     }
                 }
                 break;
-            case 4:
-            case 5:
+            case (int)TaiXiuGameState.END:
+            case (int)TaiXiuGameState.CALCULATE:
                 break;
 
             default:
@@ -1649,46 +1644,46 @@ public class list_game_streamer : MonoBehaviour
     {
         switch (Global._G.currStreamer.currentState)
         {
-            case -1:
+            case (int)TaiXiuGameState.STOP:
                 {
                     taiXiuResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 0:
+            case (int)TaiXiuGameState.DEAL:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     taiXiuResultForm.SetActive(false);
                 }
                 break;
-            case 1:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    taiXiuResultForm.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 2:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                    taiXiuResultForm.SetActive(false);
-                }
-                break;
-            case 3:
-                {
-                    btnCallDealState.gameObject.SetActive(false);
-                    btnOpenBet.gameObject.SetActive(false);
-                }
-                break;
-            case 4:
+            case (int)TaiXiuGameState.BET:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     taiXiuResultForm.SetActive(false);
                     btnOpenBet.gameObject.SetActive(false);
                 }
                 break;
-            case 5:
+            case (int)TaiXiuGameState.SELL_POT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                    taiXiuResultForm.SetActive(false);
+                }
+                break;
+            case (int)TaiXiuGameState.OPENING_RESULT:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)TaiXiuGameState.END:
+                {
+                    btnCallDealState.gameObject.SetActive(false);
+                    taiXiuResultForm.SetActive(false);
+                    btnOpenBet.gameObject.SetActive(false);
+                }
+                break;
+            case (int)TaiXiuGameState.CALCULATE:
                 {
                     btnCallDealState.gameObject.SetActive(false);
                     taiXiuResultForm.SetActive(false);
@@ -1712,21 +1707,21 @@ public class list_game_streamer : MonoBehaviour
     void onLoadStreamController(JSONObject data)
     {
 
-        char[] c = new char[] { '\"' };
-        JSONObject rt = data["roomType"];
+        char[] quotes = new char[] { '\"' };
+        JSONObject roomType = data["roomType"];
         // The state may arrive quoted, so quotes are trimmed before parsing. The countdown value
         // is parsed without trimming and must be a bare number.
-        int state = int.Parse(rt["state"].ToString().Trim(c));
+        int state = int.Parse(roomType["state"].ToString().Trim(quotes));
         Global._G.currStreamer.currentState = state;
-        int timeCountDown = int.Parse(rt["timeCountDown"].ToString());
+        int timeCountDown = int.Parse(roomType["timeCountDown"].ToString());
         // The config sits one level deeper, under roomType.roomType. It is decoded the same way as
         // in onSubStreamerDone.
-        JSONObject cf = rt["roomType"]["config"];
-        JSONObject cfgs = new JSONObject(cf.ToString().Trim(c).Replace("\\", string.Empty));
-        if (cfgs["video_url_rtmp"] != null)
+        JSONObject rawConfig = roomType["roomType"]["config"];
+        JSONObject config = new JSONObject(rawConfig.ToString().Trim(quotes).Replace("\\", string.Empty));
+        if (config["video_url_rtmp"] != null)
         {
             // A missing url key keeps the url the host had before.
-            Global._G.currStreamer.rtmp_url = cfgs["video_url_rtmp"].ToString().Trim(c);
+            Global._G.currStreamer.rtmp_url = config["video_url_rtmp"].ToString().Trim(quotes);
         }
         showLinkStream.text = Global._G.currStreamer.rtmp_url;
 
@@ -1865,9 +1860,9 @@ public class list_game_streamer : MonoBehaviour
             {
                 streamerGroup.SetActive(true);
                 gameName.text = GameName.gameDictionary[Global._G.lobbyName];
-                var t = new getStreamerRequest();
-                t.zone_id = Global._G.lobbyId;
-                TemplateWarpRequestBuilder.getStreamerByGame(t);
+                var message = new getStreamerRequest();
+                message.zone_id = Global._G.lobbyId;
+                TemplateWarpRequestBuilder.getStreamerByGame(message);
             }
             else
             {
@@ -1952,7 +1947,7 @@ public class list_game_streamer : MonoBehaviour
                 }
             }
 
-            string gotoChosser = Global._G.lobbyName + "_Scene";
+            string sceneName = Global._G.lobbyName + "_Scene";
             // Only "XOCDIA_LIVE" has a game scene. Other lobbies get a toast, but goChosser is
             // still set below.
             if (Global._G.lobbyName == "XOCDIA_LIVE")
@@ -1964,10 +1959,10 @@ public class list_game_streamer : MonoBehaviour
                 UIHelper.Toast("Game do not support !!!");
             }
 
-            UIHelper.Log("DONE GO INGAME " + gotoChosser, false);
+            UIHelper.Log("DONE GO INGAME " + sceneName, false);
             Global._G.goChosser = true;
         }
-        else if (resultCode == 15)
+        else if (resultCode == (int)WarpResponseResultCode.INVALID_CHIP)
         {
             // Khong du tien khi join
             UIHelper.Toast("Tiền của bạn không đủ để tham gia bàn chơi này !!!");
@@ -2248,11 +2243,11 @@ public class list_game_streamer : MonoBehaviour
     /// </summary>
     void OnRoomTouch(int _roomId, int _roomType)
     { //room ~ bet
-        var room = new joinRoomRequest();
-        room.streamer_id = Global._G.currStreamer.id;
-        room.room_id = _roomId;
-        room.type = _roomType;
-        TemplateWarpRequestBuilder.joinRoom(room);
+        var request = new joinRoomRequest();
+        request.streamer_id = Global._G.currStreamer.id;
+        request.room_id = _roomId;
+        request.type = _roomType;
+        TemplateWarpRequestBuilder.joinRoom(request);
     }
 
     /// <summary>
@@ -2260,10 +2255,10 @@ public class list_game_streamer : MonoBehaviour
     /// </summary>
     void OnQuickPlay()
     {
-        var room = new joinRoomRequest();
-        room.streamer_id = Global._G.currStreamer.id;
-        room.type = Global._G.currChipType;
-        TemplateWarpRequestBuilder.joinRoom(room);
+        var request = new joinRoomRequest();
+        request.streamer_id = Global._G.currStreamer.id;
+        request.type = Global._G.currChipType;
+        TemplateWarpRequestBuilder.joinRoom(request);
     }
 
     /// <summary>
@@ -2279,11 +2274,11 @@ public class list_game_streamer : MonoBehaviour
         TemplateWarpRequestBuilder.getListRoom(message);
 
         // Index 1 is the second Image in each tab, skipping the button's own background.
-        Image img1 = btnGoldBet.GetComponentsInChildren<Image>()[1];
-        Image img2 = btnChipBet.GetComponentsInChildren<Image>()[1];
+        Image goldImg = btnGoldBet.GetComponentsInChildren<Image>()[1];
+        Image chipImg = btnChipBet.GetComponentsInChildren<Image>()[1];
 
-        Color c1 = img1.color;
-        Color c2 = img2.color;
+        Color goldColor = goldImg.color;
+        Color chipColor = chipImg.color;
 
         if (_group == 1)
         {
@@ -2299,8 +2294,8 @@ public class list_game_streamer : MonoBehaviour
             btnGoldBet.transform.SetAsLastSibling();
 
             // The chosen tab gets alpha 0 on that image, and the other tab gets it back.
-            c1.a = 0f;
-            c2.a = 255f;
+            goldColor.a = 0f;
+            chipColor.a = 255f;
         }
         else
         {
@@ -2313,12 +2308,12 @@ public class list_game_streamer : MonoBehaviour
             }
             btnChipBet.transform.SetAsLastSibling();
 
-            c1.a = 255f;
-            c2.a = 0f;
+            goldColor.a = 255f;
+            chipColor.a = 0f;
         }
 
-        img1.color = c1;
-        img2.color = c2;
+        goldImg.color = goldColor;
+        chipImg.color = chipColor;
     }
 
     void OnCashout()
@@ -2585,7 +2580,6 @@ public class list_game_streamer : MonoBehaviour
         // Sorted by level, highest first, with ties broken by fewest wins. Example: "TAIXIU_LIVE"
         // at 18 comes before "XOCDIA_LIVE" at 17.
         filterData = filterData.OrderByDescending(x => x.level).ThenBy(x => x.win).ToList();
-        int _count = filterData.Count;
         int index = 0;
 
         // Clear data hold
@@ -2598,7 +2592,7 @@ public class list_game_streamer : MonoBehaviour
             }
         }
 
-        listLobby = new Button[_count];
+        listLobby = new Button[filterData.Count];
         foreach (Lobby _lobby in filterData)
         {
             Lobby _tempLobby = _lobby;
@@ -2716,18 +2710,18 @@ public class list_game_streamer : MonoBehaviour
         listSlot = new Button[count];
         listSlotId = new int[count];
 
-        RectTransform slotContentTemp2 = slotContent.GetComponent(typeof(RectTransform)) as RectTransform;
+        RectTransform slotContentRect = slotContent.GetComponent(typeof(RectTransform)) as RectTransform;
         // Widens the content by the number of rooms. Example: width 300 with 4 rooms becomes 1200.
-        slotContentTemp2.sizeDelta = new Vector2(slotContentTemp2.sizeDelta.x * data.Count, slotContentTemp2.sizeDelta.y);
+        slotContentRect.sizeDelta = new Vector2(slotContentRect.sizeDelta.x * data.Count, slotContentRect.sizeDelta.y);
 
         foreach (RoomSlot _room in data)
         {
             listSlot[index] = Instantiate(slotCell);
             listSlotId[index] = _room.id;
-            Text sctTxt = listSlot[index].GetComponentInChildren<Text>();
+            Text fundsText = listSlot[index].GetComponentInChildren<Text>();
             // roomValue is copied per iteration, so each slot joins with its own bet.
             int roomValue = _room.bet;
-            sctTxt.text = Ultility.CoinToStringNoMark(_room.funds);
+            fundsText.text = Ultility.CoinToStringNoMark(_room.funds);
 
             listSlot[index].transform.SetParent(slotContent.transform, false);
             listSlot[index].image.sprite = ImageSheet.instance.slotDics["icon_slot_" + _room.id];
@@ -2800,9 +2794,9 @@ public class list_game_streamer : MonoBehaviour
             message.lobbyId = Global._G.lobbyId;
             TemplateWarpRequestBuilder.getRooms(message);
 
-            var message2 = new lobbyRequest();
-            message2.lobbyId = Global._G.lobbyId;
-            TemplateWarpRequestBuilder.subscribeLobby(message2);
+            var subscribeMessage = new lobbyRequest();
+            subscribeMessage.lobbyId = Global._G.lobbyId;
+            TemplateWarpRequestBuilder.subscribeLobby(subscribeMessage);
         }
         else
         {
