@@ -398,14 +398,14 @@ public class popup_topup : MonoBehaviour
 				// Only "card" entries are listed, each as two cells: money and then gold.
 				if (value[i].type == "card")
 				{
-					string text = Ultility.CoinToStringNoMark((int)value[i].money) + " VNĐ";
-					string text2 = Ultility.CoinToStringNoMark(value[i].gold) + " " + Global._G.goldName;
-					Text text3 = UnityEngine.Object.Instantiate(cellKoinExchange);
-					text3.text = text;
-					text3.transform.SetParent(contentKoin.transform, false);
-					Text text4 = UnityEngine.Object.Instantiate(cellKoinExchange);
-					text4.text = text2;
-					text4.transform.SetParent(contentKoin.transform, false);
+					string moneyText = Ultility.CoinToStringNoMark((int)value[i].money) + " VNĐ";
+					string goldText = Ultility.CoinToStringNoMark(value[i].gold) + " " + Global._G.goldName;
+					Text moneyCell = UnityEngine.Object.Instantiate(cellKoinExchange);
+					moneyCell.text = moneyText;
+					moneyCell.transform.SetParent(contentKoin.transform, false);
+					Text goldCell = UnityEngine.Object.Instantiate(cellKoinExchange);
+					goldCell.text = goldText;
+					goldCell.transform.SetParent(contentKoin.transform, false);
 				}
 			}
 		}
@@ -511,33 +511,33 @@ public class popup_topup : MonoBehaviour
 		}
 		else
 		{
-			string msg2 = string.Empty;
+			string msg = string.Empty;
 			// These server codes get fixed messages. Any other code shows the server's desc.
 			if (resultCode == 33)
 			{
-				msg2 = "Không thể giao dịch Bem trong bàn chơi.";
+				msg = "Không thể giao dịch Bem trong bàn chơi.";
 			}
 			else if (resultCode == 34)
 			{
-				msg2 = "Số Bem giao dịch nhỏ hơn quy định. Số Bem giao dịch phải lớn hơn hoặc bằng 10k ";
+				msg = "Số Bem giao dịch nhỏ hơn quy định. Số Bem giao dịch phải lớn hơn hoặc bằng 10k ";
 			}
 			else if (resultCode == 35)
 			{
-				msg2 = "Số Bem giao dịch lớn hơn quy định.";
+				msg = "Số Bem giao dịch lớn hơn quy định.";
 			}
 			else if (resultCode == 19)
 			{
-				msg2 = "Không tìm thấy người chơi.";
+				msg = "Không tìm thấy người chơi.";
 			}
 			else if (resultCode == 82)
 			{
-				msg2 = "Người chơi không được giao dịch với nhau. Chỉ có thể giao dịch với đại lý!";
+				msg = "Người chơi không được giao dịch với nhau. Chỉ có thể giao dịch với đại lý!";
 			}
 			else
 			{
-				msg2 = data.desc;
+				msg = data.desc;
 			}
-			UIHelper.ShowPopup("Thông Báo", msg2, string.Empty, null, string.Empty, null, string.Empty, null);
+			UIHelper.ShowPopup("Thông Báo", msg, string.Empty, null, string.Empty, null, string.Empty, null);
 		}
 	}
 
@@ -560,8 +560,8 @@ public class popup_topup : MonoBehaviour
 		}
 		else
 		{
-			string msg2 = "Đổi" + Global._G.chipName + " thất bại, vui lòng thử lại";
-			UIHelper.Toast(msg2, 0, null);
+			string msg = "Đổi" + Global._G.chipName + " thất bại, vui lòng thử lại";
+			UIHelper.Toast(msg, 0, null);
 		}
 	}
 
@@ -588,20 +588,20 @@ public class popup_topup : MonoBehaviour
 		{
 			return;
 		}
-		JSONObject jSONObject = new JSONObject(_data["data"].ToString());
+		JSONObject config = new JSONObject(_data["data"].ToString());
 		dealerConfigDone = true;
-		JSONObject jSONObject2 = new JSONObject(jSONObject["agency"].ToString());
-		int num = 0;
-		if (jSONObject2 != null)
+		JSONObject agencies = new JSONObject(config["agency"].ToString());
+		int agentCount = 0;
+		if (agencies != null)
 		{
 			// Entries are counted by indexing until the indexer returns null.
-			while (jSONObject2[num] != null)
+			while (agencies[agentCount] != null)
 			{
-				num++;
+				agentCount++;
 			}
 		}
 		// The dealer list is hidden when there are no agents or when "locked" reads exactly true.
-		if (jSONObject2 == null || num <= 0 || !(jSONObject["locked"].ToString() != "true"))
+		if (agencies == null || agentCount <= 0 || !(config["locked"].ToString() != "true"))
 		{
 			alertDealer.text = "Chức năng đang tạm khóa";
 			dealerGroup.SetActive(false);
@@ -609,11 +609,11 @@ public class popup_topup : MonoBehaviour
 		}
 		alertDealer.text = string.Empty;
 		dealerGroup.SetActive(true);
-		RectTransform rectTransform3 = contentDealer.GetComponent(typeof(RectTransform)) as RectTransform;
+		RectTransform contentRect = contentDealer.GetComponent(typeof(RectTransform)) as RectTransform;
 		// The content height grows to one template row height per agent.
-		rectTransform3.sizeDelta = new Vector2(rectTransform3.sizeDelta.x, rectTransform3.sizeDelta.y * (float)num);
-		listDealer = new GameObject[num];
-		for (int i = 0; i < num; i++)
+		contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, contentRect.sizeDelta.y * (float)agentCount);
+		listDealer = new GameObject[agentCount];
+		for (int i = 0; i < agentCount; i++)
 		{
 			// This is a per-iteration copy so each click closure keeps its own index.
 			int idx = i;
@@ -621,14 +621,14 @@ public class popup_topup : MonoBehaviour
 			listDealer[i].transform.SetParent(contentDealer.transform, false);
 			// The cellDealer prefab must hold its Texts in the order number, name, phone, address,
 			// and its Buttons in the order select, then page link.
-			Text[] componentsInChildren = listDealer[i].GetComponentsInChildren<Text>(true);
-			Button[] componentsInChildren2 = listDealer[i].GetComponentsInChildren<Button>(true);
-			JSONObject currAgent = new JSONObject(jSONObject2[i].ToString());
-			componentsInChildren[0].text = (idx + 1).ToString();
-			componentsInChildren[1].text = currAgent["name"].ToString().Trim('"');
-			componentsInChildren[2].text = currAgent["tel"].ToString().Trim('"');
-			componentsInChildren[3].text = currAgent["add"].ToString().Trim('"');
-			componentsInChildren2[0].onClick.AddListener(delegate
+			Text[] texts = listDealer[i].GetComponentsInChildren<Text>(true);
+			Button[] buttons = listDealer[i].GetComponentsInChildren<Button>(true);
+			JSONObject currAgent = new JSONObject(agencies[i].ToString());
+			texts[0].text = (idx + 1).ToString();
+			texts[1].text = currAgent["name"].ToString().Trim('"');
+			texts[2].text = currAgent["tel"].ToString().Trim('"');
+			texts[3].text = currAgent["add"].ToString().Trim('"');
+			buttons[0].onClick.AddListener(delegate
 			{
 				tfID.text = currAgent["userId"].ToString().Trim('"');
 				userRequest userRequest = new userRequest();
@@ -639,8 +639,8 @@ public class popup_topup : MonoBehaviour
 				tabHandle(4);
 				pm.CheckTabsIsOff(4);
 			});
-			componentsInChildren2[1].GetComponent<melderia_button_web>().url = currAgent["fb"].ToString().Trim('"');
-			componentsInChildren2[1].onClick.AddListener(delegate
+			buttons[1].GetComponent<melderia_button_web>().url = currAgent["fb"].ToString().Trim('"');
+			buttons[1].onClick.AddListener(delegate
 			{
 				UnityEngine.Application.OpenURL(currAgent["fb"].ToString().Trim('"'));
 			});
@@ -667,105 +667,105 @@ public class popup_topup : MonoBehaviour
 			return;
 		}
 		smsLoadDone = true;
-		JSONObject jSONObject = new JSONObject(_data["value"].ToString());
-		if (jSONObject != null)
+		JSONObject types = new JSONObject(_data["value"].ToString());
+		if (types != null)
 		{
 			// numOfType is a field and counting continues from its current value. smsLoadDone
 			// stops tabHandle from asking again after one successful reply.
-			while (jSONObject[numOfType] != null)
+			while (types[numOfType] != null)
 			{
 				numOfType++;
 			}
 		}
 		for (int i = 0; i < numOfType; i++)
 		{
-			int num = 0;
-			JSONObject jSONObject2 = new JSONObject(jSONObject[i].ToString());
-			if (jSONObject2 != null)
+			int messageCount = 0;
+			JSONObject messages = new JSONObject(types[i].ToString());
+			if (messages != null)
 			{
-				while (jSONObject2[num] != null)
+				while (messages[messageCount] != null)
 				{
-					num++;
+					messageCount++;
 				}
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < messageCount; j++)
 			{
 				// This collects distinct provider codes in first-seen order across all types.
 				// Duplicates are skipped.
 				if (listProvider.Count < 1)
 				{
-					JSONObject jSONObject3 = new JSONObject(jSONObject2[j].ToString());
-					listProvider.Add(jSONObject3["provider"].str);
+					JSONObject firstMessage = new JSONObject(messages[j].ToString());
+					listProvider.Add(firstMessage["provider"].str);
 					continue;
 				}
-				bool flag = true;
-				JSONObject jSONObject4 = new JSONObject(jSONObject2[j].ToString());
+				bool isNew = true;
+				JSONObject message = new JSONObject(messages[j].ToString());
 				foreach (string item in listProvider)
 				{
-					if (item == jSONObject4["provider"].str)
+					if (item == message["provider"].str)
 					{
-						flag = false;
+						isNew = false;
 					}
 				}
-				if (flag)
+				if (isNew)
 				{
-					listProvider.Add(jSONObject4["provider"].str);
+					listProvider.Add(message["provider"].str);
 				}
 			}
 		}
-		int num2 = 0;
+		int providerIndex = 0;
 		listSMS = new Button[listProvider.Count];
 		RectTransform rectTransform = contentSMS.GetComponent(typeof(RectTransform)) as RectTransform;
 		rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, rectTransform.sizeDelta.y * (float)listProvider.Count);
-		foreach (string item2 in listProvider)
+		foreach (string provider in listProvider)
 		{
-			int num3 = -1;
+			int cardIndex = -1;
 			// This maps the provider code to the card arrays, and a later match overrides an
 			// earlier one. With no match (-1) the icon is made transparent and the label keeps its
 			// prefab text.
 			for (int k = 0; k < listTelco.Length; k++)
 			{
-				if (item2 == listTelco[k])
+				if (provider == listTelco[k])
 				{
-					num3 = k;
+					cardIndex = k;
 				}
 			}
-			listSMS[num2] = UnityEngine.Object.Instantiate(cellCard);
-			int handleIndex = num2;
-			listSMS[num2].onClick.AddListener(delegate
+			listSMS[providerIndex] = UnityEngine.Object.Instantiate(cellCard);
+			int handleIndex = providerIndex;
+			listSMS[providerIndex].onClick.AddListener(delegate
 			{
-				smsHandle(jSONObject, handleIndex);
+				smsHandle(types, handleIndex);
 			});
-			listSMS[num2].transform.SetParent(contentSMS.transform, false);
-			if (num3 != -1)
+			listSMS[providerIndex].transform.SetParent(contentSMS.transform, false);
+			if (cardIndex != -1)
 			{
-				listSMS[num2].GetComponentsInChildren<Image>(true)[1].sprite = ImageSheet.instance.iconDics["card_icon_" + listCardImage[num3]];
+				listSMS[providerIndex].GetComponentsInChildren<Image>(true)[1].sprite = ImageSheet.instance.iconDics["card_icon_" + listCardImage[cardIndex]];
 			}
 			else
 			{
-				listSMS[num2].GetComponentsInChildren<Image>(true)[1].color = new Color(0f, 0f, 0f, 0f);
+				listSMS[providerIndex].GetComponentsInChildren<Image>(true)[1].color = new Color(0f, 0f, 0f, 0f);
 			}
-			if (listCardName != null && num3 != -1 && listCardName[num3] != null)
+			if (listCardName != null && cardIndex != -1 && listCardName[cardIndex] != null)
 			{
-				listSMS[num2].GetComponentInChildren<Text>(true).text = listCardName[num3];
+				listSMS[providerIndex].GetComponentInChildren<Text>(true).text = listCardName[cardIndex];
 			}
-			if (num2 == 0)
+			if (providerIndex == 0)
 			{
-				listSMS[num2].image.sprite = ImageSheet.instance.buttonDics["card_select"];
-				if (num3 != -1)
+				listSMS[providerIndex].image.sprite = ImageSheet.instance.buttonDics["card_select"];
+				if (cardIndex != -1)
 				{
-					cardName.text = listCardName[num3];
-					telCoCode = listTelco[num3];
+					cardName.text = listCardName[cardIndex];
+					telCoCode = listTelco[cardIndex];
 				}
 			}
 			else
 			{
-				listSMS[num2].image.sprite = ImageSheet.instance.buttonDics["card_normal"];
+				listSMS[providerIndex].image.sprite = ImageSheet.instance.buttonDics["card_normal"];
 			}
-			num2++;
+			providerIndex++;
 		}
 		// The first provider starts selected.
-		smsHandle(jSONObject, 0);
+		smsHandle(types, 0);
 	}
 
 	private void OnGotoScene(string _sceneName)
@@ -911,32 +911,32 @@ public class popup_topup : MonoBehaviour
 		// There is one slot per type. When several messages of a type match the provider, all are
 		// shown but the slot keeps only the last.
 		listMessage = new Button[numOfType];
-		for (int i2 = 0; i2 < numOfType; i2++)
+		for (int typeIndex = 0; typeIndex < numOfType; typeIndex++)
 		{
-			int num = 0;
-			JSONObject jSONObject = new JSONObject(data[i2].ToString());
-			if (jSONObject != null)
+			int messageCount = 0;
+			JSONObject messages = new JSONObject(data[typeIndex].ToString());
+			if (messages != null)
 			{
-				while (jSONObject[num] != null)
+				while (messages[messageCount] != null)
 				{
-					num++;
+					messageCount++;
 				}
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < messageCount; j++)
 			{
-				JSONObject message = new JSONObject(jSONObject[j].ToString());
+				JSONObject message = new JSONObject(messages[j].ToString());
 				if (!(listProvider[index] == message["provider"].str))
 				{
 					continue;
 				}
-				listMessage[i2] = UnityEngine.Object.Instantiate(cellSMS);
-				listMessage[i2].transform.SetParent(contentMessage.transform, false);
-				Text[] componentsInChildren = listMessage[i2].GetComponentsInChildren<Text>(true);
-				string arg = Ultility.CoinToStringNoMark(Convert.ToInt32(message["money"].str));
-				string arg2 = Ultility.CoinToStringNoMark(Convert.ToInt32(message["gold"].str));
-				componentsInChildren[0].text = "Nạp " + arg + " Đồng được " + arg2 + " " + Global._G.goldName;
-				componentsInChildren[1].text = message["message"].str + " >> " + message["shortCode"].str;
-				listMessage[i2].onClick.AddListener(delegate
+				listMessage[typeIndex] = UnityEngine.Object.Instantiate(cellSMS);
+				listMessage[typeIndex].transform.SetParent(contentMessage.transform, false);
+				Text[] texts = listMessage[typeIndex].GetComponentsInChildren<Text>(true);
+				string money = Ultility.CoinToStringNoMark(Convert.ToInt32(message["money"].str));
+				string gold = Ultility.CoinToStringNoMark(Convert.ToInt32(message["gold"].str));
+				texts[0].text = "Nạp " + money + " Đồng được " + gold + " " + Global._G.goldName;
+				texts[1].text = message["message"].str + " >> " + message["shortCode"].str;
+				listMessage[typeIndex].onClick.AddListener(delegate
 				{
 					openSMS(message["shortCode"].str, message["message"].str);
 				});
