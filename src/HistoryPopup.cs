@@ -36,11 +36,11 @@ public class HistoryPopup : MonoBehaviour
 		{
 			foreach (CasinoVi item in history)
 			{
-				GameObject gameObject = Object.Instantiate(itemPrefab);
-				gameObject.transform.SetParent(historyPanel, false);
+				GameObject historyItem = Object.Instantiate(itemPrefab);
+				historyItem.transform.SetParent(historyPanel, false);
 				// mainPot is 1-based into spriteImages.
-				gameObject.GetComponent<XocdiaHistoryItem>().SetData(spriteImages[item.mainPot - 1], historyItems.Count < history.Count - 1);
-				historyItems.Add(gameObject);
+				historyItem.GetComponent<XocdiaHistoryItem>().SetData(spriteImages[item.mainPot - 1], historyItems.Count < history.Count - 1);
+				historyItems.Add(historyItem);
 			}
 			// Odd mainPot values are counted in slot 0 and even ones in slot 1.
 			potsCountTxt[0].text = string.Empty + history.Count((CasinoVi x) => x.mainPot % 2 == 1);
@@ -48,20 +48,20 @@ public class HistoryPopup : MonoBehaviour
 		}
 		else
 		{
-			foreach (CasinoVi item2 in history)
+			foreach (CasinoVi item in history)
 			{
-				GameObject gameObject2 = Object.Instantiate(itemPrefab);
-				gameObject2.transform.SetParent(historyPanel, false);
-				gameObject2.GetComponent<BaucuaHistoryItem>().SetData(historyItems.Count < history.Count - 1, (from f in item2.faces
+				GameObject historyItem = Object.Instantiate(itemPrefab);
+				historyItem.transform.SetParent(historyPanel, false);
+				historyItem.GetComponent<BaucuaHistoryItem>().SetData(historyItems.Count < history.Count - 1, (from f in item.faces
 					select spriteImages[f - 1]).ToArray());
-				historyItems.Add(gameObject2);
+				historyItems.Add(historyItem);
 			}
 			for (int i = 0; i < potsCountTxt.Length; i++)
 			{
 				// The loop variable is copied so each lambda counts its own face. Slot i totals
 				// faces equal to i+1 across all rounds.
-				int num = i;
-				potsCountTxt[i].text = string.Empty + history.Sum((CasinoVi x) => x.faces.Count((int f) => f == num + 1));
+				int slot = i;
+				potsCountTxt[i].text = string.Empty + history.Sum((CasinoVi x) => x.faces.Count((int f) => f == slot + 1));
 			}
 		}
 		base.gameObject.SetActive(true);
