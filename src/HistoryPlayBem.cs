@@ -64,7 +64,7 @@ public class HistoryPlayBem : MonoBehaviour {
         // cleared on disable or destroy.
         TemplateWarpClient._wc.getHistoryDone = delegate(int status, JSONObject data) {
             ExecuteOnMainThread.Enqueue(delegate {
-                onGetHistoryXuDone(status, data);
+                onGetHistoryDone(status, data);
             });
         };
     }
@@ -73,7 +73,7 @@ public class HistoryPlayBem : MonoBehaviour {
         TemplateWarpClient._wc.getHistoryDone = null;
     }
 
-    private void onGetHistoryXuDone(int resultCode, JSONObject lstHistory) {
+    private void onGetHistoryDone(int resultCode, JSONObject lstHistory) {
         if (resultCode == 0) {
             if (lstHistory["data"].Count > 0) {
                 // Old rows are cleared only when the reply has rows. An empty reply keeps the

@@ -29,7 +29,7 @@ public class HistorySpendBem : MonoBehaviour
 
     private void Start()
     {
-        GetDataPlayBem(0);
+        GetDataSpendBem(0);
         btnNext.onClick.AddListener(OnClickNext);
         btnBack.onClick.AddListener(OnClickBack);
     }
@@ -39,13 +39,13 @@ public class HistorySpendBem : MonoBehaviour
         // 2 tells the handler to step the page back, 1 to step it forward, and 0 (the first load)
         // keeps page 1.
         isClickNext = 2;
-        if (_pageNumber > 1) GetDataPlayBem(_from - _CountItem);
+        if (_pageNumber > 1) GetDataSpendBem(_from - _CountItem);
     }
 
     private void OnClickNext()
     {
         isClickNext = 1;
-        if (!ismaxPage) GetDataPlayBem(_from + _CountItem);
+        if (!ismaxPage) GetDataSpendBem(_from + _CountItem);
     }
 
     private void Update()
@@ -53,7 +53,7 @@ public class HistorySpendBem : MonoBehaviour
         while (ExecuteOnMainThread.Count > 0) ExecuteOnMainThread.Dequeue().Invoke();
     }
 
-    private void GetDataPlayBem(int from)
+    private void GetDataSpendBem(int from)
     {
         // The request asks only for entries with these reason codes. Each code is wrapped in its
         // own reasonCodes object.
