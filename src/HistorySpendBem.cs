@@ -62,11 +62,11 @@ public class HistorySpendBem : MonoBehaviour
         reasonCodeStr.Add("transfer");
         reasonCodeStr.Add("agency-fee");
         List<reasonCodes> reasonCodesObj = new List<reasonCodes>();
-        foreach (string u in reasonCodeStr)
+        foreach (string code in reasonCodeStr)
         {
             reasonCodes _reasonCodes = new reasonCodes()
             {
-                reasonCode = u
+                reasonCode = code
             };
             reasonCodesObj.Add(_reasonCodes);
         }
