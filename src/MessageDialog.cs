@@ -164,7 +164,7 @@ public class MessageDialog : MonoBehaviour {
 
                     int mssId = allMessages[i].id;
                     int value = allMessages[i].value;
-                    listMess[i].GetComponent<melderia_message>().readMess.onClick.AddListener(() => ClaimMessage(1, mssId, value));
+                    listMess[i].GetComponent<melderia_message>().readMess.onClick.AddListener(() => ClaimMessage((int)ClaimType.MESSAGE, mssId, value));
                 }
 
                 messContent += allMessages[i].createdDate;
@@ -228,9 +228,9 @@ public class MessageDialog : MonoBehaviour {
             _params.userId = Global._G.user.id;
             // Fetches the current user's info again after a successful claim.
             TemplateWarpRequestBuilder.getUserInfo(_params);
-        } else if (resultCode == 26) {
+        } else if (resultCode == (int)WarpResponseResultCode.INVALID_CLAIM_VALUE) {
             msg = "Nhận thưởng thất bại";
-        } else if (resultCode == 27) {
+        } else if (resultCode == (int)WarpResponseResultCode.ALREADY_CLAIMED) {
             msg = "Bạn đã nhận thưởng";
         } else {
             // Other failure codes are shown with their number.
@@ -310,8 +310,7 @@ public class MessageDialog : MonoBehaviour {
     private void ClaimAllMessage() {
         messageClaimValue = 0;
         claimRequest _params = new claimRequest();
-        int _type = 1;
-        _params.type = _type;
+        _params.type = (int)ClaimType.MESSAGE;
         // "all" with type 1 claims every reward in one request. The value is set to 0 so the popup
         // shows the claim-all text.
         _params.value = "all";

@@ -120,7 +120,7 @@ public class popup_userInfo : MonoBehaviour
             if (list_game.instance != null) list_game.instance.gold.text = Ultility.FormatNumber(Global._G.user.gold);
             UIHelper.ShowPopup("Nhận thưởng", "Nhận thưởng thành công: " + RewardText(reward.gold, reward.koin));
         }
-        else UIHelper.ShowPopup("Nhận thưởng", resultCode == 27 ? "Bạn đã nhận thưởng" : "Chưa đủ điều kiện nhận thưởng");
+        else UIHelper.ShowPopup("Nhận thưởng", resultCode == (int)WarpResponseResultCode.ALREADY_CLAIMED ? "Bạn đã nhận thưởng" : "Chưa đủ điều kiện nhận thưởng");
         if (daily) TemplateWarpRequestBuilder.getDailyMission();
         else TemplateWarpRequestBuilder.getUserAchievement();
     }
