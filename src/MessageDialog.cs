@@ -123,7 +123,7 @@ public class MessageDialog : MonoBehaviour {
 
             listMess = new GameObject[allMessages.Count];
             for (int i = 0; i < allMessages.Count; i++) {
-                listMess[i] = Instantiate(cellMess) as GameObject;
+                listMess[i] = Instantiate(cellMess);
                 string ava = "1";
                 if (allMessages[i].senderAvatar != null) ava = allMessages[i].senderAvatar;
                 // Messages with status 1 get SetTag(false).
@@ -270,11 +270,9 @@ public class MessageDialog : MonoBehaviour {
             if(i < allMessages.Count -1) {
                 // Joins ids with commas and no trailing comma: ids 4, 7, 9 give "4,7,9". With no
                 // messages, msgIds stays at its default.
-                var coma = _params.msgIds + allMessages[i].id + ",";
-                _params.msgIds = coma;
+                _params.msgIds = _params.msgIds + allMessages[i].id + ",";
             }  else if(i == allMessages.Count - 1) {
-                var messId = _params.msgIds + allMessages[i].id;
-                _params.msgIds = messId;
+                _params.msgIds = _params.msgIds + allMessages[i].id;
             }
         }
         onConfirmDelMess(_params);
