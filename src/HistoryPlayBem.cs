@@ -22,7 +22,7 @@ public class HistoryPlayBem : MonoBehaviour {
 
     private int         _CountItem = 10;
     private int         _from;
-    private int         isClickNext;
+    private int         clickDirection;
     private int         _pageNumber = 1;
     private bool        ismaxPage;
 
@@ -35,12 +35,12 @@ public class HistoryPlayBem : MonoBehaviour {
     private void OnClickBack() {
         // Records the direction so the response handler knows which way to step the page number: 2
         // is back, 1 is next.
-        isClickNext = 2;
+        clickDirection = 2;
         if (_pageNumber > 1) GetDataPlayBem(_from - _CountItem);
     }
 
     private void OnClickNext() {
-        isClickNext = 1;
+        clickDirection = 1;
         if (!ismaxPage) GetDataPlayBem(_from + _CountItem);
     }
 
@@ -79,8 +79,8 @@ public class HistoryPlayBem : MonoBehaviour {
                 // Old rows are cleared only when the reply has rows. An empty reply keeps the
                 // current page and marks the end, so Next stops requesting.
                 for (int i = gridView.childCount; i > 0; i--) Destroy(gridView.GetChild(i - 1).gameObject);
-                if (isClickNext == 2) _pageNumber--;
-                else if (isClickNext == 1) _pageNumber++;
+                if (clickDirection == 2) _pageNumber--;
+                else if (clickDirection == 1) _pageNumber++;
                 txtPageNumber.text = _pageNumber.ToString();
                 // Keeps the offset in step with the page shown: page 3 at ten rows gives offset
                 // 20.

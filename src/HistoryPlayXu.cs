@@ -23,7 +23,7 @@ public class HistoryPlayXu : MonoBehaviour
 
     private int _CountItem = 10;
     private int _from;
-    private int isClickNext;
+    private int clickDirection;
     private int _pageNumber = 1;
     private bool ismaxPage;
 
@@ -38,13 +38,13 @@ public class HistoryPlayXu : MonoBehaviour
     {
         // The handler reads this to step the page: 2 steps back, 1 steps forward, and 0 (the first
         // load) leaves page 1.
-        isClickNext = 2;
+        clickDirection = 2;
         if (_pageNumber > 1) GetDataPlayXu(_from - _CountItem);
     }
 
     private void OnClickNext()
     {
-        isClickNext = 1;
+        clickDirection = 1;
         if (!ismaxPage) GetDataPlayXu(_from + _CountItem);
     }
 
@@ -91,8 +91,8 @@ public class HistoryPlayXu : MonoBehaviour
                 // An empty reply keeps the rows, page number and offset as they were, and only
                 // sets ismaxPage so Next stops requesting.
                 for (int i = gridView.childCount; i > 0; i--) Destroy(gridView.GetChild(i - 1).gameObject);
-                if (isClickNext == 2) _pageNumber--;
-                else if (isClickNext == 1) _pageNumber++;
+                if (clickDirection == 2) _pageNumber--;
+                else if (clickDirection == 1) _pageNumber++;
                 txtPageNumber.text = _pageNumber.ToString();
                 // Offset is derived from the page shown: page 2 at ten rows gives 10.
                 _from = (_pageNumber - 1) * _CountItem;

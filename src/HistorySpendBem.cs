@@ -23,7 +23,7 @@ public class HistorySpendBem : MonoBehaviour
 
     private int _CountItem = 10;
     private int _from;
-    private int isClickNext;
+    private int clickDirection;
     private int _pageNumber = 1;
     private bool ismaxPage;
 
@@ -38,13 +38,13 @@ public class HistorySpendBem : MonoBehaviour
     {
         // 2 tells the handler to step the page back, 1 to step it forward, and 0 (the first load)
         // keeps page 1.
-        isClickNext = 2;
+        clickDirection = 2;
         if (_pageNumber > 1) GetDataSpendBem(_from - _CountItem);
     }
 
     private void OnClickNext()
     {
-        isClickNext = 1;
+        clickDirection = 1;
         if (!ismaxPage) GetDataSpendBem(_from + _CountItem);
     }
 
@@ -108,8 +108,8 @@ public class HistorySpendBem : MonoBehaviour
                 // Rows are cleared only when the reply has data. An empty page keeps the current
                 // rows and sets ismaxPage, which stops further Next requests.
                 for (int i = gridView.childCount; i > 0; i--) Destroy(gridView.GetChild(i - 1).gameObject);
-                if (isClickNext == 2) _pageNumber--;
-                else if (isClickNext == 1) _pageNumber++;
+                if (clickDirection == 2) _pageNumber--;
+                else if (clickDirection == 1) _pageNumber++;
                 txtPageNumber.text = _pageNumber.ToString();
                 // Page 4 at ten rows gives offset 30, so Back asks from 20 and Next from 40.
                 _from = (_pageNumber - 1) * _CountItem;
