@@ -22,7 +22,7 @@ public class HistoryPlayBem : MonoBehaviour {
 
     private int         _CountItem = 10;
     private int         _from;
-    private int         isClickNext;
+    private int         clickDirection;
     private int         _pageNumber = 1;
     private bool        ismaxPage;
 
@@ -35,12 +35,12 @@ public class HistoryPlayBem : MonoBehaviour {
     private void OnClickBack() {
         // Records the direction so the response handler knows which way to step the page number: 2
         // is back, 1 is next.
-        isClickNext = 2;
+        clickDirection = 2;
         if (_pageNumber > 1) GetDataPlayBem(_from - _CountItem);
     }
 
     private void OnClickNext() {
-        isClickNext = 1;
+        clickDirection = 1;
         if (!ismaxPage) GetDataPlayBem(_from + _CountItem);
     }
 
@@ -64,7 +64,7 @@ public class HistoryPlayBem : MonoBehaviour {
         // cleared on disable or destroy.
         TemplateWarpClient._wc.getHistoryDone = delegate(int status, JSONObject data) {
             ExecuteOnMainThread.Enqueue(delegate {
-                onGetHistoryXuDone(status, data);
+                onGetHistoryDone(status, data);
             });
         };
     }
@@ -73,14 +73,14 @@ public class HistoryPlayBem : MonoBehaviour {
         TemplateWarpClient._wc.getHistoryDone = null;
     }
 
-    private void onGetHistoryXuDone(int resultCode, JSONObject lstHistory) {
+    private void onGetHistoryDone(int resultCode, JSONObject lstHistory) {
         if (resultCode == 0) {
             if (lstHistory["data"].Count > 0) {
                 // Old rows are cleared only when the reply has rows. An empty reply keeps the
                 // current page and marks the end, so Next stops requesting.
                 for (int i = gridView.childCount; i > 0; i--) Destroy(gridView.GetChild(i - 1).gameObject);
-                if (isClickNext == 2) _pageNumber--;
-                else if (isClickNext == 1) _pageNumber++;
+                if (clickDirection == 2) _pageNumber--;
+                else if (clickDirection == 1) _pageNumber++;
                 txtPageNumber.text = _pageNumber.ToString();
                 // Keeps the offset in step with the page shown: page 3 at ten rows gives offset
                 // 20.

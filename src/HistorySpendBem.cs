@@ -23,13 +23,13 @@ public class HistorySpendBem : MonoBehaviour
 
     private int _CountItem = 10;
     private int _from;
-    private int isClickNext;
+    private int clickDirection;
     private int _pageNumber = 1;
     private bool ismaxPage;
 
     private void Start()
     {
-        GetDataPlayBem(0);
+        GetDataSpendBem(0);
         btnNext.onClick.AddListener(OnClickNext);
         btnBack.onClick.AddListener(OnClickBack);
     }
@@ -38,14 +38,14 @@ public class HistorySpendBem : MonoBehaviour
     {
         // 2 tells the handler to step the page back, 1 to step it forward, and 0 (the first load)
         // keeps page 1.
-        isClickNext = 2;
-        if (_pageNumber > 1) GetDataPlayBem(_from - _CountItem);
+        clickDirection = 2;
+        if (_pageNumber > 1) GetDataSpendBem(_from - _CountItem);
     }
 
     private void OnClickNext()
     {
-        isClickNext = 1;
-        if (!ismaxPage) GetDataPlayBem(_from + _CountItem);
+        clickDirection = 1;
+        if (!ismaxPage) GetDataSpendBem(_from + _CountItem);
     }
 
     private void Update()
@@ -53,7 +53,7 @@ public class HistorySpendBem : MonoBehaviour
         while (ExecuteOnMainThread.Count > 0) ExecuteOnMainThread.Dequeue().Invoke();
     }
 
-    private void GetDataPlayBem(int from)
+    private void GetDataSpendBem(int from)
     {
         // The request asks only for entries with these reason codes. Each code is wrapped in its
         // own reasonCodes object.
@@ -62,11 +62,11 @@ public class HistorySpendBem : MonoBehaviour
         reasonCodeStr.Add("transfer");
         reasonCodeStr.Add("agency-fee");
         List<reasonCodes> reasonCodesObj = new List<reasonCodes>();
-        foreach (string u in reasonCodeStr)
+        foreach (string code in reasonCodeStr)
         {
             reasonCodes _reasonCodes = new reasonCodes()
             {
-                reasonCode = u
+                reasonCode = code
             };
             reasonCodesObj.Add(_reasonCodes);
         }
@@ -108,8 +108,8 @@ public class HistorySpendBem : MonoBehaviour
                 // Rows are cleared only when the reply has data. An empty page keeps the current
                 // rows and sets ismaxPage, which stops further Next requests.
                 for (int i = gridView.childCount; i > 0; i--) Destroy(gridView.GetChild(i - 1).gameObject);
-                if (isClickNext == 2) _pageNumber--;
-                else if (isClickNext == 1) _pageNumber++;
+                if (clickDirection == 2) _pageNumber--;
+                else if (clickDirection == 1) _pageNumber++;
                 txtPageNumber.text = _pageNumber.ToString();
                 // Page 4 at ten rows gives offset 30, so Back asks from 20 and Next from 40.
                 _from = (_pageNumber - 1) * _CountItem;

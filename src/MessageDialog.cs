@@ -123,7 +123,7 @@ public class MessageDialog : MonoBehaviour {
 
             listMess = new GameObject[allMessages.Count];
             for (int i = 0; i < allMessages.Count; i++) {
-                listMess[i] = Instantiate(cellMess) as GameObject;
+                listMess[i] = Instantiate(cellMess);
                 string ava = "1";
                 if (allMessages[i].senderAvatar != null) ava = allMessages[i].senderAvatar;
                 // Messages with status 1 get SetTag(false).
@@ -164,7 +164,7 @@ public class MessageDialog : MonoBehaviour {
 
                     int mssId = allMessages[i].id;
                     int value = allMessages[i].value;
-                    listMess[i].GetComponent<melderia_message>().readMess.onClick.AddListener(() => ClaimMessage(1, mssId, value));
+                    listMess[i].GetComponent<melderia_message>().readMess.onClick.AddListener(() => ClaimMessage((int)ClaimType.MESSAGE, mssId, value));
                 }
 
                 messContent += allMessages[i].createdDate;
@@ -228,9 +228,9 @@ public class MessageDialog : MonoBehaviour {
             _params.userId = Global._G.user.id;
             // Fetches the current user's info again after a successful claim.
             TemplateWarpRequestBuilder.getUserInfo(_params);
-        } else if (resultCode == 26) {
+        } else if (resultCode == (int)WarpResponseResultCode.INVALID_CLAIM_VALUE) {
             msg = "Nhận thưởng thất bại";
-        } else if (resultCode == 27) {
+        } else if (resultCode == (int)WarpResponseResultCode.ALREADY_CLAIMED) {
             msg = "Bạn đã nhận thưởng";
         } else {
             // Other failure codes are shown with their number.
@@ -270,11 +270,9 @@ public class MessageDialog : MonoBehaviour {
             if(i < allMessages.Count -1) {
                 // Joins ids with commas and no trailing comma: ids 4, 7, 9 give "4,7,9". With no
                 // messages, msgIds stays at its default.
-                var coma = _params.msgIds + allMessages[i].id + ",";
-                _params.msgIds = coma;
+                _params.msgIds = _params.msgIds + allMessages[i].id + ",";
             }  else if(i == allMessages.Count - 1) {
-                var messId = _params.msgIds + allMessages[i].id;
-                _params.msgIds = messId;
+                _params.msgIds = _params.msgIds + allMessages[i].id;
             }
         }
         onConfirmDelMess(_params);
@@ -310,8 +308,7 @@ public class MessageDialog : MonoBehaviour {
     private void ClaimAllMessage() {
         messageClaimValue = 0;
         claimRequest _params = new claimRequest();
-        int _type = 1;
-        _params.type = _type;
+        _params.type = (int)ClaimType.MESSAGE;
         // "all" with type 1 claims every reward in one request. The value is set to 0 so the popup
         // shows the claim-all text.
         _params.value = "all";
