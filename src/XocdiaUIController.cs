@@ -528,8 +528,8 @@ public class XocdiaUIController : MonoBehaviour {
 
 		for (int j = 0; j < listReturnBtn.Length; j++) {
 			// The loop variable is copied so that each listener captures its own pot number.
-			int tmp = j + 1;
-			listReturnBtn[j].onClick.AddListener(() => { Instance.returnBetClick(tmp); });
+			int potId = j + 1;
+			listReturnBtn[j].onClick.AddListener(() => { Instance.returnBetClick(potId); });
 		}
 
 		// 1 and 2 are the main pot numbers. ownerBetPotClick checks them against
@@ -538,8 +538,8 @@ public class XocdiaUIController : MonoBehaviour {
 		Instance.ownerBetOddBtn.onClick.AddListener(() => { Instance.ownerBetPotClick(2); });
 
 		for (int k = 0; k < listOwnerSellBtn.Length; k++) {
-			int tmp = k + 1;
-			listOwnerSellBtn[k].onClick.AddListener(() => { Instance.ownerSellPotClick(tmp); });
+			int potId = k + 1;
+			listOwnerSellBtn[k].onClick.AddListener(() => { Instance.ownerSellPotClick(potId); });
 		}
 
 		if (!Instance.isOwner(Global._G.user)) {
@@ -603,8 +603,8 @@ try
 				}
 				this.doors[i].Reset();
 			}
-			foreach (GameObject ID in chips) {
-				ID.Recycle();
+			foreach (GameObject chip in chips) {
+				chip.Recycle();
 			}
 		}
 		catch (System.Exception e)
@@ -614,12 +614,12 @@ try
 		// The second pass recycles every object still tagged "chip". This includes the loose chips
 		// spawned by ClearBetByPot and ReturnBetToUser, which no door tracks.
 		try {
-		GameObject[] chipValues=GameObject.FindGameObjectsWithTag("chip");
-		if(chipValues.Any())
+		GameObject[] taggedChips=GameObject.FindGameObjectsWithTag("chip");
+		if(taggedChips.Any())
 		{
-			foreach(GameObject olddata in chipValues)
+			foreach(GameObject chip in taggedChips)
 			{
-			olddata.Recycle();
+			chip.Recycle();
 			}
 		}
 		}
@@ -647,10 +647,10 @@ try
 			// Delayed chips therefore stack on top of the ones spawned before them.
 			TweenCallback action = () => {
 				int index = coins[current];
-				GameObject obj = Instance.chipPrefabs[index].Spawn();
-				ChipSprite chip = obj.GetComponent<ChipSprite>();
-				obj.transform.SetParent(chipsPanelTransform, false);
-				obj.transform.position = from;
+				GameObject chipObject = Instance.chipPrefabs[index].Spawn();
+				ChipSprite chip = chipObject.GetComponent<ChipSprite>();
+				chipObject.transform.SetParent(chipsPanelTransform, false);
+				chipObject.transform.position = from;
 				chip.isOwner = isOwner;
 				chip.userId = userId;
 				chip.chipIndex = index;
@@ -668,7 +668,7 @@ try
 				if (door.ChipCountAt(index) < 40 || isOwner) {
 
 					if (isOwner) {
-						ownerCoins.Add(obj);
+						ownerCoins.Add(chipObject);
 					}
 				}
 				// Owner chips are always added with the flag true. Other chips get true only while
@@ -893,16 +893,16 @@ public	void ClearBet(UserData data) {
 		if (data.id == currentUser.Data.id) {
 			   ClearBetUser(currentUser.transform, data);
 		} else {
-			int temp = 0;
+			int found = 0;
 			foreach (_PlayerScript player in listUserToShow) {
 
 				if (player.Data.id == data.id) {
 					 ClearBetUser(player.transform, data);
-					 temp = 1;
+					 found = 1;
 					break;
 				}
 			}
-			if (temp == 0) {
+			if (found == 0) {
 				ClearBetUser(anotherTransform, data);
 			}
 		}
@@ -941,10 +941,10 @@ public	void ClearBet(UserData data) {
 	private void ClearBetByPot(Transform playerTransform, int pot, int value) {
 		List<int> chips = Ultility.ConvertBet2Chip(value, Global._G.currentRoom.room.chipType);
 		foreach (int i in chips) {
-			GameObject obj = Instance.chipPrefabs[i].Spawn();
-			ChipSprite chip = obj.GetComponent<ChipSprite>();
-			obj.transform.SetParent(chipsPanelTransform, false);
-			obj.transform.position = doors[pot-1].chipsTransform[i].position;
+			GameObject chipObject = Instance.chipPrefabs[i].Spawn();
+			ChipSprite chip = chipObject.GetComponent<ChipSprite>();
+			chipObject.transform.SetParent(chipsPanelTransform, false);
+			chipObject.transform.position = doors[pot-1].chipsTransform[i].position;
 			chip.SetPosition(playerTransform.position, true, 0, true);
 		}
 		if (doors[pot - 1].GetBetAmount() == 0) {
@@ -1312,14 +1312,14 @@ public void showDonateStreamer()
 	private UserData GetUserNotShow() {
 		foreach (UserData user in Global._G.currentRoom.users) {
 			if (user.id != Global._G.currentRoom.room.ownerUser.id && user.id != Global._G.user.id) {
-				bool temp = false;
+				bool isShown = false;
 				foreach (_PlayerScript p in this.listUserToShow) {
 					if (user.id == p.Data.id) {
-						temp = true;
+						isShown = true;
 						break;
 					}
 				}
-				if (!temp) {
+				if (!isShown) {
 					return user;
 				}
 			}
@@ -1393,11 +1393,11 @@ public void showDonateStreamer()
 	public void ShouldPlay() {
 		
 		if (allowRegisterOwner) {
-			long minBet = Global._G.currConfig.minMultipleMinBetBuyIn * Global._G.currentRoom.room.minBet; ;
+			long minBuyIn = Global._G.currConfig.minMultipleMinBetBuyIn * Global._G.currentRoom.room.minBet;
 			long currentKoin = (Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD ? Global._G.user.koin : Global._G.user.gold);
 		
 
-			if (minBet >= currentKoin) {
+			if (minBuyIn >= currentKoin) {
 				
 				toastMessage.SetText("Không đủ tiền làm cái!", 2);
 				return;
@@ -1744,15 +1744,15 @@ public void showDonateStreamer()
 				if (userId == currentUser.Data.id) {
 					ReturnBetToUser(currentUser.transform, pot, amount);
 				} else {
-					int temp = 0;
+					int found = 0;
 					foreach (_PlayerScript p in listUserToShow) {
 						if (userId == p.Data.id) {
 							ReturnBetToUser(p.transform, pot, amount);
-							temp = 1;
+							found = 1;
 							break;
 						}
 					}
-					if (temp == 0) {
+					if (found == 0) {
 						ReturnBetToUser(anotherTransform, pot, amount);
 					}
 				}
@@ -1769,15 +1769,15 @@ public void showDonateStreamer()
 					ownBetAmount = amount;
 					doors[pot - 1].SetCurrentUserBet(doors[pot - 1].GetUserBetAmount() - amount);
 				} else {
-					int temp = 0;
+					int found = 0;
 					foreach (_PlayerScript p in listUserToShow) {
 						if (userId == p.Data.id) {
 							ReturnBetToUser(p.transform, pot, amount);
-							temp = 1;
+							found = 1;
 							break;
 						}
 					}
-					if (temp == 0) {
+					if (found == 0) {
 						ReturnBetToUser(anotherTransform, pot, amount);
 					}
 				}
@@ -1797,10 +1797,10 @@ public void showDonateStreamer()
 		List<int> coins = Ultility.ConvertBet2Chip(value, Global._G.currentRoom.room.chipType);
 
 		foreach (int i in coins) {
-			GameObject obj = chipPrefabs[i].Spawn();
-			ChipSprite chip = obj.GetComponent<ChipSprite>();
-			obj.transform.SetParent(chipsPanelTransform, false);
-			obj.transform.position = doors[potId - 1].chipsTransform[i].position;
+			GameObject chipObject = chipPrefabs[i].Spawn();
+			ChipSprite chip = chipObject.GetComponent<ChipSprite>();
+			chipObject.transform.SetParent(chipsPanelTransform, false);
+			chipObject.transform.position = doors[potId - 1].chipsTransform[i].position;
 			chip.SetPosition(userTransform.position, true, 0, true);
 		}
 	}
@@ -1974,8 +1974,8 @@ public void showDonateStreamer()
 	/// first.
 	/// </summary>
 	public void buyPotClick(int potId) {
-		foreach (Button t in Instance.listBuyBtn) {
-			DestroySlider(t.transform);
+		foreach (Button button in Instance.listBuyBtn) {
+			DestroySlider(button.transform);
 		}
 		
 		SliderController buySlider = GameObject.Instantiate(sliderCell);
@@ -2170,8 +2170,8 @@ public void showDonateStreamer()
 	/// The slider is capped at eatAmount.
 	/// </summary>
 	public void EatPotClick(int potId) {
-		foreach (Button t in Instance.listEatBtn) {
-			DestroySlider(t.transform);
+		foreach (Button button in Instance.listEatBtn) {
+			DestroySlider(button.transform);
 		}
 		SliderController eatSlider = GameObject.Instantiate(sliderCell);
 		eatSlider.SetValue(Global._G.currentRoom.room.minBet, Instance.GetEatAmount());
