@@ -534,8 +534,8 @@ public class XocdiaUIController : MonoBehaviour {
 
 		// 1 and 2 are the main pot numbers. ownerBetPotClick checks them against
 		// GameConstants.CHAN.
-		Instance.ownerBetEvenBtn.onClick.AddListener(() => { Instance.ownerBetPotClick(1); });
-		Instance.ownerBetOddBtn.onClick.AddListener(() => { Instance.ownerBetPotClick(2); });
+		Instance.ownerBetEvenBtn.onClick.AddListener(() => { Instance.ownerBetPotClick(GameConstants.CHAN); });
+		Instance.ownerBetOddBtn.onClick.AddListener(() => { Instance.ownerBetPotClick(GameConstants.LE); });
 
 		for (int k = 0; k < listOwnerSellBtn.Length; k++) {
 			int potId = k + 1;
@@ -996,7 +996,7 @@ public	void ClearBet(UserData data) {
 			Instance.toastMessage.SetText("Bạn đang là chủ bàn!", 2);
 			return;
 		}
-		if (roomData.state != 1) {
+		if (roomData.state != (int)CASINOGameState.BET) {
 					toastMessage.SetText("Hết thời gian đặt cửa!", 2);
 			return;
 		}
@@ -1045,7 +1045,7 @@ public	void ClearBet(UserData data) {
 	/// the state before the toggle.
 	/// </summary>
 	public void BackClick() {
-		if (Instance.roomData.state == -1 || Instance.roomData.state == 0 ||
+		if (Instance.roomData.state == (int)CASINOGameState.STOP || Instance.roomData.state == (int)CASINOGameState.DEAL ||
 		    (!Instance.isOwner(Global._G.user) && Instance.GetTotalUserBet() == 0) ||
 		    (Instance.isOwner(Global._G.user) && (Global._G.currentRoom.users.Count == 1))) {
 			Instance.LeaveRoomReq();
@@ -1691,7 +1691,7 @@ public void showDonateStreamer()
 		int pot = int.Parse(data["pot"].ToString());
 		JSONObject listUserBet = data["data"];
 
-		if (ownerBetAction == 232) {
+		if (ownerBetAction == (int)WarpPeerTypeCode.OWNER_RETURN_POT) {
 			string potName = getPotName(pot);
             if (!Instance.isOwner(Global._G.user)) {
 				toastMessage.SetText("Chủ bàn đuổi " + potName, 2);
