@@ -358,7 +358,7 @@ public class XocdiaGameManager : CasinoGameManager {
             if (Global._G.currentRoom != null && Global._G.currentRoom.users != null) {
                 XocdiaUIController.Instance.RemoveUserCurrRoom (userId);
             }
-        }else if(resultCode == 12 || resultCode == 4){
+        }else if(resultCode == (int)WarpResponseResultCode.ROOM_STARTED || resultCode == (int)WarpResponseResultCode.BAD_REQUEST){
             UIHelper.Log ("Casino  _wc_OnLeaveRoom  resultCode:" + resultCode, true);
             UIHelper.ShowPopup ("Rời bàn thất bại", "Vui lòng đợi ván chơi kết thúc!", "", null, "", null, "", null);
         }
@@ -397,7 +397,7 @@ public class XocdiaGameManager : CasinoGameManager {
         XocdiaUIController.SetTime(timeCountDown);
 
         // Quick bet is shown only in state 1, and never to the table owner.
-        XocdiaUIController.Instance.quickBetBtn.gameObject.SetActive (casinoTurn.room.state == 1 && !XocdiaUIController.Instance.isOwner(Global._G.user));
+        XocdiaUIController.Instance.quickBetBtn.gameObject.SetActive (casinoTurn.room.state == (int)CASINOGameState.BET && !XocdiaUIController.Instance.isOwner(Global._G.user));
         switch ((CASINOGameState)casinoTurn.room.state)
         {
             case CASINOGameState.STREAMER_STOP:
