@@ -298,7 +298,7 @@ public class TaiXiuUIController : MonoBehaviour
                 TaiXiuUIController.Instance.ResetBoard();
                 TaiXiuUIController.Instance.roomData = roomData;
                 // The chip type icon is hidden for chip type 1.
-                TaiXiuUIController.Instance.chipTypeImg.gameObject.SetActive(roomData.chipType != 1);
+                TaiXiuUIController.Instance.chipTypeImg.gameObject.SetActive(roomData.chipType != GameConstants.CHIP_TYPE_GOLD);
                 if (roomData.slots != null && roomData.slots.Any())
                 {
                     foreach (Slot slot in roomData.slots)
@@ -470,7 +470,7 @@ public class TaiXiuUIController : MonoBehaviour
         TaiXiuUIController.Instance = this;
 
         UIHelper.Init(this.gameObject);
-        chipTypeImg.gameObject.SetActive(Global._G.currentRoom.room.chipType != 1);
+        chipTypeImg.gameObject.SetActive(Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD);
         for (int i = 0; i < chipPrefabs.Length; i++)
         {
             // Each chip prefab gets a pool of 2000 objects.
@@ -561,7 +561,7 @@ public class TaiXiuUIController : MonoBehaviour
         {
             if (Global._G != null && Global._G.currentRoom != null && Global._G.currentRoom.room != null)
             {
-                if (Global._G.currentRoom.room.chipType == 1)
+                if (Global._G.currentRoom.room.chipType == GameConstants.CHIP_TYPE_GOLD)
                     chipButtons[i].SetText(vndCoins[i]);
                 else
                     continue;
@@ -1097,7 +1097,7 @@ public class TaiXiuUIController : MonoBehaviour
             {
                 // The chip amount is the table multiple times minBet. minBet is widened to long
                 // first, so the product is computed in 64 bits.
-                coin = Ultility.listMoney[coinSelected] * (long)Global._G.currentRoom.room.minBet * ((Global._G.currentRoom.room.chipType != 1) ? 1 : 1);
+                coin = Ultility.listMoney[coinSelected] * (long)Global._G.currentRoom.room.minBet * ((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? 1 : 1);
             }
 
             BuildWarpHelper.CASINO_SetBet(doorIndex + 1, coin, () => { UIHelper.Log("CASINO_SetBet is time out"); });
@@ -1303,7 +1303,7 @@ public class TaiXiuUIController : MonoBehaviour
                             other.SetData(u);
                             // Other seats show koin for non-type-1 chips and gold otherwise. The
                             // current user's seat always shows gold.
-                            other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? u.koin : u.gold);
+                            other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? u.koin : u.gold);
                             other.SetChipType(Global._G.currentRoom.room.chipType);
                             other.SetReady(true);
                             other.SetTurn(false, 0f);
@@ -1317,7 +1317,7 @@ public class TaiXiuUIController : MonoBehaviour
                             other.Data.gold = u.gold;
                             other.Data.koin = u.koin;
                             other.SetData(u);
-                            other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? u.koin : u.gold);
+                            other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? u.koin : u.gold);
                             other.SetChipType(Global._G.currentRoom.room.chipType);
                             other.SetReady(true);
                             other.SetTurn(false, 0f);
@@ -1396,7 +1396,7 @@ public class TaiXiuUIController : MonoBehaviour
                 {
                     other.Data = user;
                     other.SetData(user);
-                    other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? user.koin : user.gold);
+                    other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? user.koin : user.gold);
                     other.SetChipType(Global._G.currentRoom.room.chipType);
                     other.SetReady(true);
                     other.SetTurn(false, 0f);
@@ -1457,7 +1457,7 @@ public class TaiXiuUIController : MonoBehaviour
                     other.gameObject.SetActive(true);
                     other.Data = data.user;
                     other.SetData(data.user);
-                    other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? data.user.koin : data.user.gold);
+                    other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? data.user.koin : data.user.gold);
                     other.SetChipType(Global._G.currentRoom.room.chipType);
                     other.SetReady(true);
                     other.SetTurn(false, 0f);

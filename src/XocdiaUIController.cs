@@ -1013,7 +1013,7 @@ public	void ClearBet(UserData data) {
 			// A quick bet uses the confirmed slider value. If none was confirmed, it reads the
 			// open slider. Otherwise the bet is the selected chip's multiple of minBet.
 			potResult = isQuickbet ? ((quickBetValue <= 0) ? quickBetBtn.GetComponentInChildren<SliderController>().GetValue() : quickBetValue)
-: Ultility.listMoney[coinSelected] * Global._G.currentRoom.room.minBet / (Global._G.currentRoom.room.chipType==1 ? 1 : 1);
+: Ultility.listMoney[coinSelected] * Global._G.currentRoom.room.minBet / (Global._G.currentRoom.room.chipType==GameConstants.CHIP_TYPE_GOLD ? 1 : 1);
 		 }
 
 		BuildWarpHelper.CASINO_SetBet(doorIndex + 1, potResult, () => {

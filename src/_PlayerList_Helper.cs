@@ -63,7 +63,7 @@ public class _PlayerList_Helper : MonoBehaviour
       return;
     // chipType 1 ranks by gold and any other value by koin, highest first. OrderByDescending is
     // stable, so ties keep server order.
-    foreach (UserData data in playerList.OrderByDescending<UserData, long>((Func<UserData, long>) (x => chipType != 1 ? x.koin : x.gold)).ToList<UserData>())
+    foreach (UserData data in playerList.OrderByDescending<UserData, long>((Func<UserData, long>) (x => chipType != GameConstants.CHIP_TYPE_GOLD ? x.koin : x.gold)).ToList<UserData>())
     {
       GameObject gameObject = this.playerDetail.Spawn();
       _PlayerInListData component1 = gameObject.GetComponent<_PlayerInListData>();
@@ -81,7 +81,7 @@ public class _PlayerList_Helper : MonoBehaviour
       if (str.Length > 20)
         str = str.Substring(0, 20) + "...";
       component1.NameTxt.text = str;
-      component1.MoneyTxt.text = chipType != 1 ? Ultility.CoinToStringNoMark(data.koin) : Ultility.CoinToStringNoMark(data.gold);
+      component1.MoneyTxt.text = chipType != GameConstants.CHIP_TYPE_GOLD ? Ultility.CoinToStringNoMark(data.koin) : Ultility.CoinToStringNoMark(data.gold);
       gameObject.transform.SetParent(this.contentListView.transform, false);
       this.objectList.Add(gameObject);
     }
