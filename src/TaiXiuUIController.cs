@@ -481,17 +481,17 @@ public class TaiXiuUIController : MonoBehaviour
         UIHelper.instance.OnSizeChanged += Instance_OnSizeChanged;
 
         // Kiem tra livestream
-        string inputData = string.Empty;
+        string streamUrl = string.Empty;
         if (Global._G.currStreamer != null)
         {
-            inputData = Global._G.currStreamer.rtmp_url;
+            streamUrl = Global._G.currStreamer.rtmp_url;
         }
         // The stream starts only when a streamer URL exists and the player has no path yet. A path
         // that is already set is never replaced.
         if (Global._G.currStreamer != null && Global._G.currStreamer.rtmp_url != null && streamVideo.GetComponent<UniversalMediaPlayer>().Path.Length == 0)
         {
             streamVideo.GetComponent<UniversalMediaPlayer>().gameObject.SetActive(true);
-            streamVideo.GetComponent<UniversalMediaPlayer>().Path = inputData;
+            streamVideo.GetComponent<UniversalMediaPlayer>().Path = streamUrl;
             if (streamVideo.GetComponent<UniversalMediaPlayer>().Path.Length > 0)
             {
                 streamVideo.GetComponent<UniversalMediaPlayer>().Play();
@@ -522,8 +522,8 @@ public class TaiXiuUIController : MonoBehaviour
                 int[] perColumn = new int[doors[i].chipPerColumns.Length];
                 foreach (var item in doors[i].chipOnColumn)
                 {
-                    Vector3 randomVector = Vector3.up * (Mathf.Min(perColumn[item.chipIndex]++, 40) * 0.01f);
-                    item.SetPosition(doors[i].chipsTransform[item.chipIndex].position + randomVector, false, 0f, false, 0f);
+                    Vector3 stackOffset = Vector3.up * (Mathf.Min(perColumn[item.chipIndex]++, 40) * 0.01f);
+                    item.SetPosition(doors[i].chipsTransform[item.chipIndex].position + stackOffset, false, 0f, false, 0f);
                     count++;
                 }
             }
@@ -726,7 +726,7 @@ public class TaiXiuUIController : MonoBehaviour
             // shared by all iterations, so capturing i would make every callback read
             // coins[coins.Count] when it fires.
             int tempIndex = i;
-            TweenCallback loop = () =>
+            TweenCallback spawnChip = () =>
             {
                 int currentTypeIndex = coins[tempIndex];
                 GameObject chip = chipPrefabs[currentTypeIndex].Spawn();
@@ -736,14 +736,14 @@ public class TaiXiuUIController : MonoBehaviour
                 chipSprite.isOwner = isOwner;
                 chipSprite.userId = userId;
                 chipSprite.chipIndex = currentTypeIndex;
-                Vector3 randomVector = Vector3.zero;
+                Vector3 stackOffset = Vector3.zero;
 
                 // Chips stack upward 0.01 per chip already on that door for the same chip type.
                 // The height stops growing at 40 chips, so the maximum offset is 0.4.
-                randomVector = Vector3.up * (Mathf.Min(door.ChipCountAt(currentTypeIndex), 40) * 0.01f);
+                stackOffset = Vector3.up * (Mathf.Min(door.ChipCountAt(currentTypeIndex), 40) * 0.01f);
                 // From the 40th chip of a type on, other players' chips go with the fourth flag
                 // set and 400 as the last argument. The current user's chips never do.
-                chipSprite.SetPosition(door.chipsTransform[currentTypeIndex].position + randomVector, isAnimate, 0f, door.ChipCountAt(currentTypeIndex) >= 40 && !isOwner, door.ChipCountAt(currentTypeIndex) < 40 ? 0 : 400);
+                chipSprite.SetPosition(door.chipsTransform[currentTypeIndex].position + stackOffset, isAnimate, 0f, door.ChipCountAt(currentTypeIndex) >= 40 && !isOwner, door.ChipCountAt(currentTypeIndex) < 40 ? 0 : 400);
 
                 if (door.ChipCountAt(currentTypeIndex) < 40 || isOwner)
                 {
@@ -760,11 +760,11 @@ public class TaiXiuUIController : MonoBehaviour
                 float delay = delayTime * i;
                 // Tagging the tween with AddChipsTweenId lets all pending drops be killed together
                 // by id.
-                DOVirtual.DelayedCall(delay, loop).SetId(AddChipsTweenId);
+                DOVirtual.DelayedCall(delay, spawnChip).SetId(AddChipsTweenId);
             }
             else
             {
-                loop();
+                spawnChip();
             }
         }
     }
@@ -1417,20 +1417,20 @@ public class TaiXiuUIController : MonoBehaviour
         foreach (var u in Global._G.currentRoom.users)
         {
             // The room owner and the local user never fill an other-player seat.
-            bool isNotInAnotherRoom = u.id != Global._G.currentRoom.room.ownerUser.id && u.id != Global._G.user.id;
-            if (isNotInAnotherRoom)
+            bool isOtherPlayer = u.id != Global._G.currentRoom.room.ownerUser.id && u.id != Global._G.user.id;
+            if (isOtherPlayer)
             {
-                bool isNotShow = false;
+                bool isShown = false;
 
                 foreach (var p in listUserToShow)
                 {
                     if (u.id == p.Data.id)
                     {
-                        isNotShow = true;
+                        isShown = true;
                         break;
                     }
                 }
-                if (!isNotShow)
+                if (!isShown)
                 {
                     return u;
                 }
