@@ -52,12 +52,12 @@ public class TaiXiuGameManager : CasinoGameManager
         TaiXiuUIController.SetTime(0);
         TaiXiuUIController.Instance.ResetTotalUserBet();
 
-        CasinoTurnData dataBytes = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
-        if (dataBytes != null && dataBytes.vi != null)
+        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+        if (casinoTurn != null && casinoTurn.vi != null)
         {
-            TaiXiuUIController.AddHistory(dataBytes.vi);
+            TaiXiuUIController.AddHistory(casinoTurn.vi);
             TaiXiuUIController.Instance.UpdateHistory();
-            StartCoroutine(EndedMatch(dataBytes));
+            StartCoroutine(EndedMatch(casinoTurn));
         }
 
     }
@@ -79,8 +79,8 @@ public class TaiXiuGameManager : CasinoGameManager
         string configUrl = config.ToString();
         string configFormat = configUrl.Trim(charToTrim);
         configFormat = configFormat.Replace("\\", string.Empty);
-        JSONObject _data = new JSONObject(configFormat);
-        string url = _data["video_url_rtmp"].ToString().Trim(charToTrim);
+        JSONObject configJson = new JSONObject(configFormat);
+        string url = configJson["video_url_rtmp"].ToString().Trim(charToTrim);
 
         TaiXiuUIController.Instance.streamVideo.GetComponent<UniversalMediaPlayer>().Path = url;
         TaiXiuUIController.Instance.streamVideo.GetComponent<UniversalMediaPlayer>().gameObject.SetActive(true);
@@ -275,21 +275,21 @@ public class TaiXiuGameManager : CasinoGameManager
         base._wc_OnGetRoomInfo(requestType, resultCode, payLoad);
         if (resultCode == 0)
         {
-            JSONObject jsonBytes = ZenMessagePack.DeserializeObject(payLoad);
+            JSONObject roomJson = ZenMessagePack.DeserializeObject(payLoad);
 
-            onLoadStreamVideo(jsonBytes);
+            onLoadStreamVideo(roomJson);
 
-            CasinoTurnData dataBytes = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, 3);
+            CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, 3);
 
-            if (dataBytes == null)
+            if (casinoTurn == null)
             {
                 UIHelper.Log("Instance_OnGetRoomInfo: data is null!", true);
                 return;
             }
 
-            if (dataBytes.room != null)
+            if (casinoTurn.room != null)
             {
-                TaiXiuUIController.SetRoomData(dataBytes.room);
+                TaiXiuUIController.SetRoomData(casinoTurn.room);
 
             }
             else
@@ -299,9 +299,9 @@ public class TaiXiuGameManager : CasinoGameManager
 
             // History is replaced only when the list is non-empty, so an empty list keeps what is
             // shown.
-            if (dataBytes.history != null && dataBytes.history.Any())
+            if (casinoTurn.history != null && casinoTurn.history.Any())
             {
-                TaiXiuUIController.SetHistory(dataBytes.history);
+                TaiXiuUIController.SetHistory(casinoTurn.history);
             }
         }
         else
