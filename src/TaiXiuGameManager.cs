@@ -76,8 +76,7 @@ public class TaiXiuGameManager : CasinoGameManager
         JSONObject roomType = room["roomType"]["roomType"];
 
         JSONObject config = roomType["config"];
-        string configUrl = config.ToString();
-        string configFormat = configUrl.Trim(charToTrim);
+        string configFormat = config.ToString().Trim(charToTrim);
         configFormat = configFormat.Replace("\\", string.Empty);
         JSONObject configJson = new JSONObject(configFormat);
         string url = configJson["video_url_rtmp"].ToString().Trim(charToTrim);
