@@ -19,7 +19,7 @@ public class CasinoGameManager : GameManager
 	/// <summary>
 	/// Created once, so every reconnect reuses the same timeout callback.
 	/// </summary>
-	private static Action acx;
+	private static Action roomInfoTimeout;
 
 	public override void Start()
 	{
@@ -102,14 +102,14 @@ public class CasinoGameManager : GameManager
 		if (Global._G.currentRoom != null)
 		{
 			Room room = Global._G.currentRoom;
-			if (acx == null)
+			if (roomInfoTimeout == null)
 			{
-				acx = delegate
+				roomInfoTimeout = delegate
 				{
 					UIHelper.Log("GetRoomInfo is time out.", true);
 				};
 			}
-			BuildWarpHelper.GetRoomInfo(room, acx);
+			BuildWarpHelper.GetRoomInfo(room, roomInfoTimeout);
 		}
 		else
 		{
