@@ -123,14 +123,14 @@ public class BatDia : MonoBehaviour
 		{
 			// visData needs at least vis.Length entries. XOCDIA values index the sprites from 0.
 			// Other game types are 1-based, so 3 selects visSpite[2].
-			int num = visData[i];
+			int face = visData[i];
 			if (gameType == CASINOGameType.XOCDIA)
 			{
-				vis[i].sprite = visSpite[num];
+				vis[i].sprite = visSpite[face];
 			}
 			else
 			{
-				vis[i].sprite = visSpite[num - 1];
+				vis[i].sprite = visSpite[face - 1];
 			}
 		}
 	}
@@ -141,10 +141,10 @@ public class BatDia : MonoBehaviour
 		visTaixiuGroup.SetActive(true);
 		for (int i = 0; i < visTaixiu.Length; i++)
 		{
-			int num = visData[i];
+			int face = visData[i];
 			if (gameType == CASINOGameType.TAIXIU)
 			{
-				visTaixiu[i].sprite = visSpiteTaixiu[num - 1];
+				visTaixiu[i].sprite = visSpiteTaixiu[face - 1];
 			}
 		}
 		// The point total appears 2 s after the faces are set.

@@ -25,7 +25,7 @@ public class ChipSprite : MonoBehaviour
 		rect = GetComponent<RectTransform>();
 		float duration = 0.5f;
 		// A fixedRotate of 0 picks a random whole angle from 0 to 499 degrees.
-		float num = ((fixedRotate == 0f) ? Random.Range(0, 500) : fixedRotate);
+		float angle = ((fixedRotate == 0f) ? Random.Range(0, 500) : fixedRotate);
 		// Earlier tweens are killed so a chip that is moved again follows one path only.
 		rect.DOKill();
 		if (isAnimate)
@@ -44,7 +44,7 @@ public class ChipSprite : MonoBehaviour
 					anim.SetBool("isRunning", true);
 				})
 				.SetId(chipTweenId);
-			rect.DORotate(Vector3.forward * num, duration, RotateMode.FastBeyond360).SetDelay(delay).SetId(chipTweenId);
+			rect.DORotate(Vector3.forward * angle, duration, RotateMode.FastBeyond360).SetDelay(delay).SetId(chipTweenId);
 			// Scaling ends at half the move time. That also ends the running animation.
 			rect.DOScale(Vector3.one * 0.6f, duration * 0.5f).SetDelay(delay).OnComplete(delegate
 			{
@@ -57,7 +57,7 @@ public class ChipSprite : MonoBehaviour
 			anim.SetBool("isRunning", false);
 			base.transform.position = position;
 			base.transform.localScale = Vector3.one * 0.6f;
-			base.transform.rotation = Quaternion.Euler(Vector3.forward * num);
+			base.transform.rotation = Quaternion.Euler(Vector3.forward * angle);
 		}
 	}
 }

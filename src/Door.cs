@@ -81,11 +81,11 @@ public class Door : MonoBehaviour
 	public void SetAlpha(float alpha)
 	{
 		Color color = background.color;
-		Color color2 = image.color;
+		Color imageColor = image.color;
 		color.a = alpha * bgAlpha;
-		color2.a = alpha;
+		imageColor.a = alpha;
 		background.color = color;
-		image.color = color2;
+		image.color = imageColor;
 	}
 
 	public void SetAllBet(long bet)
@@ -169,13 +169,13 @@ public class Door : MonoBehaviour
 	{
 		if (isButton)
 		{
-			Vector3 localPosition = txtOwnerBet.transform.localPosition;
+			Vector3 ownerBetPosition = txtOwnerBet.transform.localPosition;
 			// Offsets add up on each true call. Only a false call resets the labels.
-			localPosition.y += ((!isBig) ? changeY : changeYBig);
-			txtOwnerBet.transform.localPosition = localPosition;
-			Vector3 localPosition2 = txtAllBet.transform.localPosition;
-			localPosition2.y += ((!isBig) ? changeY : changeYBig);
-			txtAllBet.transform.localPosition = localPosition2;
+			ownerBetPosition.y += ((!isBig) ? changeY : changeYBig);
+			txtOwnerBet.transform.localPosition = ownerBetPosition;
+			Vector3 allBetPosition = txtAllBet.transform.localPosition;
+			allBetPosition.y += ((!isBig) ? changeY : changeYBig);
+			txtAllBet.transform.localPosition = allBetPosition;
 		}
 		else
 		{

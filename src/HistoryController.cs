@@ -29,22 +29,22 @@ public class HistoryController : MonoBehaviour
 				// not disturbed.
 				UnityEngine.Object.Destroy(transform.gameObject);
 			}
-			int num = 0;
-			foreach (CasinoVi item2 in history)
+			int evenCount = 0;
+			foreach (CasinoVi vi in history)
 			{
-				int num2 = 0;
-				foreach (int num3 in item2.face)
+				int positiveFaces = 0;
+				foreach (int face in vi.face)
 				{
-					if (num3 > 0)
+					if (face > 0)
 					{
-						num2++;
+						positiveFaces++;
 					}
 				}
 				Image image = UnityEngine.Object.Instantiate(hisCell);
 				// An even count uses dices[0] and counts toward the even ratio.
-				if (num2 % 2 == 0)
+				if (positiveFaces % 2 == 0)
 				{
-					num++;
+					evenCount++;
 					image.sprite = dices[0];
 				}
 				else
@@ -52,14 +52,14 @@ public class HistoryController : MonoBehaviour
 					image.sprite = dices[1];
 					image.GetComponentInChildren<Text>().color = new Color(0f, 0f, 0f, 255f);
 				}
-				image.GetComponentInChildren<Text>().text = num2.ToString();
+				image.GetComponentInChildren<Text>().text = positiveFaces.ToString();
 				image.transform.SetParent(historyContent.transform, false);
 			}
 			// 7 even rounds out of 10 give 70% even and 30% odd. An empty history shows 0% even
 			// and 100% odd.
-			int num4 = (history.Count == 0) ? 0 : (int)Math.Round((double)num * 100 / history.Count);
-			evenRatio.text = num4 + "%";
-			oddRatio.text = (100 - num4) + "%";
+			int evenPercent = (history.Count == 0) ? 0 : (int)Math.Round((double)evenCount * 100 / history.Count);
+			evenRatio.text = evenPercent + "%";
+			oddRatio.text = (100 - evenPercent) + "%";
 		}
 	}
 }

@@ -25,8 +25,8 @@ public class SliderController : MonoBehaviour
 	{
 		// Snaps to the nearest 10,000 with halves rounded up. 25,000 becomes 30,000 and 24,999
 		// becomes 20,000.
-		long num = (long)(System.Math.Round(value / 10000.0, System.MidpointRounding.AwayFromZero) * 10000.0);
-		sellValue.text = Ultility.FormatNumber(num);
+		long rounded = (long)(System.Math.Round(value / 10000.0, System.MidpointRounding.AwayFromZero) * 10000.0);
+		sellValue.text = Ultility.FormatNumber(rounded);
 	}
 
 	public void SetValue(long min, long max)

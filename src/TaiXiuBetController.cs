@@ -189,10 +189,10 @@ public class TaiXiuBetController : MonoBehaviour
         for (int i = 0; i < listNums.Length - 2; i++)
         {
             // Per-iteration copy so button i enters digit i rather than the final loop value.
-            int temp = i;
+            int digit = i;
             listNums[i].onClick.AddListener(() =>
             {
-                SetNumber(temp);
+                SetNumber(digit);
             });
         }
         listNums[listNums.Length - 2].onClick.AddListener(() =>
@@ -216,14 +216,14 @@ public class TaiXiuBetController : MonoBehaviour
         betAmount.text = setValue.ToString("N0", new CultureInfo("vi-VN"));
     }
 
-    void SetNumber(int num)
+    void SetNumber(int digit)
     {
         // A leading zero is ignored. Otherwise the digit is appended as text, so 12 followed by 3
         // gives 123.
-        if (GetValue() == 0 && num == 0)
+        if (GetValue() == 0 && digit == 0)
             return;
         long value = this.GetValue();
-        long setValue = Convert.ToInt64(value + num.ToString());
+        long setValue = Convert.ToInt64(value + digit.ToString());
         betAmount.text = setValue.ToString("N0", new CultureInfo("vi-VN"));
     }
     #endregion

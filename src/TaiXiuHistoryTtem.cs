@@ -14,15 +14,15 @@ public class TaiXiuHistoryTtem : MonoBehaviour
     /// </summary>
     public void SetDataItem(List<int> data)
     {
-        int temp = 0;
+        int sum = 0;
         for(int i = 0; i < dices.Length; i++)
         {
             int face = data[i];
-            temp += face;
+            sum += face;
             dices[i].sprite = sprites[face - 1];
         }
 
-        if(temp > 10)
+        if(sum > 10)
         {
             nameItem.text = "TÀI";
             nameItem.color = Color.red;
