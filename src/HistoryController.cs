@@ -22,12 +22,11 @@ public class HistoryController : MonoBehaviour
 	{
 		if (historyContent != null)
 		{
-			foreach (Transform item in historyContent.transform)
+			foreach (Transform child in historyContent.transform)
 			{
-				Transform transform = item;
 				// Destroy takes effect at the end of the frame, so this loop over the children is
 				// not disturbed.
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(child.gameObject);
 			}
 			int evenCount = 0;
 			foreach (CasinoVi vi in history)

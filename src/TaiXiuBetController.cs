@@ -148,8 +148,7 @@ public class TaiXiuBetController : MonoBehaviour
     {
         // The vi-VN "N0" format groups digits with '.', so dots are stripped before parsing.
         // Example: "15.000" gives 15000.
-        long amount = Convert.ToInt64(betAmount.text.Replace(".", string.Empty));
-        return amount;
+        return Convert.ToInt64(betAmount.text.Replace(".", string.Empty));
     }
 
     #region Value Group
