@@ -27,7 +27,7 @@ public class _ChatView_Helper : MonoBehaviour
   private string[] listMessXD = new string[] { "Hi!", "Haiz!", "OMG!!", "A hihi!", "Cám ơn", "Chẵn nào!", "Lẻ nào!", "Nổ chẵn!", "Nổ lẻ!", "Ván này lẻ nổ 100 %", "Ván này Chẵn nổ 100 %", "Bán chẵn cái ơi!", "Bán lẻ cái ơi!", "Đỏ VKL", "Đen vãi xịt", "Bao nhiêu chấp hết.", "Tất tay chẵn!", "Tất tay lẻ!", "Thôi Xong!", "Kèo Quá Thơm!" };
   private string[] listMessTX = new string[] { "Hi!", "A hihi!", "Haiz!", "OMG!!", "Sml!", "Xoạc!", "ĐKM đen VKL!", "Chết mày nè!", "Yêu Quá Kưng!", "Thôi xong!", "Nổ Tài, ae tất tay đi!", "Nổ Xỉu, ae tất tay đi!", "Tấy tay rồi đi Bay!", "Quất Bộ Ba Đi!", "Kèo Quá Thơm!", "Về với ba má đi!", "Bao nhiêu chấp hết!", "Tất tay tài!", "Tất tay xỉu!", "Phát nữa rồi về!" };
 
-  private void OnDestroy() => Debug.Log((object) "_ChatView_Helper was destroyed");
+  private void OnDestroy() => Debug.Log("_ChatView_Helper was destroyed");
 
   private void Update()
   {
@@ -39,7 +39,7 @@ public class _ChatView_Helper : MonoBehaviour
 
   private void Start()
   {
-    if ((UnityEngine.Object) this.listChat != (UnityEngine.Object) null)
+    if (this.listChat != null)
     {
       string[] strArray = Global._G.lobbyName == "XOCDIA_LIVE" ? this.listMessXD : this.listMessTX;
       for (int index = 0; index < strArray.Length; ++index)
@@ -49,13 +49,13 @@ public class _ChatView_Helper : MonoBehaviour
         chatItem.SetContent(message);
         // A quick phrase is sent straight to the current room (with no room, as SendChat does),
         // and its callback re-enables the send button.
-        chatItem.GetComponentInChildren<Button>().onClick.AddListener((UnityEngine.Events.UnityAction) (() =>
+        chatItem.GetComponentInChildren<Button>().onClick.AddListener(() =>
         {
           if (Global._G.currentRoom != null && Global._G.currentRoom.room != null && Global._G.currentRoom.room.id > 0)
-            BuildWarpHelper.SendChat(Global._G.currentRoom.room.id, chatItem.GetContent(), 0, string.Empty, (System.Action) (() => this.sendchatButton.enabled = true));
+            BuildWarpHelper.SendChat(Global._G.currentRoom.room.id, chatItem.GetContent(), 0, string.Empty, () => this.sendchatButton.enabled = true);
           else
-            BuildWarpHelper.SendChat(chatItem.GetContent(), (System.Action) (() => this.sendchatButton.enabled = true));
-        }));
+            BuildWarpHelper.SendChat(chatItem.GetContent(), () => this.sendchatButton.enabled = true);
+        });
         chatItem.transform.SetParent(this.listChat.transform, false);
       }
     }
@@ -70,13 +70,13 @@ public class _ChatView_Helper : MonoBehaviour
     if (this.isShow)
     {
       this.chatNofity.SetActive(false);
-      if ((UnityEngine.Object) this.listChat == (UnityEngine.Object) null)
+      if (this.listChat == null)
         return;
       this.listChat.SetActive(true);
     }
     else
     {
-      if ((UnityEngine.Object) this.listChat == (UnityEngine.Object) null)
+      if (this.listChat == null)
         return;
       this.listChat.SetActive(false);
     }
@@ -94,16 +94,16 @@ public class _ChatView_Helper : MonoBehaviour
     // A room id above zero sends to that room. Otherwise the text goes through the overload that
     // takes no room.
     if (Global._G.currentRoom != null && Global._G.currentRoom.room != null && Global._G.currentRoom.room.id > 0)
-      BuildWarpHelper.SendChat(Global._G.currentRoom.room.id, content, 0, string.Empty, (System.Action) (() => this.sendchatButton.enabled = true));
+      BuildWarpHelper.SendChat(Global._G.currentRoom.room.id, content, 0, string.Empty, () => this.sendchatButton.enabled = true);
     else
-      BuildWarpHelper.SendChat(content, (System.Action) (() => this.sendchatButton.enabled = true));
+      BuildWarpHelper.SendChat(content, () => this.sendchatButton.enabled = true);
   }
 
   public void FillData(RootChatData chatData, bool updateSizeListView = true)
   {
     if (string.IsNullOrEmpty(chatData.message))
     {
-      Debug.LogError((object) (this.GetType().Name + " - FillData: message is null or empty"));
+      Debug.LogError(this.GetType().Name + " - FillData: message is null or empty");
     }
     else
     {
@@ -125,8 +125,8 @@ public class _ChatView_Helper : MonoBehaviour
         if (chatData.userId == Global._G.user.id)
         {
           // Own messages get an orange name (255, 200, 0) and white text.
-          Color32 color32 = new Color32(byte.MaxValue, (byte) 200, (byte) 0, byte.MaxValue);
-          nameTxt.color = (Color) color32;
+          Color32 color32 = new Color32(byte.MaxValue, 200, 0, byte.MaxValue);
+          nameTxt.color = color32;
           chatTxt.color = Color.white;
         }
         gameObject.transform.SetParent(this.contentListView.transform, false);

@@ -28,7 +28,7 @@ public class _HuHistory_BehaviourScript : MonoBehaviour
     if (!toggle.isOn)
       return;
     this.UpdateStatus("Đang tải...", true);
-    BuildWarpHelper.SLOT_GetSlotHistory((System.Action) (() => UIHelper.Log("SLOT_GetSlotHistory is time out")));
+    BuildWarpHelper.SLOT_GetSlotHistory(() => UIHelper.Log("SLOT_GetSlotHistory is time out"));
   }
 
   public void ClearList()
@@ -43,11 +43,11 @@ public class _HuHistory_BehaviourScript : MonoBehaviour
   /// </summary>
   public void UpdateStatus(string status, bool show)
   {
-    if ((UnityEngine.Object) this.detailView == (UnityEngine.Object) null)
+    if (this.detailView == null)
       return;
     this.detailView.SetActive(show);
     Text text = this.detailView.GetComponentsInChildren<Text>().FirstOrDefault<Text>();
-    if ((UnityEngine.Object) text == (UnityEngine.Object) null)
+    if (text == null)
       return;
     text.text = status;
   }
@@ -77,10 +77,10 @@ public class _HuHistory_BehaviourScript : MonoBehaviour
         if (this.objectList.Count % 2 == 0)
         {
           Image component2 = gameObject.GetComponent<Image>();
-          if ((UnityEngine.Object) component2 != (UnityEngine.Object) null)
-            component2.color = new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0);
+          if (component2 != null)
+            component2.color = new Color32(0, 0, 0, 0);
         }
-        else if ((UnityEngine.Object) gameObject.GetComponent<Image>() != (UnityEngine.Object) null)
+        else if (gameObject.GetComponent<Image>() != null)
           gameObject.GetComponent<Image>().color = this.detailView.GetComponent<Image>().color;
         this.objectList.Add(gameObject);
       }

@@ -22,9 +22,9 @@ public class _PlayerList_Helper : MonoBehaviour
   private void Start()
   {
     this.playerDetail.CreatePool(50);
-    this.btnClose.onClick.AddListener((UnityEngine.Events.UnityAction) (() => this.Show()));
+    this.btnClose.onClick.AddListener(() => this.Show());
     // The background button also calls Show, so a tap outside the list closes it.
-    this.btnBg.onClick.AddListener((UnityEngine.Events.UnityAction) (() => this.Show()));
+    this.btnBg.onClick.AddListener(() => this.Show());
   }
 
   public void Show()
@@ -34,17 +34,17 @@ public class _PlayerList_Helper : MonoBehaviour
     {
       this.btnBg.gameObject.SetActive(true);
       // Opening slides the content to local x 540, and closing returns it to x -5.
-      iTween.MoveTo(this.content, iTween.Hash((object) "x", (object) 540, (object) "islocal", (object) true, (object) "time", (object) 0.5f, (object) "easetype", (object) "easeInOutBack"));
+      iTween.MoveTo(this.content, iTween.Hash("x", 540, "islocal", true, "time", 0.5f, "easetype", "easeInOutBack"));
     }
     else
     {
       this.btnBg.gameObject.SetActive(false);
-      iTween.MoveTo(this.content, iTween.Hash((object) "x", (object) -5f, (object) "islocal", (object) true, (object) "time", (object) 0.5f, (object) "easetype", (object) "easeInOutBack"));
+      iTween.MoveTo(this.content, iTween.Hash("x", -5f, "islocal", true, "time", 0.5f, "easetype", "easeInOutBack"));
     }
     if (!this.isShow)
       return;
     // The player list is requested only on opening. The callback only logs a timeout.
-    BuildWarpHelper.CASINO_GetPlayerInRoom((System.Action) (() => UIHelper.Log("CASINO_GetPlayerInRoom is time out")));
+    BuildWarpHelper.CASINO_GetPlayerInRoom(() => UIHelper.Log("CASINO_GetPlayerInRoom is time out"));
   }
 
   public void ClearList()
@@ -63,7 +63,7 @@ public class _PlayerList_Helper : MonoBehaviour
       return;
     // chipType 1 ranks by gold and any other value by koin, highest first. OrderByDescending is
     // stable, so ties keep server order.
-    foreach (UserData data in playerList.OrderByDescending<UserData, long>((Func<UserData, long>) (x => chipType != GameConstants.CHIP_TYPE_GOLD ? x.koin : x.gold)).ToList<UserData>())
+    foreach (UserData data in playerList.OrderByDescending(x => chipType != GameConstants.CHIP_TYPE_GOLD ? x.koin : x.gold).ToList())
     {
       GameObject gameObject = this.playerDetail.Spawn();
       _PlayerInListData component1 = gameObject.GetComponent<_PlayerInListData>();
