@@ -97,19 +97,19 @@ public class MiniPokerLoopingList : ZenLoopingList
     /// </summary>
     GameObject CreateItem(Transform transform, int card, int face)
     {
-        GameObject items = itemPrefab.Spawn();
+        GameObject item = itemPrefab.Spawn();
 
         try
         {
-            items.GetComponent<Card>().SetData(new CardData(card, face));
-            items.transform.SetParent(transform, false);
+            item.GetComponent<Card>().SetData(new CardData(card, face));
+            item.transform.SetParent(transform, false);
         }
         catch (Exception ex)
         {
             UIHelper.Log("LoopingList / CreateItem ex: " + ex.Message);
         }
 
-        return items;
+        return item;
     }
 
 

@@ -41,10 +41,10 @@ public class _ChatView_Helper : MonoBehaviour
   {
     if (this.listChat != null)
     {
-      string[] strArray = Global._G.lobbyName == "XOCDIA_LIVE" ? this.listMessXD : this.listMessTX;
-      for (int index = 0; index < strArray.Length; ++index)
+      string[] phrases = Global._G.lobbyName == "XOCDIA_LIVE" ? this.listMessXD : this.listMessTX;
+      for (int index = 0; index < phrases.Length; ++index)
       {
-        string message = strArray[index];
+        string message = phrases[index];
         ChatItem chatItem = UnityEngine.Object.Instantiate<ChatItem>(this.chatItem);
         chatItem.SetContent(message);
         // A quick phrase is sent straight to the current room (with no room, as SendChat does),

@@ -60,14 +60,14 @@ public class _HuHistory_BehaviourScript : MonoBehaviour
       this.UpdateStatus("Đang tải...", false);
       // Unlike the player list, this clears old rows first, so a refresh replaces the list.
       this.ClearList();
-      foreach (SlotHistory data1 in dataList)
+      foreach (SlotHistory entry in dataList)
       {
         GameObject gameObject = this.detailView.Spawn();
-        Control_HuHistory component1 = gameObject.GetComponent<Control_HuHistory>();
-        component1.Label_DisplayName.text = data1.displayName;
-        component1.Label_Time.text = DateTimeConverter.ToNow(data1.time);
-        component1.Label_Bet.text = LongConverter.ToK(data1.bet);
-        component1.Label_Win.text = LongConverter.ToK(data1.win);
+        Control_HuHistory row = gameObject.GetComponent<Control_HuHistory>();
+        row.Label_DisplayName.text = entry.displayName;
+        row.Label_Time.text = DateTimeConverter.ToNow(entry.time);
+        row.Label_Bet.text = LongConverter.ToK(entry.bet);
+        row.Label_Win.text = LongConverter.ToK(entry.win);
         gameObject.transform.SetParent(this.contentListView.transform, false);
         // Spawned rows are activated explicitly because UpdateStatus can leave the template
         // inactive.
@@ -76,9 +76,9 @@ public class _HuHistory_BehaviourScript : MonoBehaviour
         // others the prefab's (a pooled row may come back transparent), giving stripes.
         if (this.objectList.Count % 2 == 0)
         {
-          Image component2 = gameObject.GetComponent<Image>();
-          if (component2 != null)
-            component2.color = new Color32(0, 0, 0, 0);
+          Image image = gameObject.GetComponent<Image>();
+          if (image != null)
+            image.color = new Color32(0, 0, 0, 0);
         }
         else if (gameObject.GetComponent<Image>() != null)
           gameObject.GetComponent<Image>().color = this.detailView.GetComponent<Image>().color;

@@ -66,22 +66,22 @@ public class _PlayerList_Helper : MonoBehaviour
     foreach (UserData data in playerList.OrderByDescending(x => chipType != GameConstants.CHIP_TYPE_GOLD ? x.koin : x.gold).ToList())
     {
       GameObject gameObject = this.playerDetail.Spawn();
-      _PlayerInListData component1 = gameObject.GetComponent<_PlayerInListData>();
+      _PlayerInListData row = gameObject.GetComponent<_PlayerInListData>();
       string avatar = data.avatar;
       // A Facebook picture takes precedence. An unknown avatar key leaves whatever sprite the
       // pooled row already had.
       if (!string.IsNullOrEmpty(data.faceBookId))
       {
-        Ultility.GetFBProfilePicture(data.faceBookId, component1.AvatarImage);
+        Ultility.GetFBProfilePicture(data.faceBookId, row.AvatarImage);
       }
       else if (ImageSheet.instance.avaDics.ContainsKey(avatar))
-        component1.AvatarImage.sprite = ImageSheet.instance.avaDics[avatar];
-      string str = data.displayName;
+        row.AvatarImage.sprite = ImageSheet.instance.avaDics[avatar];
+      string displayName = data.displayName;
       // Names over 20 characters become the first 20 plus "...", 23 in total.
-      if (str.Length > 20)
-        str = str.Substring(0, 20) + "...";
-      component1.NameTxt.text = str;
-      component1.MoneyTxt.text = chipType != GameConstants.CHIP_TYPE_GOLD ? Ultility.CoinToStringNoMark(data.koin) : Ultility.CoinToStringNoMark(data.gold);
+      if (displayName.Length > 20)
+        displayName = displayName.Substring(0, 20) + "...";
+      row.NameTxt.text = displayName;
+      row.MoneyTxt.text = chipType != GameConstants.CHIP_TYPE_GOLD ? Ultility.CoinToStringNoMark(data.koin) : Ultility.CoinToStringNoMark(data.gold);
       gameObject.transform.SetParent(this.contentListView.transform, false);
       this.objectList.Add(gameObject);
     }
