@@ -173,7 +173,7 @@ public class CasinoGameManager : GameManager
 	{
 		UIHelper.Log(GetType().Name + " _wc_OnEndMatch", false);
 		// At match end the balance is replaced by user.gold from the payload.
-		CasinoTurnData casinoTurnData = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+		CasinoTurnData casinoTurnData = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
 		Global._G.user.avaiableAmount = casinoTurnData.user.gold;
 	}
 

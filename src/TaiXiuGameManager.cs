@@ -52,7 +52,7 @@ public class TaiXiuGameManager : CasinoGameManager
         TaiXiuUIController.SetTime(0);
         TaiXiuUIController.Instance.ResetTotalUserBet();
 
-        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
         if (casinoTurn != null && casinoTurn.vi != null)
         {
             TaiXiuUIController.AddHistory(casinoTurn.vi);
@@ -278,7 +278,7 @@ public class TaiXiuGameManager : CasinoGameManager
 
             onLoadStreamVideo(roomJson);
 
-            CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, 3);
+            CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
 
             if (casinoTurn == null)
             {
@@ -350,7 +350,7 @@ public class TaiXiuGameManager : CasinoGameManager
 
     public override void _wc_OnRoomStateChanged(byte[] payloads, int payloadType)
     {
-        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payloads, 3);
+        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payloads, (int)WarpContentTypeCode.MESSAGE_PACK);
         UIHelper.Log("=======================>> State onchange: " + casinoTurn?.room?.state);
 
         if (casinoTurn == null)

@@ -131,7 +131,7 @@ public class XocdiaGameManager : CasinoGameManager {
 
         XocdiaUIController.SetTime (0);
 
-        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
         if (casinoTurn != null && casinoTurn.vi != null) {
             XocdiaUIController.AddHistory (casinoTurn.vi);
             XocdiaUIController.Instance.UpdateHistory ();
@@ -303,7 +303,7 @@ public class XocdiaGameManager : CasinoGameManager {
 
             onLoadStreamVideo (jsonObj);
 
-            CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, 3);
+            CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
 
             if (casinoTurn == null) {
                 UIHelper.Log("Instance_OnGetRoomInfo: data is null!", true);
@@ -374,7 +374,7 @@ public class XocdiaGameManager : CasinoGameManager {
     /// </summary>
     public override void _wc_OnRoomStateChanged(byte[] payloads, int payloadType)
     {
-        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payloads, 3);
+        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payloads, (int)WarpContentTypeCode.MESSAGE_PACK);
         if (casinoTurn == null)
         {
             UIHelper.Log(GetType().Name + " casinoTurn: room is null", true);
