@@ -465,10 +465,10 @@ public class TaiXiuGameManager : CasinoGameManager
         TaiXiuUIController.SetTime(countDown);
     }
 
-    IEnumerator DelayCallReadResult(CasinoVi _casinoVi)
+    IEnumerator DelayCallReadResult(CasinoVi vi)
     {
         yield return new WaitForSeconds(1.5f);
-        TaiXiuUIController.SetSound(_casinoVi);
+        TaiXiuUIController.SetSound(vi);
     }
 
     public override void _wc_OnClearBet(CasinoTurnData data)

@@ -581,9 +581,9 @@ public class TaiXiuUIController : MonoBehaviour
             // GetComponentsInChildren includes the button's own Image first, so index 1 is the
             // child highlight panel. Alpha 0 hides it.
             Image panelDeleteBet = this.destroyChipButton.GetComponentsInChildren<Image>()[1];
-            Color a = panelDeleteBet.color;
-            a.a = 0;
-            panelDeleteBet.color = a;
+            Color color = panelDeleteBet.color;
+            color.a = 0;
+            panelDeleteBet.color = color;
         });
 
         if (videoToggle != null && streamVideo != null)
@@ -1121,9 +1121,9 @@ public class TaiXiuUIController : MonoBehaviour
         // Choosing a chip switches door taps to one-tap betting of that chip.
         isChipButtonBet = true;
         Image panelDeleteBet = this.destroyChipButton.GetComponentsInChildren<Image>()[1];
-        Color a = panelDeleteBet.color;
-        a.a = 255f;
-        panelDeleteBet.color = a;
+        Color color = panelDeleteBet.color;
+        color.a = 255f;
+        panelDeleteBet.color = color;
     }
     public long GetTotalUserBet()
     {
@@ -1146,11 +1146,11 @@ public class TaiXiuUIController : MonoBehaviour
         else
         {
             Image panelSubLeaveRoom = Instance.backBtn.GetComponentInChildren<Image>();
-            Color a = panelSubLeaveRoom.color;
+            Color color = panelSubLeaveRoom.color;
             // The back button's panel is opaque while a leave is registered and transparent after
             // it is cancelled.
-            a.a = !Instance.subLeaveRoom ? 255 : 0;
-            panelSubLeaveRoom.color = a;
+            color.a = !Instance.subLeaveRoom ? 255 : 0;
+            panelSubLeaveRoom.color = color;
             // The message is chosen from subLeaveRoom before it flips, so it describes the new
             // state.
             Instance.toastMessage.SetText(!Instance.subLeaveRoom ? "Đăng ký rời bàn thành công!" : "Đã hủy đăng ký rời bàn!", 2);
