@@ -19,7 +19,7 @@ public class CasinoGameManager : GameManager
 	/// <summary>
 	/// Created once, so every reconnect reuses the same timeout callback.
 	/// </summary>
-	private static Action acx;
+	private static Action roomInfoTimeout;
 
 	public override void Start()
 	{
@@ -102,14 +102,14 @@ public class CasinoGameManager : GameManager
 		if (Global._G.currentRoom != null)
 		{
 			Room room = Global._G.currentRoom;
-			if (acx == null)
+			if (roomInfoTimeout == null)
 			{
-				acx = delegate
+				roomInfoTimeout = delegate
 				{
 					UIHelper.Log("GetRoomInfo is time out.", true);
 				};
 			}
-			BuildWarpHelper.GetRoomInfo(room, acx);
+			BuildWarpHelper.GetRoomInfo(room, roomInfoTimeout);
 		}
 		else
 		{
@@ -173,7 +173,7 @@ public class CasinoGameManager : GameManager
 	{
 		UIHelper.Log(GetType().Name + " _wc_OnEndMatch", false);
 		// At match end the balance is replaced by user.gold from the payload.
-		CasinoTurnData casinoTurnData = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+		CasinoTurnData casinoTurnData = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
 		Global._G.user.avaiableAmount = casinoTurnData.user.gold;
 	}
 

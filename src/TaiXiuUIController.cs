@@ -298,7 +298,7 @@ public class TaiXiuUIController : MonoBehaviour
                 TaiXiuUIController.Instance.ResetBoard();
                 TaiXiuUIController.Instance.roomData = roomData;
                 // The chip type icon is hidden for chip type 1.
-                TaiXiuUIController.Instance.chipTypeImg.gameObject.SetActive(roomData.chipType != 1);
+                TaiXiuUIController.Instance.chipTypeImg.gameObject.SetActive(roomData.chipType != GameConstants.CHIP_TYPE_GOLD);
                 if (roomData.slots != null && roomData.slots.Any())
                 {
                     foreach (Slot slot in roomData.slots)
@@ -470,7 +470,7 @@ public class TaiXiuUIController : MonoBehaviour
         TaiXiuUIController.Instance = this;
 
         UIHelper.Init(this.gameObject);
-        chipTypeImg.gameObject.SetActive(Global._G.currentRoom.room.chipType != 1);
+        chipTypeImg.gameObject.SetActive(Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD);
         for (int i = 0; i < chipPrefabs.Length; i++)
         {
             // Each chip prefab gets a pool of 2000 objects.
@@ -481,17 +481,17 @@ public class TaiXiuUIController : MonoBehaviour
         UIHelper.instance.OnSizeChanged += Instance_OnSizeChanged;
 
         // Kiem tra livestream
-        string inputData = string.Empty;
+        string streamUrl = string.Empty;
         if (Global._G.currStreamer != null)
         {
-            inputData = Global._G.currStreamer.rtmp_url;
+            streamUrl = Global._G.currStreamer.rtmp_url;
         }
         // The stream starts only when a streamer URL exists and the player has no path yet. A path
         // that is already set is never replaced.
         if (Global._G.currStreamer != null && Global._G.currStreamer.rtmp_url != null && streamVideo.GetComponent<UniversalMediaPlayer>().Path.Length == 0)
         {
             streamVideo.GetComponent<UniversalMediaPlayer>().gameObject.SetActive(true);
-            streamVideo.GetComponent<UniversalMediaPlayer>().Path = inputData;
+            streamVideo.GetComponent<UniversalMediaPlayer>().Path = streamUrl;
             if (streamVideo.GetComponent<UniversalMediaPlayer>().Path.Length > 0)
             {
                 streamVideo.GetComponent<UniversalMediaPlayer>().Play();
@@ -522,8 +522,8 @@ public class TaiXiuUIController : MonoBehaviour
                 int[] perColumn = new int[doors[i].chipPerColumns.Length];
                 foreach (var item in doors[i].chipOnColumn)
                 {
-                    Vector3 randomVector = Vector3.up * (Mathf.Min(perColumn[item.chipIndex]++, 40) * 0.01f);
-                    item.SetPosition(doors[i].chipsTransform[item.chipIndex].position + randomVector, false, 0f, false, 0f);
+                    Vector3 stackOffset = Vector3.up * (Mathf.Min(perColumn[item.chipIndex]++, 40) * 0.01f);
+                    item.SetPosition(doors[i].chipsTransform[item.chipIndex].position + stackOffset, false, 0f, false, 0f);
                     count++;
                 }
             }
@@ -561,7 +561,7 @@ public class TaiXiuUIController : MonoBehaviour
         {
             if (Global._G != null && Global._G.currentRoom != null && Global._G.currentRoom.room != null)
             {
-                if (Global._G.currentRoom.room.chipType == 1)
+                if (Global._G.currentRoom.room.chipType == GameConstants.CHIP_TYPE_GOLD)
                     chipButtons[i].SetText(vndCoins[i]);
                 else
                     continue;
@@ -581,9 +581,9 @@ public class TaiXiuUIController : MonoBehaviour
             // GetComponentsInChildren includes the button's own Image first, so index 1 is the
             // child highlight panel. Alpha 0 hides it.
             Image panelDeleteBet = this.destroyChipButton.GetComponentsInChildren<Image>()[1];
-            Color a = panelDeleteBet.color;
-            a.a = 0;
-            panelDeleteBet.color = a;
+            Color color = panelDeleteBet.color;
+            color.a = 0;
+            panelDeleteBet.color = color;
         });
 
         if (videoToggle != null && streamVideo != null)
@@ -726,7 +726,7 @@ public class TaiXiuUIController : MonoBehaviour
             // shared by all iterations, so capturing i would make every callback read
             // coins[coins.Count] when it fires.
             int tempIndex = i;
-            TweenCallback loop = () =>
+            TweenCallback spawnChip = () =>
             {
                 int currentTypeIndex = coins[tempIndex];
                 GameObject chip = chipPrefabs[currentTypeIndex].Spawn();
@@ -736,14 +736,14 @@ public class TaiXiuUIController : MonoBehaviour
                 chipSprite.isOwner = isOwner;
                 chipSprite.userId = userId;
                 chipSprite.chipIndex = currentTypeIndex;
-                Vector3 randomVector = Vector3.zero;
+                Vector3 stackOffset = Vector3.zero;
 
                 // Chips stack upward 0.01 per chip already on that door for the same chip type.
                 // The height stops growing at 40 chips, so the maximum offset is 0.4.
-                randomVector = Vector3.up * (Mathf.Min(door.ChipCountAt(currentTypeIndex), 40) * 0.01f);
+                stackOffset = Vector3.up * (Mathf.Min(door.ChipCountAt(currentTypeIndex), 40) * 0.01f);
                 // From the 40th chip of a type on, other players' chips go with the fourth flag
                 // set and 400 as the last argument. The current user's chips never do.
-                chipSprite.SetPosition(door.chipsTransform[currentTypeIndex].position + randomVector, isAnimate, 0f, door.ChipCountAt(currentTypeIndex) >= 40 && !isOwner, door.ChipCountAt(currentTypeIndex) < 40 ? 0 : 400);
+                chipSprite.SetPosition(door.chipsTransform[currentTypeIndex].position + stackOffset, isAnimate, 0f, door.ChipCountAt(currentTypeIndex) >= 40 && !isOwner, door.ChipCountAt(currentTypeIndex) < 40 ? 0 : 400);
 
                 if (door.ChipCountAt(currentTypeIndex) < 40 || isOwner)
                 {
@@ -760,11 +760,11 @@ public class TaiXiuUIController : MonoBehaviour
                 float delay = delayTime * i;
                 // Tagging the tween with AddChipsTweenId lets all pending drops be killed together
                 // by id.
-                DOVirtual.DelayedCall(delay, loop).SetId(AddChipsTweenId);
+                DOVirtual.DelayedCall(delay, spawnChip).SetId(AddChipsTweenId);
             }
             else
             {
-                loop();
+                spawnChip();
             }
         }
     }
@@ -1097,7 +1097,7 @@ public class TaiXiuUIController : MonoBehaviour
             {
                 // The chip amount is the table multiple times minBet. minBet is widened to long
                 // first, so the product is computed in 64 bits.
-                coin = Ultility.listMoney[coinSelected] * (long)Global._G.currentRoom.room.minBet * ((Global._G.currentRoom.room.chipType != 1) ? 1 : 1);
+                coin = Ultility.listMoney[coinSelected] * (long)Global._G.currentRoom.room.minBet * ((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? 1 : 1);
             }
 
             BuildWarpHelper.CASINO_SetBet(doorIndex + 1, coin, () => { UIHelper.Log("CASINO_SetBet is time out"); });
@@ -1121,9 +1121,9 @@ public class TaiXiuUIController : MonoBehaviour
         // Choosing a chip switches door taps to one-tap betting of that chip.
         isChipButtonBet = true;
         Image panelDeleteBet = this.destroyChipButton.GetComponentsInChildren<Image>()[1];
-        Color a = panelDeleteBet.color;
-        a.a = 255f;
-        panelDeleteBet.color = a;
+        Color color = panelDeleteBet.color;
+        color.a = 255f;
+        panelDeleteBet.color = color;
     }
     public long GetTotalUserBet()
     {
@@ -1146,11 +1146,11 @@ public class TaiXiuUIController : MonoBehaviour
         else
         {
             Image panelSubLeaveRoom = Instance.backBtn.GetComponentInChildren<Image>();
-            Color a = panelSubLeaveRoom.color;
+            Color color = panelSubLeaveRoom.color;
             // The back button's panel is opaque while a leave is registered and transparent after
             // it is cancelled.
-            a.a = !Instance.subLeaveRoom ? 255 : 0;
-            panelSubLeaveRoom.color = a;
+            color.a = !Instance.subLeaveRoom ? 255 : 0;
+            panelSubLeaveRoom.color = color;
             // The message is chosen from subLeaveRoom before it flips, so it describes the new
             // state.
             Instance.toastMessage.SetText(!Instance.subLeaveRoom ? "Đăng ký rời bàn thành công!" : "Đã hủy đăng ký rời bàn!", 2);
@@ -1303,7 +1303,7 @@ public class TaiXiuUIController : MonoBehaviour
                             other.SetData(u);
                             // Other seats show koin for non-type-1 chips and gold otherwise. The
                             // current user's seat always shows gold.
-                            other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? u.koin : u.gold);
+                            other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? u.koin : u.gold);
                             other.SetChipType(Global._G.currentRoom.room.chipType);
                             other.SetReady(true);
                             other.SetTurn(false, 0f);
@@ -1317,7 +1317,7 @@ public class TaiXiuUIController : MonoBehaviour
                             other.Data.gold = u.gold;
                             other.Data.koin = u.koin;
                             other.SetData(u);
-                            other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? u.koin : u.gold);
+                            other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? u.koin : u.gold);
                             other.SetChipType(Global._G.currentRoom.room.chipType);
                             other.SetReady(true);
                             other.SetTurn(false, 0f);
@@ -1396,7 +1396,7 @@ public class TaiXiuUIController : MonoBehaviour
                 {
                     other.Data = user;
                     other.SetData(user);
-                    other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? user.koin : user.gold);
+                    other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? user.koin : user.gold);
                     other.SetChipType(Global._G.currentRoom.room.chipType);
                     other.SetReady(true);
                     other.SetTurn(false, 0f);
@@ -1417,20 +1417,20 @@ public class TaiXiuUIController : MonoBehaviour
         foreach (var u in Global._G.currentRoom.users)
         {
             // The room owner and the local user never fill an other-player seat.
-            bool isNotInAnotherRoom = u.id != Global._G.currentRoom.room.ownerUser.id && u.id != Global._G.user.id;
-            if (isNotInAnotherRoom)
+            bool isOtherPlayer = u.id != Global._G.currentRoom.room.ownerUser.id && u.id != Global._G.user.id;
+            if (isOtherPlayer)
             {
-                bool isNotShow = false;
+                bool isShown = false;
 
                 foreach (var p in listUserToShow)
                 {
                     if (u.id == p.Data.id)
                     {
-                        isNotShow = true;
+                        isShown = true;
                         break;
                     }
                 }
-                if (!isNotShow)
+                if (!isShown)
                 {
                     return u;
                 }
@@ -1457,7 +1457,7 @@ public class TaiXiuUIController : MonoBehaviour
                     other.gameObject.SetActive(true);
                     other.Data = data.user;
                     other.SetData(data.user);
-                    other.SetCoin((Global._G.currentRoom.room.chipType != 1) ? data.user.koin : data.user.gold);
+                    other.SetCoin((Global._G.currentRoom.room.chipType != GameConstants.CHIP_TYPE_GOLD) ? data.user.koin : data.user.gold);
                     other.SetChipType(Global._G.currentRoom.room.chipType);
                     other.SetReady(true);
                     other.SetTurn(false, 0f);

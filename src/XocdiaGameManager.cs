@@ -131,7 +131,7 @@ public class XocdiaGameManager : CasinoGameManager {
 
         XocdiaUIController.SetTime (0);
 
-        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, 3);
+        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoadBytes, (int)WarpContentTypeCode.MESSAGE_PACK);
         if (casinoTurn != null && casinoTurn.vi != null) {
             XocdiaUIController.AddHistory (casinoTurn.vi);
             XocdiaUIController.Instance.UpdateHistory ();
@@ -303,7 +303,7 @@ public class XocdiaGameManager : CasinoGameManager {
 
             onLoadStreamVideo (jsonObj);
 
-            CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, 3);
+            CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payLoad, (int)WarpContentTypeCode.MESSAGE_PACK);
 
             if (casinoTurn == null) {
                 UIHelper.Log("Instance_OnGetRoomInfo: data is null!", true);
@@ -358,7 +358,7 @@ public class XocdiaGameManager : CasinoGameManager {
             if (Global._G.currentRoom != null && Global._G.currentRoom.users != null) {
                 XocdiaUIController.Instance.RemoveUserCurrRoom (userId);
             }
-        }else if(resultCode == 12 || resultCode == 4){
+        }else if(resultCode == (int)WarpResponseResultCode.ROOM_STARTED || resultCode == (int)WarpResponseResultCode.BAD_REQUEST){
             UIHelper.Log ("Casino  _wc_OnLeaveRoom  resultCode:" + resultCode, true);
             UIHelper.ShowPopup ("Rời bàn thất bại", "Vui lòng đợi ván chơi kết thúc!", "", null, "", null, "", null);
         }
@@ -374,7 +374,7 @@ public class XocdiaGameManager : CasinoGameManager {
     /// </summary>
     public override void _wc_OnRoomStateChanged(byte[] payloads, int payloadType)
     {
-        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payloads, 3);
+        CasinoTurnData casinoTurn = ZenMessagePack.DeserializeObject<CasinoTurnData>(payloads, (int)WarpContentTypeCode.MESSAGE_PACK);
         if (casinoTurn == null)
         {
             UIHelper.Log(GetType().Name + " casinoTurn: room is null", true);
@@ -397,7 +397,7 @@ public class XocdiaGameManager : CasinoGameManager {
         XocdiaUIController.SetTime(timeCountDown);
 
         // Quick bet is shown only in state 1, and never to the table owner.
-        XocdiaUIController.Instance.quickBetBtn.gameObject.SetActive (casinoTurn.room.state == 1 && !XocdiaUIController.Instance.isOwner(Global._G.user));
+        XocdiaUIController.Instance.quickBetBtn.gameObject.SetActive (casinoTurn.room.state == (int)CASINOGameState.BET && !XocdiaUIController.Instance.isOwner(Global._G.user));
         switch ((CASINOGameState)casinoTurn.room.state)
         {
             case CASINOGameState.STREAMER_STOP:
