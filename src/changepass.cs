@@ -70,19 +70,19 @@ public class changepass : MonoBehaviour
         string message = string.Empty;
         // Codes 0, 10, 7 and 8 each get their own message. Any other code shows the generic
         // failure text. The popup closes in every case.
-        if (resultCode == 0)
+        if (resultCode == (int)WarpResponseResultCode.SUCCESS)
         {
             message = "Đổi mật khẩu thành công";
         }
-        else if (resultCode == 10)
+        else if (resultCode == (int)WarpResponseResultCode.REG_OLD_PASS_WRONG)
         {
             message = "Mật khẩu cũ không đúng, vui lòng nhập lại";
         }
-        else if (resultCode == 7)
+        else if (resultCode == (int)WarpResponseResultCode.REG_PASS_LEN_WRONG)
         {
             message = "Mật khẩu phải từ 4 đến 12 kí tự";
         }
-        else if (resultCode == 8)
+        else if (resultCode == (int)WarpResponseResultCode.OLD_NEW_EQ_WRONG)
         {
             message = "Mật khẩu mới không được trùng với mật khẩu cũ";
         }

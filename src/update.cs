@@ -63,7 +63,7 @@ public class update : MonoBehaviour
     void onUpdateUserInfoDone(int resultCode)
     {
         string message = string.Empty;
-        if (resultCode == 0)
+        if (resultCode == (int)WarpResponseResultCode.SUCCESS)
         {
             // On success the global user copy takes the current field texts. A fresh user info
             // request then lets usercp redraw through its own handler.

@@ -97,7 +97,7 @@ public class usercp : MonoBehaviour
     void onGetUserInfoDone(int resultCode, RootUserInfo data)
     {
         // A non-zero result leaves the previous values on screen.
-        if (resultCode == 0)
+        if (resultCode == (int)WarpResponseResultCode.SUCCESS)
         {
 
             Global._G.user.displayName = data.user.displayName;
@@ -125,7 +125,7 @@ public class usercp : MonoBehaviour
         // This is read before the result check, so _data must be non-null even when the request
         // failed.
         List<Stat> data = _data.data;
-        if (resultCode == 0)
+        if (resultCode == (int)WarpResponseResultCode.SUCCESS)
         {
             tabInfo.SetActive(true);
             // On a repeat reply, old cells are removed before rebuilding. Destroy is deferred to
@@ -207,7 +207,7 @@ public class usercp : MonoBehaviour
 
     void onUpdateAvatarDone(int resultCode)
     {
-        if (resultCode == 0)
+        if (resultCode == (int)WarpResponseResultCode.SUCCESS)
         {
             // The avatar is stored globally only after the server confirms. It stores whichever
             // cell was clicked last.
