@@ -140,17 +140,17 @@ public class usercp : MonoBehaviour
                 }
                 listStat = null;
             }
-            RectTransform rectTrans2 = (RectTransform)contentStat.GetComponent(typeof(RectTransform));
+            RectTransform contentRect = (RectTransform)contentStat.GetComponent(typeof(RectTransform));
             // Each row is 100 high at width 903, so 4 games give a content size of 903 x 400.
-            rectTrans2.sizeDelta = new Vector2(903, 100 * data.Count);
+            contentRect.sizeDelta = new Vector2(903, 100 * data.Count);
             listStat = new GameObject[data.Count];
             // Thresholds for the three achievement rows. The star count is 1 plus the index of the
             // highest threshold reached, so it ranges from 1 to 6. Row 0 with 5000 gives 5, and
             // row 1 with 30 gives 3.
-            int[][] starCount = new int[3][];
-            starCount[0] = new int[] {0, 5, 50, 500, 5000, 10000};
-            starCount[1] = new int[] {0, 5, 25, 250, 2500, 5000};
-            starCount[2] = new int[] {0, 1, 5, 10, 100, 500};
+            int[][] starThresholds = new int[3][];
+            starThresholds[0] = new int[] {0, 5, 50, 500, 5000, 10000};
+            starThresholds[1] = new int[] {0, 5, 25, 250, 2500, 5000};
+            starThresholds[2] = new int[] {0, 1, 5, 10, 100, 500};
             // Highest level first.
             data.Sort((x, y) => y.level.CompareTo(x.level));
             for (int i = 0; i < data.Count; i++)
@@ -181,9 +181,9 @@ public class usercp : MonoBehaviour
                     for (int j = 0; j < 3; j++)
                     {
                         starshowed = 1;
-                        for (int k = 0; k < starCount[j].Length; k++)
+                        for (int k = 0; k < starThresholds[j].Length; k++)
                         {
-                            if (archs[j].actual >= starCount[j][k])
+                            if (archs[j].actual >= starThresholds[j][k])
                             {
                                 starshowed = k + 1;
                             }
@@ -240,8 +240,8 @@ public class usercp : MonoBehaviour
 
     void TabHandle(string _tabname)
     {
-        Sprite InfoButtonPress = ImageSheet.instance.buttonDics["bg_on"];
-        Sprite InfoButtonNonPress = ImageSheet.instance.buttonDics["bg_off"];
+        Sprite buttonOn = ImageSheet.instance.buttonDics["bg_on"];
+        Sprite buttonOff = ImageSheet.instance.buttonDics["bg_off"];
         // Any name other than "info" opens the avatar tab. The info tab re-requests user info on
         // every switch.
         if (_tabname == "info")
@@ -249,8 +249,8 @@ public class usercp : MonoBehaviour
             tabInfo.SetActive(true);
             tabAva.SetActive(false);
 
-            InfoPress.sprite = InfoButtonPress;
-            AvaPress.sprite = InfoButtonNonPress;
+            InfoPress.sprite = buttonOn;
+            AvaPress.sprite = buttonOff;
             userRequest param = new userRequest();
             param.userId = Global._G.user.id;
 
@@ -261,8 +261,8 @@ public class usercp : MonoBehaviour
             tabInfo.SetActive(false);
             tabAva.SetActive(true);
 
-            InfoPress.sprite = InfoButtonNonPress;
-            AvaPress.sprite = InfoButtonPress;
+            InfoPress.sprite = buttonOff;
+            AvaPress.sprite = buttonOn;
 
         }
     }
