@@ -18,8 +18,8 @@ public class XocdiaGameManager : CasinoGameManager {
     public override void Start(){
         base.Start();
         if (Global._G.currConfig == null) {
-            TemplateWarpClient._wc.onGetConfigCreateTable = (status, data) => { if (status == 0 && data.type == 4) Global._G.currConfig = data.data; };
-            TemplateWarpRequestBuilder.getConfig(new configRequest { type = 4 });
+            TemplateWarpClient._wc.onGetConfigCreateTable = (status, data) => { if (status == 0 && data.type == (int)ConfigType.CREATE_ROOM_RULE) Global._G.currConfig = data.data; };
+            TemplateWarpRequestBuilder.getConfig(new configRequest { type = (int)ConfigType.CREATE_ROOM_RULE });
         }
     }
 

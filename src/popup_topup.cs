@@ -430,11 +430,11 @@ public class popup_topup : MonoBehaviour
 		DataConfig data = _data.data;
 		// Both branches set their load flag on any reply of that type, without checking
 		// resultCode.
-		if (_data.type == 2)
+		if (_data.type == (int)ConfigType.TRANSFER_GOLD)
 		{
 			transferLoadDone = true;
 			// tabHandle's type 0 request is dropped while this one is pending (TemplateWarpClient.Send).
-			if (!exchangeLoadDone) TemplateWarpRequestBuilder.getConfig(new configRequest { type = 0 });
+			if (!exchangeLoadDone) TemplateWarpRequestBuilder.getConfig(new configRequest { type = (int)ConfigType.RATE_GOLD_KOIN });
 			// A zero min or rate from the server keeps the defaults (minimum 0, rate 1.0).
 			// rateTransfer keeps the remainder after the fee, for example a rate of 0.02 gives
 			// 0.98.
@@ -458,7 +458,7 @@ public class popup_topup : MonoBehaviour
 			text += "- Các giao dịch chuyển nhầm tài khoản được tính hợp lệ và không được hoàn trả\n";
 			labelContent.text = text;
 		}
-		else if (_data.type == 0)
+		else if (_data.type == (int)ConfigType.RATE_GOLD_KOIN)
 		{
 			exchangeLoadDone = true;
 			// Unlike the transfer branch, values are taken as sent, including zero.
@@ -513,23 +513,23 @@ public class popup_topup : MonoBehaviour
 		{
 			string msg = string.Empty;
 			// These server codes get fixed messages. Any other code shows the server's desc.
-			if (resultCode == 33)
+			if (resultCode == (int)WarpResponseResultCode.TRANSFER_IN_PLAY_MOD)
 			{
 				msg = "Không thể giao dịch Bem trong bàn chơi.";
 			}
-			else if (resultCode == 34)
+			else if (resultCode == (int)WarpResponseResultCode.TRANSFER_SMALLER_MIN_VALUE)
 			{
 				msg = "Số Bem giao dịch nhỏ hơn quy định. Số Bem giao dịch phải lớn hơn hoặc bằng 10k ";
 			}
-			else if (resultCode == 35)
+			else if (resultCode == (int)WarpResponseResultCode.TRANSFER_OVER_MAX_VALUE)
 			{
 				msg = "Số Bem giao dịch lớn hơn quy định.";
 			}
-			else if (resultCode == 19)
+			else if (resultCode == (int)WarpResponseResultCode.INVALID_REG_USERNAME)
 			{
 				msg = "Không tìm thấy người chơi.";
 			}
-			else if (resultCode == 82)
+			else if (resultCode == (int)WarpResponseResultCode.INVALID_NOT_AGENCY)
 			{
 				msg = "Người chơi không được giao dịch với nhau. Chỉ có thể giao dịch với đại lý!";
 			}
@@ -795,14 +795,14 @@ public class popup_topup : MonoBehaviour
 		{
 			currentGold.text = Ultility.CoinToStringNoMark(Global._G.user.gold);
 			configRequest configRequest = new configRequest();
-			configRequest.type = 2;
+			configRequest.type = (int)ConfigType.TRANSFER_GOLD;
 			TemplateWarpRequestBuilder.getConfig(configRequest);
 		}
 		if (!exchangeLoadDone)
 		{
 			currentGoldExchange.text = Ultility.CoinToStringNoMark(Global._G.user.gold);
 			configRequest configRequest2 = new configRequest();
-			configRequest2.type = 0;
+			configRequest2.type = (int)ConfigType.RATE_GOLD_KOIN;
 			TemplateWarpRequestBuilder.getConfig(configRequest2);
 		}
 	}
