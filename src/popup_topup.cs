@@ -446,13 +446,10 @@ public class popup_topup : MonoBehaviour
 			{
 				rateTransfer = 1.0 - data.rate;
 			}
-			string text = string.Empty;
-			string text2 = text;
-			text = text2 + "- Giá trị giao dịch tối thiếu " + Ultility.CoinToStringNoMark(minimumTransfer) + " " + ((Global._G.goldName != null) ? Global._G.goldName : string.Empty);
-			text2 = text;
+			string text = "- Giá trị giao dịch tối thiếu " + Ultility.CoinToStringNoMark(minimumTransfer) + " " + ((Global._G.goldName != null) ? Global._G.goldName : string.Empty);
 			// The fee shown in the rules text is fixed at 2, matching the preview, not the server
 			// rate.
-			text = string.Concat(text2, " với phí giao dịch ", 2, "% giá trị chuyển khoản \n");
+			text += string.Concat(" với phí giao dịch ", 2, "% giá trị chuyển khoản \n");
 			text += "- Không giới hạn giá trị tối đa và số lần giao dịch trong ngày\n";
 			text += "- ID nhận là ID của tài khoản được nhận (tra cứu trong phần thông tin người chơi)\n";
 			text += "- Các giao dịch chuyển nhầm tài khoản được tính hợp lệ và không được hoàn trả\n";
@@ -550,8 +547,7 @@ public class popup_topup : MonoBehaviour
 			currentGold.text = Ultility.CoinToStringNoMark(Global._G.user.gold);
 			currentGoldExchange.text = Ultility.CoinToStringNoMark(Global._G.user.gold);
 			string msg = "Đổi " + Global._G.chipName + " thành công. Bạn hiện có " + Ultility.CoinToStringNoMark(Global._G.user.gold) + " " + Global._G.goldName;
-			string text = msg;
-			msg = text + " và " + Ultility.CoinToStringNoMark(Global._G.user.koin) + " " + Global._G.chipName;
+			msg += " và " + Ultility.CoinToStringNoMark(Global._G.user.koin) + " " + Global._G.chipName;
 			UIHelper.ShowPopup("Đổi " + Global._G.chipName, msg, string.Empty, null, string.Empty, null, string.Empty, null);
 			if (list_game.instance != null)
 			{
@@ -570,14 +566,10 @@ public class popup_topup : MonoBehaviour
 		if (listDealer != null && listDealer.Length > 0)
 		{
 			RectTransform rectTransform = contentDealer.GetComponent(typeof(RectTransform)) as RectTransform;
-			RectTransform rectTransform2 = rectTransform;
-			Vector2 sizeDelta = rectTransform.sizeDelta;
-			float x = sizeDelta.x;
-			Vector2 sizeDelta2 = rectTransform.sizeDelta;
 			// This divides the height by the old row count to undo the multiply made at the last
 			// load, so repeated replies don't compound it. For example, an 80 high row with 5
 			// agents is 400, and this brings it back to 80 before scaling again.
-			rectTransform2.sizeDelta = new Vector2(x, sizeDelta2.y / (float)listDealer.Length);
+			rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, rectTransform.sizeDelta.y / listDealer.Length);
 			foreach (Transform item in contentDealer.transform)
 			{
 				UnityEngine.Object.Destroy(item.gameObject);
@@ -984,8 +976,7 @@ public class popup_topup : MonoBehaviour
 				return;
 			}
 			string text = "Bạn có muốn đổi " + Ultility.CoinToStringNoMark(exchangeChip) + " " + Global._G.chipName + " bằng ";
-			string text2 = text;
-			text = text2 + Ultility.CoinToStringNoMark(exchangeGold) + " " + Global._G.goldName + "?";
+			text += Ultility.CoinToStringNoMark(exchangeGold) + " " + Global._G.goldName + "?";
 			UIHelper.ShowPopup("Đổi " + Global._G.chipName, text, "Hủy bỏ", null, "Đổi", delegate
 			{
 				onVerifyExchange();
