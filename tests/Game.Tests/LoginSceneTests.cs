@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.Contains("[scene List_game_Portable]", Play.Login("player1", "abc12345"));
             int session = WarpConfig.session_id;
             Host.Quit();
-            Play.Run("wait 0.5");
+            for (int i = 0; i < 500 && Play.Server.State.sessionIds.Contains(session); i++) Play.Run("wait 0.02");
             Assert.DoesNotContain(session, Play.Server.State.sessionIds); // signed out on quit
             string prefs = Host.PrefsPath;
             Host.Reset();

@@ -49,7 +49,7 @@ namespace Game.Tests
             Click("btnFriend", "Player Two (ID: 1002)", "Seated One (ID: 1005)");
             Click("friend_1002/btnDeleteFriend", "Bạn muốn xóa Player Two khỏi danh sách bạn bè?");
             Click("Đồng ý", "Đã xóa khỏi danh sách bạn bè");
-            Play.Run("wait 1.5");
+            for (int i = 0; i < 500 && Play.Screen().Contains("Player Two"); i++) Play.Run("wait 0.02");
             Assert.DoesNotContain("Player Two", Play.Screen());
             Assert.DoesNotContain(1001, Play.Server.State.FriendsOf(Play.Server.State.Find(1002)));
             using (var p2 = new RawClient("player2", "abc12345"))

@@ -170,7 +170,9 @@ namespace Game.Tests
             Assert.Equal((int)WarpResponseResultCode.ROOM_STARTED, Send(mod, new JObject { ["stateId"] = -2 }));
             // Bets, pots and buying run out by themselves; the opening waits for the moderator's result.
             Assert.Equal(1, (int)StateSeen(player, 4)["timeCountDown"]);
-            Thread.Sleep(1500);
+            var clock = Stopwatch.StartNew();
+            while (Play.Server.State.StreamerOf(1).timeCountDown > 0 && clock.Elapsed.TotalSeconds < 10) Thread.Sleep(50);
+            Thread.Sleep(500);
             Assert.Equal(4, Play.Server.State.StreamerOf(1).state);
             Assert.Equal(0, Play.Server.State.StreamerOf(1).timeCountDown);
             Assert.Equal(0, Send(mod, new JObject { ["stateId"] = 3, ["red"] = 0 }));
